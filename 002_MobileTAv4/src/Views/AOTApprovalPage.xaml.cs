@@ -1,0 +1,414 @@
+using MobileTAv4.API;
+using MobileTAv4.Models;
+using MobileTAv4.Models.API;
+using MobileTAv4.Models.Support;
+using MobileTAv4.Repository.Setting;
+using MobileTAv4.Resources.Language;
+using MobileTAv4.Services;
+using MobileTAv4.ViewModels.AOT;
+using MobileTAv4.ViewModels.CommonSearchScreen;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileTAv4.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AOTApprovalPage : ContentPage, IMemoryCleaner
+    {
+        AbsoluteLayout absLayout;
+        StackLayout hint_layout;
+        Frame hint_Panel;
+        Label txtRequest;
+        Label txtApprove;
+        Label txtReject;
+        Label txtCancel;
+        Label txtAllow;
+        StackLayout Filter_layout;
+        Frame filter_Panel;
+        Label lbSearchWithDate;
+        Label lbFromDate;
+        StackLayout lbGetStartDate_Panel;
+        Label lbGetStartDate;
+        DatePicker startDate;
+        Label lbToDate;
+        StackLayout lbGetEndDate_Panel;
+        Label lbGetEndDate;
+        DatePicker endDate;
+        Label lbRequest;
+        Label lbEmployee;
+        StackLayout TapEmployee_panel;
+        IconImage icnEmployee;
+        StackLayout txtEmployee;
+        Button btnSearch;
+        StackLayout screen;
+        /// <summary>
+        /// Pull-to-refresh and the items source both come from bindings, not from this page.
+        /// </summary>
+        ListView ApprovalView;
+        ContentView loading_layout;
+        ActivityIndicator loading;
+
+        public AOTApprovalPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds the whole page in code. Every binding path is a string looked up on the
+        /// BindingContext at runtime, so renaming a view-model property silently breaks the
+        /// binding. Children of the AbsoluteLayout are drawn in the order they are added, so the
+        /// loading overlay, added last, covers the list and both panels.
+        /// </summary>
+        void InitializeComponent()
+        {
+            this.ControlTemplate = (ControlTemplate)Application.Current.Resources["MemoryFooterTemplate"];
+            this.Title = Wordings.menuApprovalAOT;
+
+            #region Condition Search Menu Toolbar
+            var filterItem = new IconToolbarItem
+            {
+                ToolbarIcon = "fa-filter",
+                Priority = 0,
+                IconColor = Color.White
+            };
+            filterItem.SetBinding(MenuItem.CommandProperty, "Filter_Click");
+            ToolbarItems.Add(filterItem);
+            #endregion
+            #region Display Hint Menu Toolbar
+            var hintItem = new IconToolbarItem
+            {
+                ToolbarIcon = "fa-question-circle",
+                Priority = 0,
+                IconColor = Color.White
+            };
+            hintItem.SetBinding(MenuItem.CommandProperty, "ShowHint_Click");
+            ToolbarItems.Add(hintItem);
+            #endregion
+
+            absLayout = new AbsoluteLayout();
+
+            #region Hint Panel
+            hint_layout = new StackLayout { HorizontalOptions = LayoutOptions.End };
+            AbsoluteLayout.SetLayoutFlags(hint_layout, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(hint_layout, new Rectangle(0, 0, 1, 1));
+            hint_layout.SetBinding(VisualElement.IsVisibleProperty, "ShowHintPanel");
+
+            hint_Panel = new Frame
+            {
+                BackgroundColor = Color.White,
+                Padding = new Thickness(20)
+            };
+            AbsoluteLayout.SetLayoutFlags(hint_Panel, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(hint_Panel, new Rectangle(0, 0, 1, 1));
+
+            var hintGrid = new Grid();
+            hintGrid.RowDefinitions.Add(new RowDefinition { Height = 30 });
+            hintGrid.RowDefinitions.Add(new RowDefinition { Height = 30 });
+            hintGrid.RowDefinitions.Add(new RowDefinition { Height = 30 });
+            hintGrid.RowDefinitions.Add(new RowDefinition { Height = 1 });
+            hintGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 30 });
+            hintGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star) });
+            hintGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 30 });
+            hintGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star) });
+
+            hintGrid.Children.Add(new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromHex("#0078D3")
+            }, 0, 0);
+            txtRequest = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Requested",
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            hintGrid.Children.Add(txtRequest, 1, 0);
+
+            hintGrid.Children.Add(new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromHex("#00A000")
+            }, 2, 0);
+            txtApprove = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Approved",
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            hintGrid.Children.Add(txtApprove, 3, 0);
+
+            hintGrid.Children.Add(new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromHex("#A00000")
+            }, 0, 1);
+            txtReject = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Rejected",
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            hintGrid.Children.Add(txtReject, 1, 1);
+
+            hintGrid.Children.Add(new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.Gray
+            }, 2, 1);
+            txtCancel = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Cancelled",
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            hintGrid.Children.Add(txtCancel, 3, 1);
+
+            hintGrid.Children.Add(new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromHex("#20D4C5")
+            }, 0, 2);
+            txtAllow = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Allowed",
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            hintGrid.Children.Add(txtAllow, 1, 2);
+
+            hint_Panel.Content = hintGrid;
+            hint_layout.Children.Add(hint_Panel);
+            absLayout.Children.Add(hint_layout);
+            #endregion
+
+            #region Filter Panel
+            Filter_layout = new StackLayout { HorizontalOptions = LayoutOptions.End };
+            AbsoluteLayout.SetLayoutFlags(Filter_layout, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(Filter_layout, new Rectangle(0, 0, 1, 1));
+            Filter_layout.SetBinding(VisualElement.IsVisibleProperty, "ShowFilterPanel");
+
+            filter_Panel = new Frame
+            {
+                BackgroundColor = Color.White,
+                Padding = new Thickness(20)
+            };
+            AbsoluteLayout.SetLayoutFlags(filter_Panel, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(filter_Panel, new Rectangle(0, 0, 1, 1));
+
+            var filterGrid = new Grid { RowSpacing = 0 };
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = 40 });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = 40 });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = 40 });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = 40 });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            filterGrid.RowDefinitions.Add(new RowDefinition { Height = 1 });
+            filterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star) });
+            filterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star) });
+            filterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 40 });
+
+            lbSearchWithDate = new Label
+            {
+                Text = Wordings.lbSearchWithDate,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            filterGrid.Children.Add(lbSearchWithDate, 0, 3, 0, 1);
+
+            var searchWithDateSwitch = new Switch
+            {
+                HorizontalOptions = LayoutOptions.End,
+                VerticalOptions = LayoutOptions.Center
+            };
+            searchWithDateSwitch.SetBinding(Switch.IsToggledProperty, "SearchWithDate");
+            filterGrid.Children.Add(searchWithDateSwitch, 1, 3, 0, 1);
+
+            lbFromDate = new Label
+            {
+                HeightRequest = 40,
+                Text = Wordings.lbFromDate,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            lbFromDate.SetBinding(VisualElement.IsVisibleProperty, "SearchWithDate");
+            filterGrid.Children.Add(lbFromDate, 0, 1);
+
+            lbGetStartDate_Panel = new StackLayout { Spacing = 0 };
+            lbGetStartDate_Panel.SetBinding(VisualElement.IsVisibleProperty, "SearchWithDate");
+            lbGetStartDate = new Label
+            {
+                VerticalTextAlignment = TextAlignment.End,
+                HeightRequest = 28
+            };
+            lbGetStartDate.SetBinding(Label.TextProperty, "GetStartDate");
+            lbGetStartDate_Panel.Children.Add(lbGetStartDate);
+            lbGetStartDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
+            startDate = new DatePicker
+            {
+                HeightRequest = 40,
+                WidthRequest = 150,
+                IsVisible = false
+            };
+            startDate.SetBinding(DatePicker.DateProperty, "StartDate", BindingMode.TwoWay);
+            lbGetStartDate_Panel.Children.Add(startDate);
+            filterGrid.Children.Add(lbGetStartDate_Panel, 1, 3, 1, 2);
+
+            lbToDate = new Label
+            {
+                HeightRequest = 40,
+                Text = Wordings.lbToDate,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            lbToDate.SetBinding(VisualElement.IsVisibleProperty, "SearchWithDate");
+            filterGrid.Children.Add(lbToDate, 0, 2);
+
+            lbGetEndDate_Panel = new StackLayout { Spacing = 0 };
+            lbGetEndDate_Panel.SetBinding(VisualElement.IsVisibleProperty, "SearchWithDate");
+            lbGetEndDate = new Label
+            {
+                VerticalTextAlignment = TextAlignment.End,
+                HeightRequest = 28
+            };
+            lbGetEndDate.SetBinding(Label.TextProperty, "GetEndDate");
+            lbGetEndDate_Panel.Children.Add(lbGetEndDate);
+            lbGetEndDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
+            endDate = new DatePicker
+            {
+                HeightRequest = 40,
+                WidthRequest = 150,
+                IsVisible = false
+            };
+            endDate.SetBinding(DatePicker.DateProperty, "EndDate", BindingMode.TwoWay);
+            endDate.SetBinding(DatePicker.MinimumDateProperty, "StartDate");
+            lbGetEndDate_Panel.Children.Add(endDate);
+            filterGrid.Children.Add(lbGetEndDate_Panel, 1, 3, 2, 3);
+
+            lbRequest = new Label
+            {
+                Text = Wordings.lbRequest,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            filterGrid.Children.Add(lbRequest, 0, 3);
+
+            var newRequestSwitch = new Switch
+            {
+                HorizontalOptions = LayoutOptions.End,
+                VerticalOptions = LayoutOptions.Center
+            };
+            newRequestSwitch.SetBinding(Switch.IsToggledProperty, "NewRequest");
+            filterGrid.Children.Add(newRequestSwitch, 1, 3, 3, 4);
+
+            lbEmployee = new Label
+            {
+                Text = Wordings.lbEmployee,
+                TextColor = Color.Black,
+                FontAttributes = FontAttributes.Bold,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            filterGrid.Children.Add(lbEmployee, 0, 2, 4, 5);
+
+            TapEmployee_panel = new StackLayout { WidthRequest = 40 };
+            icnEmployee = new IconImage { HorizontalOptions = LayoutOptions.End };
+            icnEmployee.SetBinding(IconImage.IconProperty, "IconSearch");
+            icnEmployee.SetValue(IconImage.IconSizeProperty, 30d);
+            icnEmployee.SetValue(IconImage.IconColorProperty, Color.Gray);
+            TapEmployee_panel.Children.Add(icnEmployee);
+            filterGrid.Children.Add(TapEmployee_panel, 2, 5);
+
+            txtEmployee = new StackLayout { HeightRequest = 40 };
+            var employeeEntry = new Entry
+            {
+                HeightRequest = 40,
+                FontSize = 14,
+                IsEnabled = false,
+                TextColor = Color.Gray,
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            employeeEntry.SetBinding(Entry.TextProperty, "EmployeeFilter", BindingMode.TwoWay);
+            txtEmployee.Children.Add(employeeEntry);
+            filterGrid.Children.Add(txtEmployee, 0, 2, 5, 6);
+
+            btnSearch = new Button
+            {
+                Margin = new Thickness(0, 10, 0, 0),
+                WidthRequest = 200,
+                Text = Wordings.btnSearchApprovalPage,
+                TextColor = Color.White,
+                Style = (Style)Application.Current.Resources["btnBlue"]
+            };
+            btnSearch.Clicked += btnSearch_Clicked;
+            filterGrid.Children.Add(btnSearch, 0, 3, 6, 7);
+
+            filter_Panel.Content = filterGrid;
+            Filter_layout.Children.Add(filter_Panel);
+            absLayout.Children.Add(Filter_layout);
+            #endregion
+
+            #region Approval List
+            screen = new StackLayout { Orientation = StackOrientation.Vertical };
+            AbsoluteLayout.SetLayoutFlags(screen, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(screen, new Rectangle(0, 0, 1, 1));
+
+            ApprovalView = new ListView
+            {
+                WidthRequest = 0.5,
+                HeightRequest = 0.5,
+                SeparatorVisibility = SeparatorVisibility.None,
+                IsPullToRefreshEnabled = true,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                RowHeight = 76
+            };
+            ApprovalView.ItemTapped += ApprovalView_ItemTapped;
+            ApprovalView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
+            ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
+            ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");
+            ApprovalView.ItemTemplate = new DataTemplate(LoadApprovalTemplate);
+            screen.Children.Add(ApprovalView);
+            absLayout.Children.Add(screen);
+            #endregion
+
+            #region Loading
+            loading_layout = new ContentView
+            {
+                BackgroundColor = Color.Black,
+                Opacity = 0.5
+            };
+            AbsoluteLayout.SetLayoutFlags(loading_layout, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(loading_layout, new Rectangle(0, 0, 1, 1));
+            loading_layout.SetBinding(VisualElement.IsVisibleProperty, "IsOnInitial");
+            absLayout.Children.Add(loading_layout);
+
+            loading = new ActivityIndicator { Color = Color.Gray };
+            loading.SetBinding(ActivityIndicator.IsRunningProperty, "IsLoading");
+            loading.SetBinding(VisualElement.IsVisibleProperty, "IsLoading");
+            AbsoluteLayout.SetLayoutFlags(loading, AbsoluteLayoutFlags.PositionProportional);
+            AbsoluteLayout.SetLayoutBounds(loading, new Rectangle(0.5, 0.5, 40, 40));
+            absLayout.Children.Add(loading);
+            #endregion
+
+            Content = absLayout;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using MobileTAv4.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileTAv4.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AssetReturnFormDetailPage : ContentPage
+    {
+        private View CreateEditBar()
+        {
+            var addButton = new Button();
+            // Paths resolve against the inherited BindingContext; nameof keeps them matching view
+            // model property renames.
+            addButton.SetBinding(Button.CommandProperty, nameof(AssetReturnFormDetailPageViewModel.AddCommand));
+
+            var editSwitch = new Switch();
+            // TwoWay so toggling the switch writes IsEdit back to the view model instead of only
+            // showing it.
+            editSwitch.SetBinding(Switch.IsToggledProperty, nameof(AssetReturnFormDetailPageViewModel.IsEdit), BindingMode.TwoWay);
+
+            var editButton = new Button();
+            editButton.SetBinding(Button.CommandProperty, nameof(AssetReturnFormDetailPageViewModel.EditCommand));
+
+            return new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Children = { addButton, editSwitch, editButton }
+            };
+        }
+    }
+}

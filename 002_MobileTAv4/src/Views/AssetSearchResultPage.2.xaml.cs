@@ -1,0 +1,20 @@
+using CloudTAAPIv4.Models;
+using MobileTAv4.Resources;
+using MobileTAv4.ViewModel;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileTAv4.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AssetSearchResultPage : ContentPage
+    {
+        public AssetSearchResultPage()
+        {
+            // Builds the XAML tree; row taps invoke ClickedAssetCommannd on the page's
+            // BindingContext.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using MobileTAv4.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileTAv4.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AssetWriteOffListPage : ContentPage
+    {
+        public AssetWriteOffListPage()
+        {
+            // Sets no BindingContext; rows need AssetWriteOffs and AssetWriteOffSelectedCommand on
+            // it.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Android.Content;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace MobileTAv4.Droid.Renderers
+{
+    /// <summary>
+    /// Hides the vertical scrollbar of lists that use this renderer.
+    /// </summary>
+    public class RadioListViewRenderer : ListViewRenderer
+    {
+        Context _context;
+        public RadioListViewRenderer(Context context) : base(context)
+        {
+            _context = context;
+        }
+        protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+        {
+            base.OnElementChanged(e);
+            // Control is null until the native list exists, so the scrollbar is only hidden once
+            // it does.
+            if (Control != null)
+            {
+                Control.VerticalScrollBarEnabled = false;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Android.App;
+using Android.Provider;
+using Android.Views;
+
+namespace MobileTAv4.Droid.Services
+{
+    public class BrightnessService : MobileTAv4.Services.IBrightnessService
+    {
+        [Obsolete]
+        public float GetBrightness()
+        {
+            // Returns the raw integer system setting, usually 0–255. This is not the 0–1 window
+            // value that SetBrightness writes.
+            return Settings.System.GetInt(MainActivity.thisMainActivity.ContentResolver, "screen_brightness");
+        }
+
+        [Obsolete]
+        public void SetBrightness(float brightness)
+        {
+            // This changes only this window. Copying the current attributes keeps the other layout
+            // settings.
+            var window = ((Activity)Xamarin.Forms.Forms.Context).Window;
+            var attributes = new WindowManagerLayoutParams();
+            attributes.CopyFrom(window.Attributes);
+            attributes.ScreenBrightness = brightness;
+            window.Attributes = attributes;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace CloudTAAPIv4.Constant
+{
+    /// <summary>
+    /// Notify = 0 is the default.
+    /// </summary>
+    public enum NotificationType
+    {
+        Notify = 0,
+        Proceed = 1
+    }
+}

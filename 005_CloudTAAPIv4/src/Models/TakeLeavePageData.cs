@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace CloudTAAPIv4.Models
+{
+    /// <summary>
+    /// What the leave request screen loads.
+    /// </summary>
+    public class TakeLeavePageData
+    {
+
+        /// <summary>
+        /// รบร้องขอ การลา ต้องการ การอนุมัติ ก่อน หรือไม่
+        /// </summary>
+        public bool RequireApprove { get; set; }
+
+        /// <summary>
+        /// บริษัท ต้อง การอนุมัติ Leave ก่อน หรือไม่
+        /// </summary>
+        public bool UseHalfDayLeave { get; set; }
+
+
+        /// <summary>
+        /// ข้อมูล รายชื่อ ผู้อนุมัติ
+        /// </summary>
+        public List<OrganizationApproverMinimalViewDTO> Approvers { get; set; }
+    }
+}

@@ -1,5 +1,3 @@
-using MobileTAv4.API.APIData;
-using MobileTAv4.API.MobileTAService;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,3 @@
-using MobileTAv4.API.APIData;
-using MobileTAv4.API.MobileTAService;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -638,6 +636,15 @@ namespace MobileTAv4.API
         /// </summary>
         public string Fullname => firstName + " " + lastName;
         public string FullnameTH => firstNameTh + " " + lastNameTh;
+    }
+    /// <summary>
+    /// One organization of an employee with the role the employee holds in it.
+    /// </summary>
+    public class OrganizationRoleData
+    {
+        public string organizationCode { get; set; }
+        public string organizationName { get; set; }
+        public string role { get; set; }
     }
     public class EmployeePictureContainer
     {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web;
-using System.Web.Services;
 using CloudTAAPIv4.Models;
 
 namespace CloudTAAPIv4

@@ -1,13 +1,5 @@
 using CloudTAAPIv4.Models;
-using CloudTAAPIv4.Models.Automations;
-using CloudTAAPIv4.Models.DataCreator;
-using CloudTAAPIv4.Models.DockApp;
-using CloudTAAPIv4.Models.Kiosk;
-using CloudTAAPIv4.Models.Mobile;
 using CloudTAAPIv4.Models.Processes;
-using CloudTAAPIv4.Models.Statistics;
-using CloudTAAPIv4.Models.WorkingTime;
-using CloudTAAPIv4.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -210,7 +202,7 @@ namespace CloudTAAPIv4
 
             // Only this call and CallTaskApi expose bypassSSL. The other calls use the helper's
             // default.
-            return await CoreSingleResultListHttpRequestAsync<JobViewDTO>(HttpRequestMethod.Get, partPath, requestStr: null, isSiteHref: false, baseUrl: null, bypassSSL: bypassSSL);
+            return await CoreSingleResultListHttpRequestAsync<JobViewDTO>(HttpRequestMethod.Get, partPath, bypassSSL: bypassSSL);
         }
         #endregion
 

@@ -1,14 +1,10 @@
-using CloudTAAPIv4.Common;
 using CloudTAAPIv4.Constant;
-using CloudTAAPIv4.Logic;
-using CloudTAAPIv4.Methods;
 using CloudTAAPIv4.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static CloudTAAPIv4.Common.Common;
 
 
 namespace CloudTAAPIv4

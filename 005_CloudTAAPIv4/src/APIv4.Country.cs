@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CloudTAAPIv4.Helpers;
 using CloudTAAPIv4.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

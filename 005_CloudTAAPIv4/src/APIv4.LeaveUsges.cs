@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using CloudTAAPIv4.Helpers;
 using CloudTAAPIv4.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using CloudTAAPIv4.Helpers;
 using CloudTAAPIv4.Models;
 using Newtonsoft.Json;
 using System;

@@ -17,7 +17,7 @@ namespace CloudTAAPIv4
 {
     public partial class APIv4
     {
-        const string BASE_URI = "https://api.service.example/ta/api/";
+        static readonly string BASE_URI = Environment.GetEnvironmentVariable("CLOUDTA_API_BASE_URI") ?? "https://api.service.example/ta/api/";
 
         const string MEDIA_TYPE = "application/json";
 
@@ -68,13 +68,13 @@ namespace CloudTAAPIv4
             APIv4._CacheAuthenData.Token = expire_token;
         }
 
-        private static async Task<SingleResultDTO<T>> CoreSingleResultHttpRequestAsync<T>(HttpRequestMethod requestMethod, string extendedUri, string content = null, bool isSecondeRequest = false, List<HeaderDTO> headers = null, string baseUri = null, bool exceptToken = false, string fixToken = null, bool bypassSSL = false)
+        private static async Task<SingleResultDTO<T>> CoreSingleResultHttpRequestAsync<T>(HttpRequestMethod requestMethod, string endpointUrl, string JSONbody = null, bool isSecondeRequest = false, List<HeaderDTO> headers = null, string baseUrl = null, bool exceptToken = false, string fixToken = null, bool bypassSSL = false)
         {
             string responseString = "";
             try
             {
                 RequestResult requestRes;
-                requestRes = await CoreHttpClientRequest(requestMethod, extendedUri, content, headers, baseUri, exceptToken, fixToken, bypassSSL);
+                requestRes = await CoreHttpClientRequest(requestMethod, endpointUrl, JSONbody, headers, baseUrl, exceptToken, fixToken, bypassSSL);
                 responseString = requestRes.ContentString;
 
                 if (string.IsNullOrEmpty(responseString))
@@ -242,10 +242,10 @@ namespace CloudTAAPIv4
                         {
                             // Renew Token success.
                             APIv4._CacheAuthenData.Token = re_login_result.ResultData.accessToken;
-                            // The retry drops the caller's headers, baseUri, exceptToken and
+                            // The retry drops the caller's headers, baseUrl, exceptToken and
                             // bypassSSL and goes back to the defaults, so a retried request can
                             // differ from the first one in those settings.
-                            return await CoreSingleResultHttpRequestAsync<T>(requestMethod, extendedUri, content,
+                            return await CoreSingleResultHttpRequestAsync<T>(requestMethod, endpointUrl, JSONbody,
                                 true, null, null, false, null);
                         }
                         else
@@ -283,12 +283,12 @@ namespace CloudTAAPIv4
             }
         }
 
-        private static async Task<SingleResultListDTO<T>> CoreSingleResultListHttpRequestAsync<T>(HttpRequestMethod requestMethod, string extendedUri, string content = null, bool isSecondeRequest = false, List<HeaderDTO> headers = null, string baseUrl = null, bool exceptToken = false, string fixToken = null, bool bypassSSL = false)
+        private static async Task<SingleResultListDTO<T>> CoreSingleResultListHttpRequestAsync<T>(HttpRequestMethod requestMethod, string endpointUrl, string content = null, bool isSecondeRequest = false, List<HeaderDTO> headers = null, string baseUrl = null, bool exceptToken = false, string fixToken = null, bool bypassSSL = false)
         {
             string responseString = "";
             try
             {
-                RequestResult requestRes = await APIv4.CoreHttpClientRequest(requestMethod, extendedUri,
+                RequestResult requestRes = await APIv4.CoreHttpClientRequest(requestMethod, endpointUrl,
                     content, headers, baseUrl, exceptToken, fixToken, bypassSSL);
                 responseString = requestRes.ContentString;
 
@@ -401,7 +401,7 @@ namespace CloudTAAPIv4
                         {
                             // Renew Token success.
                             APIv4._CacheAuthenData.Token = re_login_result.ResultData.accessToken;
-                            return await CoreSingleResultListHttpRequestAsync<T>(requestMethod, extendedUri, content,
+                            return await CoreSingleResultListHttpRequestAsync<T>(requestMethod, endpointUrl, content,
                                 true, null, null, false, null);
                         }
                         else

@@ -27,6 +27,26 @@ namespace CloudTAAPIv4.Constant
         Face = 18,
         QRCode = 19,
         VirtualMeeting = 20,
-        WebClocking = 21
+        WebClocking = 21,
+        CheckIn = 22,
+        CheckOut = 23,
+        BreakIn = 24,
+        BreakOut = 25,
+        OTIn = 26,
+        OTOut = 27,
+        BackHome = 28,
+        BackHomeReimbursement = 29,
+        DinnerAllowance = 30,
+        DinnerAllowanceReimbursement = 31,
+        InStation = 32,
+        InStationReimbursement = 33,
+        OutStation = 34,
+        OutStationReimbursement = 35,
+        IdleTravel = 36,
+        Overtime = 37,
+        CheckInTemp = 38,
+        TempChecking = 39,
+        EmpTempReading = 40,
+        WIFI = Wifi, CLOCKING_GPS = GPS, GPSCheckInOut = GPS
     }
 }

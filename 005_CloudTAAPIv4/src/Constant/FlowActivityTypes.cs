@@ -8,6 +8,7 @@ namespace CloudTAAPIv4.Constant
         Submitted = 1,
         Approved = 2,
         Rejected = 3,
-        Canceled = 4
+        Canceled = 4,
+        Create = Submitted, Submit = Submitted, Approve = Approved, Complete = Approved, Accepted = Approved, Reject = Rejected, Cancel = Canceled
     }
 }

@@ -7,6 +7,7 @@ namespace CloudTAAPIv4.Constant
     {
         UNASSIGNED = 0,
         IN = 1,
-        OUT = 2
+        OUT = 2,
+        In = IN, Out = OUT, CLOCK_IN = IN, CLOCK_OUT = OUT
     }
 }

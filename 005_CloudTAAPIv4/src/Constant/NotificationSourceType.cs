@@ -11,6 +11,9 @@ namespace CloudTAAPIv4.Constant
         Signup = 3,
         MailConfirmation = 4,
         ResetPassword = 5,
-        Attendance = 6
+        Attendance = 6,
+        ProjectWorkItemStatus = 7,
+        ServiceRequestStatus = 8,
+        Announcement = System, ClockingTransaction = Clocking
     }
 }

@@ -6,6 +6,7 @@ namespace CloudTAAPIv4.Constant
     public enum NotificationType
     {
         Notify = 0,
-        Proceed = 1
+        Proceed = 1,
+        InformationOnly = Notify, Navigation = Proceed
     }
 }

@@ -9,6 +9,7 @@ namespace CloudTAAPIv4.Constant
         Integer = 2,
         Decimal = 3,
         String = 4,
-        Timezone = 5
+        Timezone = 5,
+        YesNo = Boolean, Number = Integer, MultiSelection = Decimal, SingleSelection = String
     }
 }

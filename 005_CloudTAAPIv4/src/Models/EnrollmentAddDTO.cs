@@ -1,4 +1,3 @@
-using System.ComponentModel.DataAnnotations;
 
 namespace CloudTAAPIv4.Models
 {

@@ -5,6 +5,21 @@ using System.Collections.Generic;
 namespace CloudTAAPIv4.Models
 {
     /// <summary>
+    /// A leave quota template as listed, without its per-leave-type rules.
+    /// </summary>
+    public class LeaveQuotaTemplateViewDTO
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+        public bool isDefault { get; set; }
+        public bool isActive { get; set; }
+        public DateTimeOffset createTime { get; set; }
+        public string createUser { get; set; }
+        public DateTimeOffset updateTime { get; set; }
+        public string updateUser { get; set; }
+    }
+
+    /// <summary>
     /// A leave quota template along with the quota rule for each leave type.
     /// </summary>
     public class LeaveQuotaTemplateViewWithDetailsDTO

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+namespace CloudTAAPIv4.Models
+{
+    /// <summary>
+    /// Creates an employee together with its user account. Dates are sent as formatted strings;
+    /// the picture is a Base64 string with its crop rectangle beside it.
+    /// </summary>
+    public class EmployeeCreateDTO
+    {
+        public string EmployeeId { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string LocalFirstName { get; set; }
+        public string LocalLastName { get; set; }
+        public byte Gender { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string ConfirmPassword { get; set; }
+        public string Email { get; set; }
+        public string TelephoneNo { get; set; }
+        public string MobileNo { get; set; }
+        public string StartWorkingDate { get; set; }
+        public string EndWorkingDate { get; set; }
+        public bool IsActive { get; set; }
+        public string LockoutEnd { get; set; }
+        public string Position { get; set; }
+        public string Picture { get; set; }
+        public int? X { get; set; }
+        public int? Y { get; set; }
+        public int? Width { get; set; }
+        public int? Height { get; set; }
+        public List<EmployeeOrganizationUpdateDTO> Organizations { get; set; }
+        public List<string> Roles { get; set; }
+        public bool updateRoles { get; set; }
+        public bool informUserByEmail { get; set; }
+        public string PreferLanguage { get; set; }
+        public string Remark { get; set; }
+    }
+}

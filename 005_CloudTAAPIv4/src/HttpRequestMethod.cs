@@ -9,6 +9,7 @@ namespace CloudTAAPIv4
         Get = 0,
         Post = 1,
         Put = 2,
-        Delete = 3
+        Delete = 3,
+        GET = Get, POST = Post
     }
 }

@@ -45,7 +45,7 @@ namespace MobileTAv4.Helpers
             // Empty text is left alone so the field can be cleared.
             if (entry != null && !string.IsNullOrEmpty(args.NewTextValue))
             {
-                if (args.NewTextValue.StartsWith('.'))
+                if (args.NewTextValue.StartsWith("."))
                 {
                     // Setting Text re-enters this handler with ".5" now "0.5", which then gets the
                     // digit and place limits.
@@ -78,7 +78,7 @@ namespace MobileTAv4.Helpers
                     // Keeps the dot whenever the input had one, so "12." stays editable; any text
                     // after a second dot is dropped, since only the first two split parts are
                     // used.
-                    string str = args.NewTextValue.Contains('.') ? $"{ipart}.{dpart}" : ipart;
+                    string str = args.NewTextValue.Contains(".") ? $"{ipart}.{dpart}" : ipart;
                     // Assigning Text raises TextChanged again; skipping identical text keeps the
                     // handler from recursing endlessly.
                     if (str != entry.Text)

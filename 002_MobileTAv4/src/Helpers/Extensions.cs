@@ -177,6 +177,14 @@ namespace MobileTAv4.Helpers
             return input.ToString("yyyy-MM-dd HH:mm:ss.fffffff", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Seconds since 1970-01-01 UTC; a time of unspecified kind counts as local time.
+        /// </summary>
+        public static long ToUnixTimeSeconds(this DateTime input)
+        {
+            return new DateTimeOffset(input).ToUnixTimeSeconds();
+        }
+
         public static string ToDateTimeOffsetFormat(this DateTimeOffset? input)
         {
             if (input == null)

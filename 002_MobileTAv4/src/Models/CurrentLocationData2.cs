@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using CloudTAAPIv4.Models;
-using MobileTAv4.Services.LocationManager2;
+using static MobileTAv4.Services.LocationManager2;
 
 namespace MobileTAv4.Models
 {

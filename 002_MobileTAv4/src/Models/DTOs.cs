@@ -8,7 +8,6 @@ using MobileTAv4.Resources;
 using System.Linq;
 using System.Globalization;
 using Xamarin.CommunityToolkit.Helpers;
-using ThaiEncoding;
 
 namespace MobileTAv4.Models
 {
@@ -445,81 +444,6 @@ namespace MobileTAv4.Models
                 _enabled = value;
                 OnPropertyChanged(nameof(Enabled));
             }
-        }
-    }
-
-    public class RequestHistoryDataItem
-    {
-        public Color SetColor { get; set; }
-        public string EntryType { get; set; }
-        public string ApproveDate { get; set; }
-        public string ApproveBy { get; set; }
-        public string RequestTo { get; set; }
-        public string RequestName { get; set; }
-        public string RequestDate { get; set; }
-        public string Icon { get; set; }
-        public ImageSource ImageMember { get; set; }
-        public string Position { get; set; }
-        public string LeaveType { get; set; }
-        public string RequestStatus { get; set; }
-        public string RequestStartDate { get; set; }
-        public string DisplayDate { get; set; }
-        public string DisplayTime { get; set; }
-        public string RequestEndDate { get; set; }
-        public string EntryDate { get; set; }
-        public String InOutType { get; set; }
-        public bool IncludeHoliday { get; set; }
-        public string ProjectCode { get; set; }
-        public string ProjectName { get; set; }
-        public string OnsiteLocation { get; set; }
-
-        public string Detail { get; set; }
-        public ImageSource ImageTakeLeave { get; set; }
-
-        public string DisplayRequestStartDate
-        {
-            get
-            {
-                DateTime ret;
-                // Parsing with en-US only checks that the text is a date; the parsed value is
-                // discarded and the raw string is formatted. Null or unparsable text returns the
-                // literal pattern "dd/MM/yyyy".
-                if (DateTime.TryParse(RequestStartDate, new CultureInfo("en-US"), DateTimeStyles.None, out ret))
-                {
-                    return RequestStartDate.ToDateFormat();
-                }
-                else
-                {
-                    return "dd/MM/yyyy";
-                }
-            }
-        }
-
-        /// <summary>
-        /// Formats RequestDate as a date, with the same en-US check and placeholder as above.
-        /// </summary>
-        public string DisplayRequestTime
-        {
-            get
-            {
-                DateTime ret;
-                if (DateTime.TryParse(RequestDate, new CultureInfo("en-US"), DateTimeStyles.None, out ret))
-                {
-                    return RequestDate.ToDateFormat();
-                }
-                else
-                {
-                    return "dd/MM/yyyy";
-                }
-            }
-        }
-
-        public string DisplayTitle { get; set; }
-
-        public EmployeeHistoryViewModel selectedItem
-        {
-            get;
-            set;
         }
     }
 

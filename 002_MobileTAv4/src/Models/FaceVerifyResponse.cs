@@ -16,25 +16,6 @@ namespace MobileTAv4.Models
     }
 
 
-    public class FaceVerifyResult
-    {
-        private bool isIdentical { get; set; }
-
-        public double confidence { get; set; }
-                
-        /// <summary>
-        /// The threshold is inclusive: a confidence exactly equal to AcceptedConfidence counts as a
-        /// match.
-        /// </summary>
-        public bool IsIdentical()
-        {
-            if (confidence >= FaceDetectorService.AcceptedConfidence)
-                return true;
-
-            return false;
-        }
-    }
-
     /// <summary>
     /// Error body of the face service, as {"error": {"code", "message"}}.
     /// </summary>

@@ -1,16 +1,6 @@
 namespace MobileTAv4.Models
 {
     /// <summary>
-    /// The default value is Pdf (0), so a new FileResultData reports Pdf until ResultType is set.
-    /// Unknown is -1.
-    /// </summary>
-    public enum FileResultType
-    {
-        Pdf = 0,
-        Image = 1,
-        Unknown = -1
-    }
-    /// <summary>
     /// encapulate the file picker result
     /// </summary>
     public class FileResultData

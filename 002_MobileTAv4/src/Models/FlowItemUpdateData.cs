@@ -1,3 +1,4 @@
+using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
 using MobileTAv4.ViewModels;
 using System;

@@ -38,6 +38,14 @@ namespace MobileTAv4.Resources
 
         public string Text { get; set; }
 
+        /// <summary>
+        /// The text of the key in the app's current language, as the markup gives it.
+        /// </summary>
+        public static string Get(string key)
+        {
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
+        }
+
         public object ProvideValue(IServiceProvider serviceProvider)
         {
 

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using MobileTAv4.API;
+using MobileTAv4.Models;
 using MobileTAv4.Resources.Language;
 using Newtonsoft.Json;
 
@@ -14,7 +15,7 @@ namespace MobileTAv4.Services {
     public class AzureFaceService {
         private string SubscriptionKey = "<AZURE_FACE_SUBSCRIPTION_KEY>";
 
-        private string UriBase = "https://southeastasia.api.cognitive.microsoft.com/face/v1.0";
+        private string UriBase = Environment.GetEnvironmentVariable("AZURE_FACE_BASE_URI") ?? "https://southeastasia.api.cognitive.microsoft.com/face/v1.0";
 
         internal static double AcceptedConfidence = 0.7;
 

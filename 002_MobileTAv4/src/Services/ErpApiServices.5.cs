@@ -80,8 +80,11 @@ namespace MobileTAv4.Services
         /// <param name="requestBody"></param>
         /// <param name="useToken"></param>
         /// <returns></returns>
-        private static async Task<HttpResponseMessage> CoreRequestAsync(HttpRequestMethod requestMethod, string path, object requestBody = null, Dictionary<string,string> requestHeader = null, bool useToken = true, bool bypassSSL = false, bool isReAuthen = false)
+        private static async Task<HttpResponseMessage> CoreRequestAsync(HttpRequestMethod requestMethod, string path, object requestBody = null, Dictionary<string,string> requestHeader = null, bool useToken = true, bool bypassSSL = false, bool isReAuthen = false, object body = null, bool needCheckToken = true, bool isAccessToken = true, bool isRefreshToken = false)
         {
+            // Callers also name the body `body:` and the token options needCheckToken / isAccessToken
+            // (send the token) and isRefreshToken (no re-login on 401).
+            requestBody = requestBody ?? body; useToken = useToken && needCheckToken && isAccessToken; isReAuthen = isReAuthen || isRefreshToken;
             // A new client is built for every call, including the retry. Per-call headers and the
             // token never carry over from one request to the next.
             var client = CreateClient(useToken, bypassSSL);

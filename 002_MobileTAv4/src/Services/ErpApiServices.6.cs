@@ -5,17 +5,12 @@ using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net;
 using MobileTAv4.Models;
-using static MobileTAv4.Config.Utils;
 using Xamarin.Essentials;
 using MobileTAv4.Models.CyraRo;
 using Xamarin.Forms;
 using System.Collections.Generic;
 
-using static MobileTAv4.Models.Patent;
-using static MobileTAv4.Models.Patent.ClaimCases;
 using CloudTAAPIv4;
-using MobileTAv4.Config.CloudTAAPI;
-using ThaiEncoding;
 
 namespace MobileTAv4.Services
 {

@@ -7,14 +7,11 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using MobileTAv4.Models.CyraRo;
 using CloudTAAPIv4;
-using static CloudTAAPIv4.CloudTAAPI;
 using MobileTAv4.Models;
 using Xamarin.Forms;
 using XLabs.Ioc;
-using XLabs.Platform.Services.Geolocation;
 using Xamarin.Essentials;
 using Geolocator = Xamarin.Essentials.Geolocation;
-using WeatherAPP;
 
 namespace MobileTAv4.Services
 {

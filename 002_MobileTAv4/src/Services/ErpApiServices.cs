@@ -20,8 +20,8 @@ namespace MobileTAv4.Services {
 
         const string _erpUserKey = "ERP_USER";
 
-        const string _prodBaseUrl = "https://erp.example/erpapi/";
-        const string _devBaseUrl = "http://dev.example/ErpApi/";
+        static string _prodBaseUrl => Environment.GetEnvironmentVariable("ERP_API_PROD_BASE_URL") ?? "https://erp.example/erpapi/";
+        static string _devBaseUrl => Environment.GetEnvironmentVariable("ERP_API_DEV_BASE_URL") ?? "http://dev.example/ErpApi/";
 
         /// <summary>
         /// Evaluated on every access, so changing App.IsTestERPUser switches every later request

@@ -1,4 +1,4 @@
-using MobileTAv4.Models.Custom;
+using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using Newtonsoft.Json;
 using System;
@@ -25,7 +25,7 @@ namespace MobileTAv4.Services
 
         HttpClient client;
         string SubscriptionKey = "YOUR_FACE_API_SUBSCRIPTION_KEY";
-        string UriBase = "https://southeastasia.api.cognitive.microsoft.com/face/v1.0";
+        string UriBase = Environment.GetEnvironmentVariable("AZURE_FACE_BASE_URI") ?? "https://southeastasia.api.cognitive.microsoft.com/face/v1.0";
 
         /// <summary>
         /// Empty endpoint or key keep the field defaults. One trailing slash is trimmed so

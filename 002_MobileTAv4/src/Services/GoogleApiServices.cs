@@ -15,6 +15,7 @@ namespace MobileTAv4.Services
     public static class GoogleApiServices
     {
         private const string GooglePlacesApiKey = "YOUR_GOOGLE_API_KEY";
+        private static string GoogleMapsApiBaseUri => Environment.GetEnvironmentVariable("GOOGLE_MAPS_API_BASE_URI") ?? "https://maps.googleapis.com/maps/api/";
 
         public static int countGeo = 0;
         public static int countTimezone = 0;
@@ -32,7 +33,7 @@ namespace MobileTAv4.Services
             // Coordinates are formatted with the invariant culture so the decimal separator is
             // always a dot; under a device culture such as one using commas, 13,75 would turn the
             // latlng pair into four numbers.
-            var url = $"https://maps.googleapis.com/maps/api/geocode/json?key={key}&latlng={pos.Latitude.ToString(CultureInfo.InvariantCulture) + "," + pos.Longitude.ToString(CultureInfo.InvariantCulture) }&language={lang}";
+            var url = $"{GoogleMapsApiBaseUri}geocode/json?key={key}&latlng={pos.Latitude.ToString(CultureInfo.InvariantCulture) + "," + pos.Longitude.ToString(CultureInfo.InvariantCulture) }&language={lang}";
 
             var client = new HttpClient();
             var request = new HttpRequestMessage(HttpMethod.Get, url);
@@ -65,7 +66,7 @@ namespace MobileTAv4.Services
                 key = App.GoogleApiKey;
             }
 
-            var url = $"https://maps.googleapis.com/maps/api/geocode/json?key={key}&latlng={lat.ToString(CultureInfo.InvariantCulture) + "," + lng.ToString(CultureInfo.InvariantCulture)}&language={lang}";
+            var url = $"{GoogleMapsApiBaseUri}geocode/json?key={key}&latlng={lat.ToString(CultureInfo.InvariantCulture) + "," + lng.ToString(CultureInfo.InvariantCulture)}&language={lang}";
 
             var client = new HttpClient();
             var request = new HttpRequestMessage(HttpMethod.Get, url);
@@ -105,7 +106,7 @@ namespace MobileTAv4.Services
 
                 // lat, lon and timestamp are inserted as given, so callers must pass dot-decimal
                 // coordinates and a timestamp already in the form the service accepts.
-                var url = $"https://maps.googleapis.com/maps/api/timezone/json?key={key}&location={lat}" + "," + $"{lon}&timestamp={timestamp}";
+                var url = $"{GoogleMapsApiBaseUri}timezone/json?key={key}&location={lat}" + "," + $"{lon}&timestamp={timestamp}";
 
                 var client = new HttpClient();
                 var request = new HttpRequestMessage(HttpMethod.Get, url);

@@ -1,5 +1,4 @@
 using MobileTAv4.API;
-using MobileTAv4.Behaviors;
 using MobileTAv4.Helpers;
 using MobileTAv4.Resources.Language;
 using System;

@@ -317,10 +317,10 @@ namespace MobileTAv4.ViewModels
                             this.IsLoading = false;
                             return;
                         }
-                        CheckCount = responseTeamMember.Data.Count;
+                        CheckCount = ((List<ApprovalData>)responseTeamMember.Data).Count;
                         
 
-                        foreach (var item in responseTeamMember.Data)
+                        foreach (var item in (List<ApprovalData>)responseTeamMember.Data)
                         {
                             displayStartDate = string.Empty;
                             displayEndDate = string.Empty;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using MobileTAv4.Controls;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;

@@ -8,7 +8,6 @@ using System.Net.Http;
 using System.Windows.Input;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Services;
-using MobileTAv4.Services.Interface;
 using MobileTAv4.Resources;
 using MobileTAv4.Views;
 using Xamarin.Forms;

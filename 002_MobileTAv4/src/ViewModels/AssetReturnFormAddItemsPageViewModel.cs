@@ -154,10 +154,10 @@ namespace MobileTAv4.ViewModels
 
 
             ErpApiResult<List<ERPAsset>>  _loaded = await ErpApiServices.GetAssetListForReturnFormAsync(
-                assetCode: AssetCode,
-                assetNumberGFMIS: codeOnly ? null : AssetNumberGFMIS,
-                organizationId: _returnForm?.TransferType == null ? (int?)null : (_returnForm?.TransferType == "I" ? _returnForm?.SourceOrganizationId : (int?) ErpApiServices.User.OrganizationId),
-                returnformId : _returnForm.Id);
+                AssetCode: AssetCode,
+                AssetNumberGFMIS: codeOnly ? null : AssetNumberGFMIS,
+                OrganizationId: _returnForm?.TransferType == null ? (int?)null : (_returnForm?.TransferType == "I" ? _returnForm?.SourceOrganizationId : (int?) ErpApiServices.User.OrganizationId),
+                AssetChangeFormId : _returnForm.Id);
 
             IsLoading = false;
             

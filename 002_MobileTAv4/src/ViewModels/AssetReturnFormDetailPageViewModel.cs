@@ -1,5 +1,3 @@
-using CloudTAAPIv4.Enum.ERP;
-using MobileTAv4.Controls;
 using MobileTAv4.Models;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;

@@ -526,8 +526,8 @@ namespace MobileTAv4.ViewModels {
             IsLoading = true;
             // An unset transfer type or status is sent as an empty string, while unset
             // organizations and dates are sent as null.
-            var result = await ErpApiServices.GetAssetReturnFormListAsync(transferType: SelectTransferType?.Value ?? "", status: SelectStatus?.Value ?? "",
-                sourceOrg: SelectSourceOrganization?.Id, targetOrg: SelectTargetOrganization?.Id, transferDateFrom: TransferDateFromFilter, transferDateTo: TransferDateToFilter);
+            var result = await ErpApiServices.GetAssetReturnFormListAsync(TransferType: SelectTransferType?.Value ?? "", Status: SelectStatus?.Value ?? "",
+                SourceOrganizationId: SelectSourceOrganization?.Id, TargetOrganization: SelectTargetOrganization?.Id, TransferDateFrom: TransferDateFromFilter, TransferDateTo: TransferDateToFilter);
             // IsLoading is cleared before the result is checked, so a new search can start as soon
             // as the call returns.
             IsLoading = false;

@@ -1,8 +1,6 @@
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
-using MobileTAv4.Service.Util;
 using MobileTAv4.Services;
-using MobileTAv4.ViewModels.Assets;
 using MobileTAv4.Views;
 using Newtonsoft.Json;
 using System;

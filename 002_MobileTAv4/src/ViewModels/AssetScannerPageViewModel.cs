@@ -2,6 +2,7 @@ using MobileTAv4.CustomCamera;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
+using MobileTAv4.Views;
 using MobileTAv4.Views.CustomCamera;
 using System;
 using System.Linq;

@@ -1,4 +1,3 @@
-using CloudTAAPIv4.Helper;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;

@@ -558,15 +558,15 @@ namespace MobileTAv4.ViewModels
             // A new document is always sent with status "N" and the matching localised status
             // name.
             var result = await ErpApiServices.AddAssetWriteOffAsync(
-                code: Code,
-                writeOffDate: WriteOffDate.Value,
-                status: "N",
-                statusName: AppResource.AssetWriteOffN,
-                type: _selecedType,
-                typeName: GetSelectedTypeName,
-                referenceDocument: RefDocument,
-                referenceDate: RefDate,
-                description: Description);
+                Code: Code,
+                WriteOffDate: WriteOffDate.Value,
+                Status: "N",
+                StatusName: AppResource.AssetWriteOffN,
+                Type: _selecedType,
+                TypeName: GetSelectedTypeName,
+                ReferenceDocument: RefDocument,
+                ReferenceDate: RefDate,
+                Description: Description);
 
             IsLoading = false;
 
@@ -610,16 +610,16 @@ namespace MobileTAv4.ViewModels
 
             // _writeOff is non-null here because SaveCommand checks it before calling.
             var result = await ErpApiServices.UpdateAssetWriteOffAsync(
-                id: _writeOff.Id,
-                code: Code,
-                writeOffDate: WriteOffDate.Value,
-                status: _writeOff?.Status,
-                statusName: _writeOff?.StatusName,
-                type: _selecedType,
-                typeName: GetSelectedTypeName,
-                referenceDocument: RefDocument,
-                referenceDate: RefDate,
-                description: Description);
+                Id: _writeOff.Id,
+                Code: Code,
+                WriteOffDate: WriteOffDate.Value,
+                Status: _writeOff?.Status,
+                StatusName: _writeOff?.StatusName,
+                Type: _selecedType,
+                TypeName: GetSelectedTypeName,
+                ReferenceDocument: RefDocument,
+                ReferenceDate: RefDate,
+                Description: Description);
 
             IsLoading = false;
 

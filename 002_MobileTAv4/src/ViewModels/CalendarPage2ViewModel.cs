@@ -630,7 +630,7 @@ namespace MobileTAv4.ViewModels
         /// Pull-to-refresh for the selected day only: one calendar day plus that day's attendance.
         /// Unlike GetCalendarData, it updates CalendarDictionary in place.
         /// </summary>
-        private async Task RefreshCalendar(DateTime refreshDate)
+        protected async Task RefreshCalendar(DateTime refreshDate)
         {
             string selectedFormat = refreshDate.ToString("yyyyMMdd", new CultureInfo("en-US"));
 

@@ -6,7 +6,6 @@ using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Services;
 using MobileTAv4.Resources;
 using MobileTAv4.Views;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace MobileTAv4.ViewModels
 {

@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
-using XLabs.Platform.Services;
 
 namespace MobileTAv4.ViewModels
 {

@@ -1,4 +1,3 @@
-using MobileTAv4.Fonts;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
@@ -14,7 +13,6 @@ using Xamarin.Forms;
 using CloudTAAPIv4;
 using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
-using static CloudTAAPIv4.PATHCONS;
 
 namespace MobileTAv4.ViewModels
 {

@@ -306,9 +306,9 @@ namespace MobileTAv4.ViewModels
                         }
                         else
                         {
-                            CheckCount = responseTeamMember.Data.Count;
+                            CheckCount = ((List<ApprovalData>)responseTeamMember.Data).Count;
 
-                            foreach (var item in responseTeamMember.Data)
+                            foreach (var item in (List<ApprovalData>)responseTeamMember.Data)
                             {
                                 displayStartDate = string.Empty;
                                 displayEndDate = string.Empty;

@@ -1,5 +1,4 @@
 using MobileTAv4.Resources;
-using MobileTAv4.Services.Repository;
 using MobileTAv4.Views;
 using PanCardView.EventArgs;
 using Xamarin.CommunityToolkit.Effects;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using Plugin.Connectivity;
 using Plugin.DeviceInfo;
 using Plugin.FirebasePushNotification;
 

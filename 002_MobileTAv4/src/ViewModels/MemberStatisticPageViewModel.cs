@@ -432,18 +432,14 @@ namespace MobileTAv4.ViewModels
                 // 2 late, 4 onsite, 5 leave, 6 absent.
                 SingleResultDTO<OrganizationStatisticsViewDTO> statsResult = await APIv4.GetOrganizationStatistic(SelectedDate.Date, App.UserProfile.employeeId, "0,1,2,3,4,5,6", true);
                 SingleResultListDTO<EmployeeWorkingTimeStatusView> workingTimeResult = await APIv4.GetWorkingTimeMembers(
-                    searchDate: (SelectedDate.Date == DateTime.Now.Date) ? (DateTime?)null : SelectedDate.Date,
-                    loadEmployeeIdList: App.UserProfile.employeeId,
-                    unSubmit: null,
-                    deviation: null,
-                    faceRecog: null,
-                    onTime: CurrentFilter.Text == AppResource.OnTime ? (bool?)true : null,
+                    date: (SelectedDate.Date == DateTime.Now.Date) ? (DateTime?)null : SelectedDate.Date,
+                    leaderId: App.UserProfile.employeeId,
+                    ontime: CurrentFilter.Text == AppResource.OnTime ? (bool?)true : null,
                     late: CurrentFilter.Text == AppResource.Late ? (bool?)true : null,
                     leave: CurrentFilter.Text == AppResource.Leave ? (bool?)true : null,
                     onsite: CurrentFilter.Text == AppResource.Onsite ? (bool?)true : null,
                     absent: CurrentFilter.Text == AppResource.Absent ? (bool?)true : null,
-                    holiday: null,
-                    viewOnly: true);
+                    dayOff: null);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -1,14 +1,9 @@
 using MobileTAv4.API;
 using MobileTAv4.Models;
-using MobileTAv4.Models.API;
-using MobileTAv4.Models.Support;
-using MobileTAv4.Repository.Setting;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
-using MobileTAv4.ViewModels.AOT;
-using MobileTAv4.ViewModels.CommonSearchScreen;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using MobileTAv4.Resources.Language;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -409,6 +404,11 @@ namespace MobileTAv4.Views
             #endregion
 
             Content = absLayout;
+        }
+
+        public void CleanupPage()
+        {
+            System.GC.Collect();
         }
     }
 }

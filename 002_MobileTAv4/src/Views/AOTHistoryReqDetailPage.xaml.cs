@@ -1,7 +1,6 @@
 using MobileTAv4.API;
-using MobileTAv4.Resources.Dictionaries;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
+using MobileTAv4.Resources.Language;
 using MobileTAv4.ViewModels;
 using System;
 using System.Linq;

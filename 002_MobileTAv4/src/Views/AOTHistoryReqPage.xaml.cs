@@ -4,7 +4,6 @@ using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
 using System;
 using System.Globalization;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static Xamarin.Forms.Button;
@@ -22,6 +21,12 @@ namespace MobileTAv4.Views
         private bool _IsInitial;
         private bool _IsCancelAction;
         private AOTHistoryReqPageViewModel _vm;
+
+        public AOTHistoryReqPage()
+        {
+            InitializeComponent();
+            BindingContext = _vm = new AOTHistoryReqPageViewModel();
+        }
 
         private void TapCloseStartDate_Tapped(object sender, EventArgs e)
         {

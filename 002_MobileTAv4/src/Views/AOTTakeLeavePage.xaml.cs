@@ -1,5 +1,4 @@
 using System;
-using ZXing.Net.Mobile.Forms;
 using Xamarin.Forms;
 using System.IO.Compression;
 using MobileTAv4.Helpers;
@@ -111,6 +110,10 @@ namespace MobileTAv4.Views
             });
         }
 
+        public void CleanupPage()
+        {
+            System.GC.Collect();
+        }
     }
 
 }

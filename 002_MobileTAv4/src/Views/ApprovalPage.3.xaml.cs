@@ -1,8 +1,7 @@
 using System;
 using System.Runtime;
-using MobileTAv4.Data.Mobile;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
+using MobileTAv4.Resources.Language;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -211,7 +210,7 @@ namespace MobileTAv4.Views
         }
 
         // Public Methods
-        void IMemoryCleaner.Dispose()
+        void IMemoryCleaner.CleanupPage()
         {
             // This is an explicit interface member, so it can only be reached through an
             // IMemoryCleaner reference.

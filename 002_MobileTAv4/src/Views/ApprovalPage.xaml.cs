@@ -3,11 +3,10 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MobileTAv4.ViewModel;
 using MobileTAv4.API;
 using MobileTAv4.Services;
-using MobileTAv4.Resources.Language;
 
+using MobileTAv4.Resources.Language;
 namespace MobileTAv4.Views
 {
     public partial class ApprovalPage : ContentPage, IMemoryCleaner

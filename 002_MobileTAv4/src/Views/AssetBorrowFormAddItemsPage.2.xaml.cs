@@ -15,7 +15,7 @@ namespace MobileTAv4.Views
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var filterToolbarItem = new IconToolbarItem();
             filterToolbarItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -110,14 +110,7 @@ namespace MobileTAv4.Views
             assetListView.SetBinding(ListView.ItemsSourceProperty, "AssetList");
             assetListView.ItemAppearing += ListView_ItemAppearing;
 
-            var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new AssetItemTemplate
-            {
-                parentValues = new object[] { itemTemplate, assetListView, listGrid, abs_layout, this },
-                root = this
-            };
-            ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
-            assetListView.ItemTemplate = itemTemplate;
+            assetListView.ItemTemplate = CreateErpAssetSelectorTemplate();
             listGrid.Children.Add(assetListView);
 
             var addButtonGrid = new Grid

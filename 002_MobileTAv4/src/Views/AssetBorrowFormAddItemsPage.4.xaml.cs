@@ -6,33 +6,11 @@ using Xamarin.Forms.Xaml;
 using MobileTAv4.ViewModels;
 using MobileTAv4.Services;
 using MobileTAv4.Resources;
-using XLabs.Ioc;
-using MobileTAv4.Templates;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetBorrowFormAddItemsPage : ContentPage
     {
-        public AssetBorrowFormAddItemsPage()
-        {
-            InitializeComponent();
-
-            // The view model gets a reference to this page only on Android; on other platforms
-            // AppPage keeps whatever value it already had.
-            if (Device.RuntimePlatform == Device.Android)
-            {
-                (this.BindingContext as AssetBorrowFormViewModel).AppPage = this;
-            }
-
-            // Builds each template in the back button's resources once up front, so a faulty
-            // template throws during page construction rather than on first use.
-            foreach (DataTemplate dt in this.btnBack.Resources.Values)
-            {
-                dt.CreateContent();
-            }
-        }
-
         /// <summary>
         /// Builds one list row: the code and the brand/spec on two auto-height rows in a star-width
         /// column, with the tick box spanning both rows in an auto-width column to the right.
@@ -149,62 +127,6 @@ namespace MobileTAv4.Views
                     View = itemLayout
                 };
             });
-        }
-
-        /// <summary>
-        /// Is async void, so the await below does not hold up the code that raised the event.
-        /// </summary>
-        private async void DataTemplateCell_Completed(object sender, System.EventArgs e)
-        {
-            var dataTemplateCell = sender as DataTemplateCell;
-
-            // Throws if the sender is not a DataTemplateCell or its binding context is not an
-            // ERPAssetSelector; the cast result is not checked, so the exception is caught only
-            // inside VoidSelectERPCommand, not here.
-            await this.VoidSelectERPCommand((dataTemplateCell.BindingContext as Models.CyraRo.ERPAssetSelector).ERPAsset);
-        }
-
-        private async Task VoidSelectERPCommand(object param)
-        {
-            try
-            {
-                Models.CyraRo.ERPAsset erpAsset = param as Models.CyraRo.ERPAsset;
-                AssetBorrowFormViewModel assetBorrowFormViewModel = (this.BindingContext as AssetBorrowFormViewModel);
-
-                if (erpAsset != null)
-                {
-                    // Runs for every non-null asset, before the code and spec checks, so the tick
-                    // is felt even when no alert follows.
-                    App.globalMethods.VibrateTick(); // vibrate tick even user select case but this case is in searching.
-
-                    /// check all is contain erpAsset.code or ERPAsset.assetSpecBrandDisplay
-                    if (erpAsset.code != null && erpAsset?.assetSpecBrandDisplay != null)
-                    {
-                        // An entry counts as a duplicate when any selected row shares either the
-                        // code or the brand/spec text, so two different assets with the same brand
-                        // and spec text also trigger the warning.
-                        if ((assetBorrowFormViewModel.ERPAssetSelectorList.Where(Item => Item.ERPAsset.code == erpAsset.code || Item.ERPAsset.assetSpecBrandDisplay == erpAsset.assetSpecBrandDisplay).ToList<Models.CyraRo.ERPAssetSelector>()).Any(Item => Item.IsSelected == true))
-                        {
-                            // The flag is set on SelectedErpAssetSelector, not on the row matched
-                            // by the query above, so this relies on the view model keeping that
-                            // property pointed at the tapped row.
-                            assetBorrowFormViewModel.SelectedErpAssetSelector.IsSelected = true;
-                            await App.globalMethods.DisplayAlertTranslate("assetisduplicatetolistalready", ResolveUtils.GetImageSource("asset"), Constants.Ruby);
-                        }
-                        else
-                        {
-                            assetBorrowFormViewModel.SelectedErpAssetSelector.IsSelected = false;
-                            await App.globalMethods.DisplayAlertTranslate("assetisavaliableincompletedlist", ResolveUtils.GetImageSource("asset"), Constants.PixelBlue);
-                        }
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                // Every failure here is only logged, never rethrown, which matters because the
-                // caller is async void and could not catch it.
-                App.globalMethods.AddExceptionToLog("VoidSelectERPCommand " + ex.ToString(), (this.BindingContext as AssetBorrowFormViewModel).ServiceLogs);
-            }
         }
     }
 }

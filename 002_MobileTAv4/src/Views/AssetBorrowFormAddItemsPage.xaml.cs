@@ -9,6 +9,12 @@ namespace MobileTAv4.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetBorrowFormAddItemsPage : ContentPage
     {
+        AssetBorrowFormAddItemsPage contentPage;
+        AbsoluteLayout abs_layout;
+        ActivityIndicator loading;
+        ContentView loading_layout;
+        Grid filter;
+
         AssetBorrowFormAddItemsPageViewModel _vm;
         public event EventHandler OnAssetAdded;
         public AssetBorrowFormAddItemsPage(ERPAssetBorrowForm borrowForm)

@@ -5,7 +5,6 @@ namespace MobileTAv4.Views
   using Xamarin.Forms.Xaml;
   using MobileTAv4.ViewModels;
 
-  [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetBorrowFormDetailPage : ContentPage
     {
       /// <summary>

@@ -19,6 +19,7 @@ namespace MobileTAv4.Views
             // Raising the loading overlay puts it above the other children of absLayout so it
             // covers the form.
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetBorrowFormDetailPageViewModel();
             _vm.OnPushPage += _vm_OnPushPage;
@@ -32,6 +33,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetBorrowFormDetailPageViewModel(assetBorrowForm, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -43,6 +45,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetBorrowFormDetailPageViewModel(assetBorrowFormId, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -68,8 +71,12 @@ namespace MobileTAv4.Views
             Navigation?.PushAsync(e);
         }
 
-
-
-
+        // The form's sections are built in code (the Build*/Create* pieces) into their places in the XAML.
+        void BuildSections()
+        {
+            transfer_section.Children.Add(BuildTransferSection());
+            borrow_section.Children.Add(BuildBorrowSection());
+            approval_section.Children.Add(CreateApprovalSection());
+        }
     }
 }

@@ -5,10 +5,7 @@ using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
 using MobileTAv4.ViewModels;
 using MobileTAv4.Resources;
-using Xamarin.CommunityToolkit.Extensions;
 using MobileTAv4.Models;
-using CloudTAAPIv4.Enumerations;
-using CloudTAAPIv4.Models.AssetBorrowForms;
 
 namespace MobileTAv4.Views
 {
@@ -71,7 +68,7 @@ namespace MobileTAv4.Views
             listScrollView.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsFilter", converter: (IValueConverter)GetStaticResource("boolInvert")));
             var itemsLayout = new StackLayout { Padding = 0, Spacing = 0 };
             itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("AssetBorrowFormLists"));
-            BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(LoadItemTemplate));
+            BindableLayout.SetItemTemplate(itemsLayout, LoadDataTemplate());
             listScrollView.Content = itemsLayout;
             absLayout.Children.Add(listScrollView);
 

@@ -5,7 +5,6 @@ using MobileTAv4.Resources;
 
 namespace MobileTAv4.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AssetBorrowFormListPage : ContentPage
 	{
 	    /// <summary>
@@ -66,7 +65,7 @@ namespace MobileTAv4.Views
                 // Fixed caption, a space, then the bound value; only the last span is bound, so
                 // the caption stays when Code is null or empty.
                 var borrowCode = new FormattedString();
-                borrowCode.Spans.Add(new Span { Text = Translate.Borrow_Code });
+                borrowCode.Spans.Add(new Span { Text = Translate("Borrow_Code") });
                 borrowCode.Spans.Add(new Span { Text = " " });
                 var codeSpan = new Span();
                 codeSpan.SetBinding(Span.TextProperty, new Binding("Code"));
@@ -87,7 +86,7 @@ namespace MobileTAv4.Views
                 borrowTransferDateLabel.SetValue(Grid.RowProperty, 1);
                 borrowTransferDateLabel.SetValue(Grid.ColumnProperty, 0);
                 var transferDate = new FormattedString();
-                transferDate.Spans.Add(new Span { Text = Translate.Borrow_TransferDate });
+                transferDate.Spans.Add(new Span { Text = Translate("Borrow_TransferDate") });
                 transferDate.Spans.Add(new Span { Text = " " });
                 var transferDateSpan = new Span();
                 transferDateSpan.SetBinding(Span.TextProperty, new Binding("DisplayTransferDate"));

@@ -7,6 +7,11 @@ namespace MobileTAv4.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetBorrowFormListPage : ContentPage
     {
+        AssetBorrowFormListPage contentPage;
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+        Grid filter;
+
         AssetBorrowFormListPageViewModel _vm;
         public AssetBorrowFormListPage(bool readOnly = false)
         {

@@ -29,7 +29,7 @@ namespace MobileTAv4.Views
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var filterToolbarItem = new IconToolbarItem();
             filterToolbarItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -127,10 +127,7 @@ namespace MobileTAv4.Views
             assetListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "AssetList");
             assetListView.ItemAppearing += ListView_ItemAppearing;
 
-            var templateLoader = new AssetItemTemplate { root = this };
-            var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { itemTemplate, assetListView, listGrid, abs_layout, this };
-            assetListView.ItemTemplate = itemTemplate;
+            assetListView.ItemTemplate = CreateAssetItemTemplate();
             listGrid.Children.Add(assetListView);
 
             var addButtonGrid = new Grid

@@ -1,13 +1,11 @@
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using System;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetMaintenanceFormAddItemsPage : ContentPage
     {
         /// <summary>

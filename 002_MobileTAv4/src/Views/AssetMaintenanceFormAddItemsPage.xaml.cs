@@ -1,18 +1,21 @@
-using MobileTAv4.Interface;
 using MobileTAv4.Models.CyraRo;
-using MobileTAv4.Services.CyraRo;
 using MobileTAv4.ViewModels;
 using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Aut = MobileTAv4.Config.AuthenticationConfig;
 
 namespace MobileTAv4.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetMaintenanceFormAddItemsPage : ContentPage
     {
+        AssetMaintenanceFormAddItemsPage contentPage;
+        AbsoluteLayout abs_layout;
+        ActivityIndicator loading;
+        ContentView loading_layout;
+        Grid filter;
+
         AssetMaintenanceFormAddItemsPageViewModel _vm;
 
         public event EventHandler OnAssetAdded;

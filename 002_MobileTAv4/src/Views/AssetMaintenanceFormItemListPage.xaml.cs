@@ -1,4 +1,3 @@
-using MobileTAv4.Helper;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;

@@ -8,7 +8,6 @@ using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetMaintenanceFormListPage : ContentPage
     {
         /// <summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetMaintenanceFormListPage : ContentPage
     {
         
@@ -142,13 +141,6 @@ namespace MobileTAv4.Views
         {
             target.SetBinding(property, binding);
             return target;
-        }
-
-        private static string Translate(string key)
-        {
-            // The extension is called directly because this layout is built in code, not XAML. It
-            // gets a null service provider, and its result is cast to string.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         private Style FindStyle(string key)

@@ -1,4 +1,3 @@
-using MobileTAv4.Components.LoadingLayout;
 using MobileTAv4.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

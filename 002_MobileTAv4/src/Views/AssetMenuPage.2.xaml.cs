@@ -5,6 +5,9 @@ namespace MobileTAv4.Views
     public partial class AssetMenuPage : ContentPage
     {
         #region Layout
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+
         // builds the menu of asset programs and the loading overlay
         private void BuildLayout()
         {

@@ -272,7 +272,7 @@ namespace MobileTAv4.Views
 
         public AssetMenuPage()
         {
-            InitializeComponent();
+            BuildLayout();
             // Raising the loading overlay to the top of absLayout makes it draw above the menu
             // entries.
             absLayout.RaiseChild(loading_layout);           

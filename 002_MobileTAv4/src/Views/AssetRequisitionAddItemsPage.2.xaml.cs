@@ -3,18 +3,13 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using CloudUtilities;
 
 using System.Timers;
-using CloudApiPublic.Auth;
-using CloudApiPublic.Static;
-using CloudApiPublic.Model;
 using MobileTAv4.Resources;
 
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetRequisitionAddItemsPage : ContentPage
     {
         private AssetRequisitionAddItemsPage contentPage;
@@ -146,7 +141,7 @@ namespace MobileTAv4.Views
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var filterToolbarItem = new IconToolbarItem();
             filterToolbarItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -238,7 +233,7 @@ namespace MobileTAv4.Views
             Grid.SetRow(assetListView, 1);
             assetListView.SetBinding(ListView.ItemsSourceProperty, "AssetList");
             assetListView.ItemAppearing += ListView_ItemAppearing;
-            assetListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            assetListView.ItemTemplate = loadDataTemplate();
             listGrid.Children.Add(assetListView);
 
             var bottomGrid = new Grid

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetRequisitionDetailPage : ContentPage
     {
         private View CreateApprovalSection()

@@ -33,6 +33,7 @@ namespace MobileTAv4.Views
             // Keeps the loading overlay above absLayout's other children. absLayout exists only
             // after InitializeComponent.
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetRequisitionDetailPageViewModel(requisition, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
             _vm.OnRequisitionUpdated += _vm_OnRequisitionUpdated;
@@ -44,6 +45,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
 
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetRequisitionDetailPageViewModel();
             _vm.OnPushPage += _vm_OnPushPage;
             // Only this constructor listens for additions, and it never listens for updates. The
@@ -56,6 +58,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
 
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetRequisitionDetailPageViewModel(requisitionId, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
             _vm.OnRequisitionUpdated += _vm_OnRequisitionUpdated;
@@ -79,6 +82,13 @@ namespace MobileTAv4.Views
         {
             // When Navigation is null, nothing is pushed.
             Navigation?.PushAsync(e);
+        }
+
+        // The form's sections are built in code (the Build*/Create* pieces) into their places in the XAML.
+        void BuildSections()
+        {
+            detail_section.Children.Add(CreateRequisitionDetailLayout());
+            approval_section.Children.Add(CreateApprovalSection());
         }
     }
 }

@@ -10,6 +10,9 @@ namespace MobileTAv4.Views
     {
         private sealed partial class ff
         {
+            internal AssetRequisitionListPage root;
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one requisition row: a two-column grid (code and date/organisation on the
             /// left, status on the right) followed by a separator, all inside a zero-spacing stack
@@ -21,11 +24,11 @@ namespace MobileTAv4.Views
 
                 // Row templates have no name scope of their own, so the page is found by walking
                 // the parent values for the first name scope that knows "contentPage"; if none
-                // does, the command binding below has no source and tapping does nothing.
+                // does, the page itself (root) is the source.
                 object contentPage = parentValues
                     .OfType<BindableObject>()
                     .Select(parent => NameScope.GetNameScope(parent)?.FindByName("contentPage"))
-                    .FirstOrDefault(found => found != null);
+                    .FirstOrDefault(found => found != null) ?? root;
 
                 TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
                 // Binds through the page's BindingContext because the row's own BindingContext is

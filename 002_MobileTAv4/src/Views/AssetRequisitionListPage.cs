@@ -9,6 +9,28 @@ namespace MobileTAv4.Views
 {
     public partial class AssetRequisitionListPage : ContentPage
     {
+        AssetRequisitionListPageViewModel _vm;
+        AssetRequisitionListPage contentPage;
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+        Grid filter;
+        ContentView documentDateFilter;
+        ContentView documentDateToFilter;
+
+        /// <summary>
+        /// readOnly: the user sees only their own requisitions and cannot add one.
+        /// </summary>
+        public AssetRequisitionListPage(bool readOnly = false)
+        {
+            InitializeComponent();
+            _vm = new AssetRequisitionListPageViewModel(readOnly);
+            _vm.OnPushPage += (sender, page) => Navigation.PushAsync(page);
+            // The filter goes above the list and the loading overlay above both.
+            absLayout.RaiseChild(filter);
+            absLayout.RaiseChild(loading_layout);
+            BindingContext = _vm;
+        }
+
         /// <summary>
         /// Children are added to the AbsoluteLayout in order, so later ones draw on top: the
         /// loading overlay first, then the list and the filter grid, whose visibility flips on

@@ -1,19 +1,13 @@
-using MobileTAv4.Forms;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
-using MobileTAv4.Utils;
-using MobileTAv4.Views.Approval;
 using MobileTAv4.Models.CyraRo;
-using MobileTAv4.Controls;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using static MobileTAv4.Utils.HttpUtil;
 
 namespace MobileTAv4.Views
 {

@@ -7,7 +7,6 @@ namespace MobileTAv4.Views
     using IosPicker = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Picker;
     using IosUpdateMode = Xamarin.Forms.PlatformConfiguration.iOSSpecific.UpdateMode;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnAddItemsPage : ContentPage
     {
         /// <summary>
@@ -132,7 +131,7 @@ namespace MobileTAv4.Views
             assetListView.ItemAppearing += this.ListView_ItemAppearing;
             // The factory is invoked per cell and builds the item layout. Like
             // ListView_ItemAppearing, it is declared in another part of the class.
-            assetListView.ItemTemplate = new DataTemplate(this.LoadAssetItemTemplate);
+            assetListView.ItemTemplate = CreateAssetItemTemplate();
             listLayout.Children.Add(assetListView);
 
             var bottomGrid = new Grid

@@ -1,21 +1,13 @@
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
-using MobileTAv4.ViewModels.PropertyManagement;
-using MobileTAv4.Views.AssetFA;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnAddItemsPage : ContentPage
     {
-        public AssetReturnAddItemsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one ViewCell per asset row: code and brand on the left, a selection checkbox on
         /// the right, then a separator line.
@@ -123,18 +115,6 @@ namespace MobileTAv4.Views
 
                 return new ViewCell { View = itemLayout };
             });
-        }
-
-        /// <summary>
-        /// Page resources win over application resources for the same key. If neither has the key,
-        /// the application dictionary lookup throws, so "pixelBlue" and "verticalLine" must exist
-        /// somewhere.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

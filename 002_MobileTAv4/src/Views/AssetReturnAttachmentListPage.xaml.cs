@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Extensions;
 using MobileTAv4.Models;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models.CyraRo;

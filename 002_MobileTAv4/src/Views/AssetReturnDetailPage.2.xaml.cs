@@ -5,15 +5,6 @@ namespace MobileTAv4.Views
 {
     public partial class AssetReturnDetailPage : ContentPage
     {
-        public AssetReturnDetailPage()
-        {
-            InitializeComponent();
-            // The view model gets this page's Navigation so it can push or pop pages. Every
-            // binding below resolves against this context, which child views inherit once they are
-            // in the page's tree.
-            BindingContext = new AssetReturnDetailPageViewModel(Navigation);
-        }
-
         private View CreateDetailSection()
         {
             var loadingIndicator = new ActivityIndicator();

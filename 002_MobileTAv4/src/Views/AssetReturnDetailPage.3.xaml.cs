@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnDetailPage:ContentPage
     {
     }

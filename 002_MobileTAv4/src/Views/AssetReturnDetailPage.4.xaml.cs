@@ -1,4 +1,3 @@
-using MobileTAv4.Handles;
 using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
 using Plugin.Clipboard;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnDetailPage : ContentPage
     {
 	}

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.ViewModels;
-using MobileTAv4.Views.Components.Popup;
 
 namespace MobileTAv4.Views
 {
@@ -21,6 +20,7 @@ namespace MobileTAv4.Views
             // Raise the loading overlay to the top of the layout so it covers the page content;
             // absLayout exists only after InitializeComponent.
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnDetailPageViewModel(assetReturn, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -32,6 +32,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnDetailPageViewModel();
             _vm.OnPushPage += _vm_OnPushPage;
@@ -45,6 +46,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnDetailPageViewModel(assetReturnId, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -67,6 +69,12 @@ namespace MobileTAv4.Views
         private void _vm_OnPushPage(object sender, Page e)
         {
             Navigation?.PushAsync(e);
+        }
+
+        // The form's sections are built in code (the Build*/Create* pieces) into their places in the XAML.
+        void BuildSections()
+        {
+            detail_section.Children.Add(CreateDetailSection());
         }
     }
 }

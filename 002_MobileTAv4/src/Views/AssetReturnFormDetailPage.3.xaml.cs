@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnFormDetailPage : ContentPage
     {
         private View CreateEditBar()

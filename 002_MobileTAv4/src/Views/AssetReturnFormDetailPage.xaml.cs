@@ -21,6 +21,7 @@ namespace MobileTAv4.Views
             // Raise the loading overlay to the top of the layout so it covers the form instead of
             // sitting beneath it.
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnFormDetailPageViewModel();
             _vm.OnPushPage += _vm_OnPushPage;
@@ -35,6 +36,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
 
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnFormDetailPageViewModel(assetReturnForm, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -49,6 +51,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
 
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
 
             _vm = new AssetReturnFormDetailPageViewModel(assetReturnFormId, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
@@ -71,6 +74,12 @@ namespace MobileTAv4.Views
         private void _vm_OnPushPage(object sender, Page e)
         {
             Navigation?.PushAsync(e);
+        }
+
+        // The form's sections are built in code (the Build*/Create* pieces) into their places in the XAML.
+        void BuildSections()
+        {
+            edit_bar.Children.Add(CreateEditBar());
         }
     }
 }

@@ -119,7 +119,7 @@ namespace MobileTAv4.Views
 
         private async void ConfirmDeleteAsync(ERPAssetReturnFormItemData asset)
         {
-            var confirm = await this.DisplayAlert(Resources.AppResource.Confirmation, Resources.AppResource.ConfirmDeleteAsset, Resources.AppResource.Confirm, Resources.AppResource.Cancel);
+            var confirm = await this.DisplayAlert(MobileTAv4.Resources.AppResource.Confirmation, MobileTAv4.Resources.AppResource.ConfirmDeleteAsset, MobileTAv4.Resources.AppResource.Confirm, MobileTAv4.Resources.AppResource.Cancel);
 
             if (confirm)
             {
@@ -169,12 +169,12 @@ namespace MobileTAv4.Views
             // empty message, shows nothing.
             if (deleteResp != null &&  deleteResp.Result == 0)
             {
-                await this.DisplayAlert(Resources.AppResource.DailogTitle, Resources.AppResource.DeleteAssetSuccess, Resources.AppResource.Close);
+                await this.DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, MobileTAv4.Resources.AppResource.DeleteAssetSuccess, MobileTAv4.Resources.AppResource.Close);
                 LoadDetailAsync();
             }
             else if (deleteResp != null && !string.IsNullOrEmpty(deleteResp.Message))
             {
-                await this.DisplayAlert(Resources.AppResource.DailogTitle, deleteResp.Message, Resources.AppResource.Close);
+                await this.DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, deleteResp.Message, MobileTAv4.Resources.AppResource.Close);
             }
         }
 

@@ -5,7 +5,6 @@ using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnFormListPage : ContentPage
     {
         public AssetReturnFormListPage()
@@ -24,7 +23,7 @@ namespace MobileTAv4.Views
             var boolInvert = (IValueConverter)Application.Current.Resources["boolInvert"];
 
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var filterItem = new IconToolbarItem { Priority = 0 };
             filterItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -66,12 +65,7 @@ namespace MobileTAv4.Views
 
             var listLayout = new StackLayout { Padding = 0, Spacing = 0 };
             listLayout.SetBinding(BindableLayout.ItemsSourceProperty, "AssetReturnFormLists");
-            var itemTemplateLoader = new AssetReturnFormItemTemplate
-            {
-                parentValues = new object[] { listLayout, listScroll, absLayout, this },
-                root = this
-            };
-            BindableLayout.SetItemTemplate(listLayout, new DataTemplate(itemTemplateLoader.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listLayout, new DataTemplate(LoadAssetReturnFormTemplate));
             listScroll.Content = listLayout;
             absLayout.Children.Add(listScroll);
 

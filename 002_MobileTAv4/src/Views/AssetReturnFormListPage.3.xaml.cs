@@ -1,13 +1,9 @@
 using MobileTAv4.Models;
-using MobileTAv4.PopupPages;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
 using Newtonsoft.Json;
 using System;
-using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static CarouselView.FormsPlugin.Abstractions.CarouselViewControl;
@@ -15,14 +11,8 @@ using static System.Net.Mime.MediaTypeNames;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnFormListPage : ContentPage
     {
-        public AssetReturnFormListPage ()
-		{
-			InitializeComponent ();
-		}
-
         /// <summary>
         /// Builds one list entry; tapping anywhere in the outer layout, including the separator,
         /// fires the selection command.
@@ -151,13 +141,6 @@ namespace MobileTAv4.Views
                 VerticalTextAlignment = TextAlignment.Center,
                 LineBreakMode = LineBreakMode.WordWrap
             };
-        }
-
-        private static string Translate(string key)
-        {
-            // Calls the markup extension directly with no service provider, so the key is resolved
-            // by the extension alone.
-            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

@@ -5,6 +5,11 @@ using MobileTAv4.ViewModels;
 namespace MobileTAv4.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnFormListPage : ContentPage {
+        AssetReturnFormListPage contentPage;
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+        Grid filter;
+
         AssetReturnFormListPageViewModel _vm;
 
         public AssetReturnFormListPage(bool readOnly = false) {

@@ -1,22 +1,11 @@
 using MobileTAv4.Models.CyraRo;
-using MobileTAv4.Models.General;
 using MobileTAv4.Services;
-using MobileTAv4.ViewModels.AssetReturn;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MobileTAv4.Helper;
-using MobileTAv4.AppSettings;
-using FFImageLoading.Forms;
-using FFImageLoading.Svg.Forms;
-using FFImageLoading.Svg.Platform;
-using SaveOpenPDFPackage;
-using static MobileTAv4.Services.LogManager;
-using MobileTAv4.Views.TabPartialPage;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnListPage : ContentPage
     {
         /// <summary>
@@ -57,8 +46,14 @@ namespace MobileTAv4.Views
                     }
                 };
 
-                // ListView row templates must produce a Cell, hence the ViewCell wrapper.
-                return new ViewCell { View = layout };
+                // A tap on the row opens it: the command is the page's, the parameter the row item.
+                var tap = new TapGestureRecognizer();
+                tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.AssetReturnSelectedCommand", source: this));
+                tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                layout.GestureRecognizers.Add(tap);
+
+                // The list is a BindableLayout, whose template must produce a View.
+                return layout;
             });
         }
     }

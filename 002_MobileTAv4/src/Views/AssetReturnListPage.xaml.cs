@@ -12,34 +12,37 @@ namespace MobileTAv4.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetReturnListPage : ContentPage
     {
+        AssetReturnListPage contentPage;
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+        Grid filter;
+        ContentView documentDateFilter;
+        ContentView documentDateToFilter;
+
         /// <summary>
         /// Builds the asset return list screen entirely in code; the view model supplies every
-        /// bound path and command.
+        /// bound path and command. readOnly: the user sees only their own returns and cannot add
+        /// one.
         /// </summary>
-        public AssetReturnListPage()
+        public AssetReturnListPage(bool readOnly = false)
         {
             InitializeComponent();
 
-
-            // Fallback title covers any language other than "en" or "ar"; the later PageTitle
-            // binding can replace it once the view model sets that property.
-            this.Title = (AppManager.Setting.Language == "en" ? "Asset Return List" : (AppManager.Setting.Language == "ar" ? "بطاقة إرجاع إجازة الأصول" : "AssetReturn List"));
-
-            // Status and navigation bars take the theme header color, and the status bar icons
-            // stay light against it.
-            DeviceHelper.StatusBarColor = ColorHelper.FromHexString(CurrentTheme.HeaderColor);
-            DeviceHelper.StatusBarIsDarkIcons = false;
-            DeviceHelper.NavigationBarColor = ColorHelper.FromHexString(CurrentTheme.HeaderColor);
+            var vm = new AssetReturnListPageViewModel(readOnly);
+            vm.OnPushPage += (sender, page) => Navigation.PushAsync(page);
+            // The filter goes above the list and the loading overlay above both.
+            absLayout.RaiseChild(filter);
+            absLayout.RaiseChild(loading_layout);
 
             // Set last, so every binding created in InitializeComponent resolves against this view
             // model.
-            this.BindingContext = new AssetReturnListPageViewModel();
+            this.BindingContext = vm;
         }
 
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var boolInvert = (IValueConverter)Application.Current.Resources["boolInvert"];
 
@@ -78,7 +81,7 @@ namespace MobileTAv4.Views
             // Asset return list
             var listLayout = new StackLayout { Padding = 0, Spacing = 0 };
             listLayout.SetBinding(BindableLayout.ItemsSourceProperty, "AssetReturnLists");
-            BindableLayout.SetItemTemplate(listLayout, new DataTemplate(new ItemTemplateLoader { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listLayout, CreateAssetReturnItemTemplate());
 
             var listScrollView = new ScrollView { Padding = 0, Content = listLayout };
             AbsoluteLayout.SetLayoutFlags(listScrollView, AbsoluteLayoutFlags.All);

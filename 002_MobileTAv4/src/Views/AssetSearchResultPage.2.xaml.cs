@@ -1,13 +1,11 @@
 using CloudTAAPIv4.Models;
 using MobileTAv4.Resources;
-using MobileTAv4.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetSearchResultPage : ContentPage
     {
         public AssetSearchResultPage()

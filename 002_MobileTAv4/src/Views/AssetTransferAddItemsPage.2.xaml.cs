@@ -1,11 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
-using MobileTAv4.Modal;
-using MobileTAv4.Models.ActivityLogs;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using MobileTAv4.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -14,7 +11,6 @@ namespace MobileTAv4.Views
 {
     // Learn more about making custom code visible in the Xamarin.Forms previewer
     // by visiting https://aka.ms/xamarinforms-previewer
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetTransferAddItemsPage : ContentPage
     {
         private AssetTransferAddItemsPage contentPage;
@@ -33,25 +29,6 @@ namespace MobileTAv4.Views
             return base.OnBackButtonPressed();
         }
 
-        public void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
-        {
-            // Null items are ignored so IndexOf and the cast never see them.
-            if (e.Item == null) return;
-
-            var listView = (ListView)sender;
-            var items = (ObservableCollection<ERPAssetSelector>)listView.ItemsSource;
-
-            int index = items.IndexOf((ERPAssetSelector)e.Item);
-
-            // Paging trigger: the list reloads when the appearing item's position equals the count
-            // of App.OrganizeData.types, not the list's own count. With 20 types, item at index 19
-            // fires RefreshList(false).
-            if (App.OrganizeData.types.Count == (index + 1))
-            {
-                ((AssetTransferAddItemsPageViewModel)this.BindingContext).RefreshList(false);
-            }
-        }
-
         /// <summary>
         /// Builds the page in code; the overlay, list and filter panel share one full-size
         /// AbsoluteLayout, added in that order.
@@ -59,7 +36,7 @@ namespace MobileTAv4.Views
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(Page.TitleProperty, "PageTitle");
+            this.SetBinding(Page.TitleProperty, "PageTitle");
 
             var filterToolbarItem = new IconToolbarItem();
             filterToolbarItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -158,14 +135,7 @@ namespace MobileTAv4.Views
             assetList.SetBinding(ListView.ItemsSourceProperty, "AssetList");
             assetList.ItemAppearing += ListView_ItemAppearing;
 
-            var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new AssetItemTemplateLoader
-            {
-                parentValues = new object[] { itemTemplate, assetList, mainGrid, abs_layout, this },
-                root = this
-            };
-            ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
-            assetList.ItemTemplate = itemTemplate;
+            assetList.ItemTemplate = new DataTemplate(LoadDataTemplate);
             mainGrid.Children.Add(assetList);
 
             var addButton = new Button

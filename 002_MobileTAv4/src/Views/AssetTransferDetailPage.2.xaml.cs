@@ -1,14 +1,12 @@
 using MobileTAv4.Helpers;
 using MobileTAv4.ViewModels;
 using Plugin.Geolocator;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetTransferDetailPage : ContentPage
     {
     }

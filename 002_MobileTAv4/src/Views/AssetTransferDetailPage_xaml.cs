@@ -20,6 +20,7 @@ namespace MobileTAv4.Views
             // Draws the loading overlay above the other children of absLayout. It must follow
             // InitializeComponent, which creates both.
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetTransferDetailPageViewModel(transfer, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
             _vm.OnTransferUpdated += _vm_OnTransferUpdated;
@@ -30,6 +31,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetTransferDetailPageViewModel();
             _vm.OnPushPage += _vm_OnPushPage;
             // Only this constructor, for a new transfer, forwards OnTransferAdded. The other two
@@ -42,6 +44,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
             absLayout.RaiseChild(loading_layout);
+            BuildSections();
             _vm = new AssetTransferDetailPageViewModel(transferId, readOnly);
             _vm.OnPushPage += _vm_OnPushPage;
             _vm.OnTransferUpdated += _vm_OnTransferUpdated;
@@ -64,6 +67,12 @@ namespace MobileTAv4.Views
         private void _vm_OnPushPage(object sender, Page e)
         {
             Navigation?.PushAsync(e);
+        }
+
+        // The form's sections are built in code (the Build*/Create* pieces) into their places in the XAML.
+        void BuildSections()
+        {
+            action_section.Children.Add(CreateActionLayout());
         }
     }
 }

@@ -2,17 +2,14 @@ namespace MobileTAv4.Views
 {
     using MobileTAv4.Helpers;
     using MobileTAv4.Models;
-    using MobileTAv4.Models.Data;
     using MobileTAv4.Models.CyraRo;
     using MobileTAv4.Resources;
     using MobileTAv4.ViewModels;
     using System;
-    using Xamarin.CommunityToolkit.ObjectModel;
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetTransferListPage : ContentPage
     {
         /// <summary>
@@ -128,13 +125,6 @@ namespace MobileTAv4.Views
             valueSpan.SetBinding(Span.TextProperty, path);
             text.Spans.Add(valueSpan);
             return text;
-        }
-
-        private static string Translate(string key)
-        {
-            // ProvideValue is called with a null service provider, so the lookup must not depend
-            // on any XAML services; the result is cast to string.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
     }
 }

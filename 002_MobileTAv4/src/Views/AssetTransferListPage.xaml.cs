@@ -17,9 +17,18 @@ namespace MobileTAv4.Views
 		private ContentView documentDateFilter;
 		private ContentView documentDateToFilter;
 
-		public AssetTransferListPage()
+		/// <summary>
+		/// readOnly: the user sees only their own transfers and cannot add one.
+		/// </summary>
+		public AssetTransferListPage(bool readOnly = false)
 		{
 			InitializeComponent();
+			var vm = new AssetTransferPageViewModel(readOnly);
+			vm.OnPushPage += (sender, page) => Navigation.PushAsync(page);
+			// The filter goes above the list and the loading overlay above both.
+			absLayout.RaiseChild(filter);
+			absLayout.RaiseChild(loading_layout);
+			BindingContext = vm;
 		}
 
 		/// <summary>
@@ -71,7 +80,7 @@ namespace MobileTAv4.Views
 				Spacing = 0
 			};
 			listLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("AssetTransferList"));
-			BindableLayout.SetItemTemplate(listLayout, new DataTemplate(CreateAssetTransferItem));
+			BindableLayout.SetItemTemplate(listLayout, new DataTemplate(LoadAssetTransferItemTemplate));
 
 			var listScrollView = new ScrollView
 			{

@@ -1,5 +1,3 @@
-using ContextMenu.Forms.Presenters;
-using CustomCarouselView;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Models.CyraRo;
@@ -99,7 +97,7 @@ namespace MobileTAv4.Views
 
         private async void ConfirmDeleteAsync(ERPAssetAttachment attachment)
         {            
-            var confirm = await DisplayAlert(Resources.AppResource.Confirmation, Resources.AppResource.ConfirmDeleteAttachment, Resources.AppResource.Confirm, Resources.AppResource.Cancel);
+            var confirm = await DisplayAlert(MobileTAv4.Resources.AppResource.Confirmation, MobileTAv4.Resources.AppResource.ConfirmDeleteAttachment, MobileTAv4.Resources.AppResource.Confirm, MobileTAv4.Resources.AppResource.Cancel);
             if(confirm == true)
             {
                 DeleteAttachmentAsync(attachment.AttachFileId);
@@ -144,14 +142,14 @@ namespace MobileTAv4.Views
                 IsLoading = false;
                 if (result != null && result.Result == (int)ErpApiResultType.Successful)
                 {
-                    await DisplayAlert(Resources.AppResource.DailogTitle, Resources.AppResource.AddAttachmentSuccess, Resources.AppResource.Close);
+                    await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, MobileTAv4.Resources.AppResource.AddAttachmentSuccess, MobileTAv4.Resources.AppResource.Close);
                     // The list is reloaded from the back office instead of being edited locally,
                     // so it matches the server afterwards.
                     LoadDetailAsync();
                 }
                 else if (result != null && !string.IsNullOrEmpty(result.Message))
                 {
-                    await DisplayAlert(Resources.AppResource.DailogTitle, result.Message, Resources.AppResource.Close);
+                    await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, result.Message, MobileTAv4.Resources.AppResource.Close);
                 }
             }
             else
@@ -159,7 +157,7 @@ namespace MobileTAv4.Views
                 // A pick that fails without an error message ends silently.
                 if (!string.IsNullOrEmpty(fileData.ErrorMessage))
                 {
-                    await DisplayAlert(Resources.AppResource.DailogTitle, fileData.ErrorMessage, Resources.AppResource.Close);
+                    await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, fileData.ErrorMessage, MobileTAv4.Resources.AppResource.Close);
                 }                
             }
         }
@@ -171,12 +169,12 @@ namespace MobileTAv4.Views
             IsLoading = false;
             if (result != null && result.Result == (int)ErpApiResultType.Successful)
             {
-                await DisplayAlert(Resources.AppResource.DailogTitle, Resources.AppResource.DeleteAttachmentSuccess, Resources.AppResource.Close);
+                await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, MobileTAv4.Resources.AppResource.DeleteAttachmentSuccess, MobileTAv4.Resources.AppResource.Close);
                 LoadDetailAsync();
             }
             else if (result != null && !string.IsNullOrEmpty(result.Message))
             {
-                await DisplayAlert(Resources.AppResource.DailogTitle, result.Message, Resources.AppResource.Close);
+                await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, result.Message, MobileTAv4.Resources.AppResource.Close);
             }
         }
 
@@ -216,13 +214,13 @@ namespace MobileTAv4.Views
                     }
                     else
                     {
-                        await DisplayAlert(Resources.AppResource.DailogTitle, string.Format(Resources.AppResource.FileExtensionNotSupportedFormat, result.Data.Extension), Resources.AppResource.Close);
+                        await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, string.Format(MobileTAv4.Resources.AppResource.FileExtensionNotSupportedFormat, result.Data.Extension), MobileTAv4.Resources.AppResource.Close);
                     }
                 }
             }
             else if (result != null && !string.IsNullOrEmpty(result.Message))
             {
-                await DisplayAlert(Resources.AppResource.DailogTitle, result.Message, Resources.AppResource.Close);
+                await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, result.Message, MobileTAv4.Resources.AppResource.Close);
             }
         }
     }

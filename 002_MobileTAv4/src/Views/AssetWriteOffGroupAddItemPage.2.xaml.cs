@@ -3,8 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.ViewModels;
-using MobileTAv4.XCore;
-using MobileTAv4.Resources.Languages;
 using System.Timers;
 using Xamarin.Essentials;
 using MobileTAv4.Models;
@@ -54,6 +52,8 @@ namespace MobileTAv4.Views
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
             assetListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "AssetList");
+            assetListView.ItemTemplate = CreateAssetSelectorItemTemplate();
+            assetListView.ItemAppearing += ListView_ItemAppearing;
 
             var addButton = new Button { Text = "Add", Margin = new Thickness(10) };
             addButton.SetBinding(Button.CommandProperty, "AddCommand");

@@ -8,6 +8,12 @@ namespace MobileTAv4.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetWriteOffGroupAddItemPage : ContentPage
     {
+        AssetWriteOffGroupAddItemPage contentPage;
+        AbsoluteLayout abs_layout;
+        ActivityIndicator loading;
+        ContentView loading_layout;
+        Grid filter;
+
         private ViewModels.AssetWriteOffGroupAddItemPageViewModel _vm;
 
         public AssetWriteOffGroupAddItemPage(int assetWriteOffId, int assetWriteOffGroupId)

@@ -9,6 +9,10 @@ namespace MobileTAv4.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetWriteOffGroupDetailPage : ContentPage
     {
+        AssetWriteOffGroupDetailPage contentPage;
+        AbsoluteLayout absLayout;
+        ContentView loading_layout;
+
         AssetWriteOffGroupDetailPageViewModel _vm;
 
         public event EventHandler OnWriteOffGroupAdded;

@@ -8,7 +8,6 @@ using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Services;
 using MobileTAv4.Views;
 using Newtonsoft.Json;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

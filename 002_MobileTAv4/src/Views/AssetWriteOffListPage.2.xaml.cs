@@ -4,14 +4,18 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetWriteOffListPage : ContentPage
     {
         public AssetWriteOffListPage()
         {
-            // Sets no BindingContext; rows need AssetWriteOffs and AssetWriteOffSelectedCommand on
-            // it.
             InitializeComponent();
+
+            var vm = new AssetWriteOffListPageViewModel();
+            vm.OnPushPage += (sender, page) => Navigation.PushAsync(page);
+            // The filter goes above the list and the loading overlay above both.
+            absLayout.RaiseChild(filter);
+            absLayout.RaiseChild(loading_layout);
+            BindingContext = vm;
         }
     }
 }

@@ -1,21 +1,12 @@
-using Acr.UserDialogs;
 using MobileTAv4.Models;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Services;
-using MobileTAv4.ViewModels.Assets;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssetWriteOffListPage : ContentPage
     {
-        public AssetWriteOffListPage()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateWriteOffItemTemplate()
         {
             // The factory lambda runs once for each cell the list builds, so every item gets its

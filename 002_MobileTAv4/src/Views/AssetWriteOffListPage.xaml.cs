@@ -1,7 +1,4 @@
 using CloudTAAPIv4;
-using CloudToolv4;
-using MobileTAv4.Controllers;
-using MobileTAv4.Controllers.CyraRo;
 using MobileTAv4.Models;
 using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
@@ -37,7 +34,7 @@ namespace MobileTAv4.Views
         private void InitializeComponent()
         {
             contentPage = this;
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var filterToolbarItem = new IconToolbarItem { Priority = 0 };
             filterToolbarItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fas-filter");
@@ -71,7 +68,7 @@ namespace MobileTAv4.Views
             listScrollView.SetBinding(IsVisibleProperty, new Binding("IsFilter", converter: (IValueConverter)Application.Current.Resources["boolInvert"]));
             var listLayout = new StackLayout { Padding = new Thickness(0d), Spacing = 0d };
             listLayout.SetBinding(BindableLayout.ItemsSourceProperty, "AssetWriteOffList");
-            BindableLayout.SetItemTemplate(listLayout, new DataTemplate(LoadAssetWriteOffItem));
+            BindableLayout.SetItemTemplate(listLayout, CreateWriteOffItemTemplate());
             listScrollView.Content = listLayout;
             absLayout.Children.Add(listScrollView);
 

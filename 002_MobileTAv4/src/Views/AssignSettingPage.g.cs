@@ -11,6 +11,8 @@ namespace MobileTAv4.Views {
     public partial class AssignSettingPage : global::Xamarin.Forms.ContentPage, global::MobileTAv4.Services.IPageManager {
 
         private sealed partial class hj {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 var viewCell = new ViewCell();
                 var cellLayout = new StackLayout {

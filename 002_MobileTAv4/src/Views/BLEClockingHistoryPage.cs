@@ -4,9 +4,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Xamarin.Forms.Internals;
 using zxing = ZXing;
-using ZXing.Net.Mobile.Forms;
 using MobileTAv4.API;
-using MobileTAv4.Enums;
 
 namespace MobileTAv4.Views
 { 

@@ -21,6 +21,7 @@ using Plugin.BLE;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using MobileTAv4.Services.BeaconServices;
 using System.Windows.Input;
+using Plugin.Geolocator.Abstractions;
 
 namespace MobileTAv4.Views
 {
@@ -309,7 +310,7 @@ namespace MobileTAv4.Views
         /// Leaving the app stops location listening and monitoring. OnResume restarts them only if
         /// no clock-in page was opened.
         /// </summary>
-        public void OnPause()
+        public void OnSleep()
         {
             StopAsync();
         }
@@ -354,7 +355,7 @@ namespace MobileTAv4.Views
                             double.TryParse(item.favorite.gpsLat, out double lat) &&
                             double.TryParse(item.favorite.gpsLong, out double @long))
                         {
-                            double dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, lat, @long, GeolocatorUtils.DistanceUnits.Meters);
+                            double dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, lat, @long, GeolocatorUtils.DistanceUnits.Kilometers) * 1000;
                             if (dist <= radius)
                             {
                                 if (minDist == null || minDist.Value > dist)
@@ -395,19 +396,17 @@ namespace MobileTAv4.Views
                 double? lat = (beacon == null || beacon.favorite == null || string.IsNullOrEmpty(beacon.favorite.gpsLat) || !double.TryParse(beacon.favorite.gpsLat, out var xLat)) ? null : (double?)xLat;
                 double? @long = (beacon == null || beacon.favorite == null || string.IsNullOrEmpty(beacon.favorite.gpsLong) || !double.TryParse(beacon.favorite.gpsLong, out var xLong)) ? null : (double?)xLong;
                 Navigation.PushAsync(new LuxandClockingPage(
-                    "beacon",
+                    (int)CloudTAAPIv4.Constant.ClockingTypes.BLE,
                     serverTime,
                     null,
                     lat,
                     @long,
                     beacon?.favorite?.gpsLocation ?? string.Empty,
                     null,
-                    null,
-                    beacon?.favorite?.code ?? string.Empty,
                     beacon?.deviceId,
                     string.Format("{0} {1}", LocaleResource.lblBLEName, beacon?.name ?? "-"),
-                    null, // tenantCode
-                    null, // jobCode
+                    null,
+                    null,
                     App.ProfileData.iBeaconPicture,
                     App.ProfileData.useClockingProject,
                     false, // useRetrieveLocation

@@ -5,7 +5,6 @@ using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
 using Xamarin.CommunityToolkit.Helpers;
 
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,6 @@ using System.Linq;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BeaconCheckInOutPhotoPage : ContentPage
     {
         /// <summary>

@@ -3,13 +3,10 @@ using System.Linq;
 using MobileTAv4.Helpers;
 using Xamarin.Forms;
 using PanCardView;
-using PanCardView.Animations;
 using PanCardView.Enums;
 using PanCardView.EventArgs;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using MobileTAv4.Localization;
-using CloudTAAPIv4.Objects.Models;
 
 namespace MobileTAv4.Views
 {
@@ -110,7 +107,7 @@ namespace MobileTAv4.Views
                 lstMonth.ScrollTo(MonthSelected, ScrollToPosition.Center, false);
                 lstYear.ScrollTo(YearSelected, ScrollToPosition.Center, false);
                 // Listeners hear of the new mode only after the fade ends.
-                ModeChanged?.Invoke(this, visible ? CalendarMode.MonthYearSelection : CalendarMode.Calendar);
+                ModeChanged?.Invoke(this, visible ? CalendarMode.Navigate : CalendarMode.View);
                 _onFadeView = false;
             });
         }

@@ -11,7 +11,6 @@ using MobileTAv4.Helpers;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Calendar : ContentView
     {
         public enum CalendarMode
@@ -30,6 +29,49 @@ namespace MobileTAv4.Views
         {
             SingleIcon,
             ShiftLine
+        }
+
+        /// <summary>
+        /// Sizes of the calendar's parts: MediumSize is the property defaults, SmallSize is for
+        /// low screens.
+        /// </summary>
+        public class CalendarControlSize
+        {
+            public int HeaderFontSize { get; set; } = 18;
+            public int HeaderFrameSize { get; set; } = 40;
+            public int ArrowSize { get; set; } = 20;
+            public int DayOfWeekFontSize { get; set; } = 13;
+            public int SlotDaySize { get; set; } = 14;
+            public int SlotEventSize { get; set; } = 12;
+            public int SlotEventRowHeight { get; set; } = 14;
+            public int SelectMonthButtonWidth { get; set; } = 120;
+            public int SelectMonthButtonHeight { get; set; } = 40;
+            public int SelectMonthListHeader { get; set; } = 18;
+            public int SelectMonthListFontSize { get; set; } = 16;
+            public int SelectMonthListRowHeight { get; set; } = 40;
+
+            public static CalendarControlSize MediumSize()
+            {
+                return new CalendarControlSize();
+            }
+            public static CalendarControlSize SmallSize()
+            {
+                return new CalendarControlSize
+                {
+                    HeaderFontSize = 15,
+                    HeaderFrameSize = 32,
+                    ArrowSize = 16,
+                    DayOfWeekFontSize = 11,
+                    SlotDaySize = 12,
+                    SlotEventSize = 10,
+                    SlotEventRowHeight = 12,
+                    SelectMonthButtonWidth = 100,
+                    SelectMonthButtonHeight = 32,
+                    SelectMonthListHeader = 15,
+                    SelectMonthListFontSize = 13,
+                    SelectMonthListRowHeight = 32
+                };
+            }
         }
 
         private DataTemplate CreateMonthListItemTemplate()

@@ -95,7 +95,7 @@ namespace MobileTAv4.Views
             set
             {
                 _navigationDate = value;
-                NavigateDateText = value.ToDateFormat("");
+                NavigateDateText = Utility.ToDateFormat(value, "");
                 OnPropertyChanged(nameof(NavigateDate));
             }
         }

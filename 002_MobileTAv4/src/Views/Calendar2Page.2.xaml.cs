@@ -11,14 +11,11 @@ using MobileTAv4.Resources;
 using MobileTAv4.Services;
 using Newtonsoft.Json;
 using SkiaSharp;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Calendar2Page : ContentPage, IPageManager
     {
         /// <summary>
@@ -592,7 +589,7 @@ namespace MobileTAv4.Views
                         _leaveQutotas = leave.ResultDatas;
                         foreach (var c in leave.ResultDatas)
                         {
-                            items.Add(c.ToBarItem(HalfDayLeaveActiveCode: HalfDayLeaveActiveCode));
+                            items.Add(c.ToBarItem(useDecimalDayformatOnly: HalfDayLeaveActiveCode));
                         }
                     }
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using FFImageLoading.Svg.Forms;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using Xamarin.Forms;
@@ -611,6 +610,8 @@ namespace MobileTAv4.Views
             _fastRender = App.IsFastCPU;
 
             InitializeComponent();
+            // The event rows are built by LoadDataTemplate.
+            BindableLayout.SetItemTemplate(lstEvents, new DataTemplate(LoadDataTemplate));
 
             // Each raised child goes on top, so the error layout ends up above loading, the hint
             // and the calendar.
@@ -657,6 +658,8 @@ namespace MobileTAv4.Views
             _fastRender = App.IsFastCPU;
 
             InitializeComponent();
+            // The event rows are built by LoadDataTemplate.
+            BindableLayout.SetItemTemplate(lstEvents, new DataTemplate(LoadDataTemplate));
 
             absolute_layout.RaiseChild(calendar_layout);
             absolute_layout.RaiseChild(hint_layout);
@@ -700,6 +703,8 @@ namespace MobileTAv4.Views
             _fastRender = App.IsFastCPU;
 
             InitializeComponent();
+            // The event rows are built by LoadDataTemplate.
+            BindableLayout.SetItemTemplate(lstEvents, new DataTemplate(LoadDataTemplate));
 
             absolute_layout.RaiseChild(calendar_layout);
             absolute_layout.RaiseChild(hint_layout);

@@ -166,6 +166,30 @@ namespace MobileTAv4.Views
         }
 
 
+        /// <summary>
+        /// Builds the calendar into calendar_layout. A day slot is a StackLayout of the day label
+        /// and the status dot, as calendar_DaySlotLoading reads it; the legend comes after.
+        /// </summary>
+        private void InitCalendarData()
+        {
+            calendar = new C1Calendar
+            {
+                DaySlotTemplate = new DataTemplate(() => new StackLayout { Spacing = 0, Children = { new Label { HorizontalOptions = LayoutOptions.Center }, new Frame { WidthRequest = 8, HeightRequest = 8, Padding = 0, HasShadow = false, HorizontalOptions = LayoutOptions.Center, BackgroundColor = Color.Transparent } } }),
+                AdjacentDaySlotTemplate = new DataTemplate(() => new StackLayout { Children = { new Label { HorizontalOptions = LayoutOptions.Center, TextColor = Color.FromHex("#BDBDBD") } } })
+            };
+            calendar.HeaderLoading += calendar_HeaderLoading;
+            calendar.MonthSlotLoading += calendar_MonthSlotLoading;
+            calendar.YearSlotLoading += calendar_YearSlotLoading;
+            calendar.DayOfWeekSlotLoading += calendar_DayOfWeekSlotLoading;
+            calendar.DaySlotLoading += calendar_DaySlotLoading;
+            calendar.ViewModeChanged += calendar_ViewModeChanged;
+            calendar.DisplayDateChanged += calendar_DisplayDateChanged;
+            calendar.SelectionChanged += calendar_SelectionChanged;
+            calendar_layout.Children.Add(calendar);
+
+            InitHintContent();
+        }
+
         private void InitHintContent()
         {
             List<HintData> hintContentList = new List<HintData>();

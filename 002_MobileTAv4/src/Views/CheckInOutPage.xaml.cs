@@ -19,6 +19,7 @@ using Color = Xamarin.Forms.Color;
 using Position = Xamarin.Forms.GoogleMaps.Position;
 using System.Globalization;
 using Plugin.BLE.Abstractions.EventArgs;
+using Plugin.Geolocator.Abstractions;
 
 namespace MobileTAv4.Views
 {
@@ -289,11 +290,11 @@ namespace MobileTAv4.Views
                 longitude = _lastPosition.Longitude.ToString(new CultureInfo("en-US"));
                 if (App.ProfileData != null && string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) && _googleGeoCacheData != null)
                 {
-                    dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters);
+                    dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000;
                 }
                 else if (App.ProfileData != null && !string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) && _apiGeoCacheData != null)
                 {
-                    dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters);
+                    dist = GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000;
                 }
             }
 
@@ -469,7 +470,7 @@ namespace MobileTAv4.Views
         private bool _IsDetailLayoutVisible = false;
         private TimeSpan _warningGPSInterval = TimeSpan.FromSeconds(10);
         private const int  _retryTime = 3;
-        private MobileTAv4.Services.Position _lastPosition;
+        private Plugin.Geolocator.Abstractions.Position _lastPosition;
         private bool onDisappear = false;
         private bool _timerWaitLocation;
         private bool _onWaitLocation = false;
@@ -722,7 +723,7 @@ namespace MobileTAv4.Views
             base.OnDisappearing();
         }
 
-        public void OnPause()
+        public void OnSleep()
         {
             if (!_onModalPop && !IsHistoryMode)
             {
@@ -876,7 +877,7 @@ namespace MobileTAv4.Views
                     {
                         if (double.TryParse(fa.gpsLat, out double tlat) && double.TryParse(fa.gpsLong, out double tlng) && double.TryParse(fa.radius, out double radius) && radius > 0)
                         {
-                            var dist = GeolocatorUtils.CalculateDistance(lat, lng, tlat, tlng, GeolocatorUtils.DistanceUnits.Meters);
+                            var dist = GeolocatorUtils.CalculateDistance(lat, lng, tlat, tlng, GeolocatorUtils.DistanceUnits.Kilometers) * 1000;
                             // The position is inside when its distance in metres is at most the
                             // radius, so the boundary itself counts as inside.
                             if (dist <= radius)
@@ -927,19 +928,19 @@ namespace MobileTAv4.Views
                     string err = await GetLocationDataAsync(e.Position.Latitude, e.Position.Longitude);
                     if (string.IsNullOrWhiteSpace(err))
                     {
-                        _lastPosition = new MobileTAv4.Services.Position { Latitude = e.Position.Latitude, Longitude = e.Position.Longitude, IsMockLocation = e.Position.IsMockLocation };
+                        _lastPosition = new Plugin.Geolocator.Abstractions.Position { Latitude = e.Position.Latitude, Longitude = e.Position.Longitude, IsFromMockProvider = e.Position.IsFromMockProvider };
                         Position mapPos = new Position(e.Position.Latitude, e.Position.Longitude);
                         Device.BeginInvokeOnMainThread(() => {
                             if (_myPin == null)
                             {
                                 _myPin = new Pin { Type = PinType.Place, Position = mapPos, Label = LocaleResource.lblYouAreHere, Address = "", Tag = "" };
-                                MemoryStream ms = Drawing2DServices.DrawMapPinStream(App.ProfileData.picture, _pinSize, 8, Drawing2DServices.PinColor.Gray, _useScale);
+                                MemoryStream ms = Drawing2DServices.DrawMapPinStream(App.ProfileData.picture, _pinSize, 8, MapPinModel.PinColor.Gray, _useScale);
                                 _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                                 map.Pins.Add(_myPin);
                             }
                             else
                             {
-                                MemoryStream ms = Drawing2DServices.DrawMapPinStream(App.ProfileData.picture, _pinSize, 8, Drawing2DServices.PinColor.Gray, _useScale);
+                                MemoryStream ms = Drawing2DServices.DrawMapPinStream(App.ProfileData.picture, _pinSize, 8, MapPinModel.PinColor.Gray, _useScale);
                                 _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                                 _myPin.Position = mapPos;
                             }
@@ -1044,7 +1045,7 @@ namespace MobileTAv4.Views
                 if (_lastPosition != null && CurrentTime.HasValue)
                 {
                     // Mock locations are refused before anything is logged or opened.
-                    if (_lastPosition.IsMockLocation)
+                    if (_lastPosition.IsFromMockProvider)
                     {
                         IsLoading = false;
                         DisplayAlert(LocaleResource.Warning, LocaleResource.msgMockUpLoactionDetected, LocaleResource.OK);
@@ -1077,7 +1078,7 @@ namespace MobileTAv4.Views
                     {
                         // The threshold arrives as a percentage and is passed as a fraction. For
                         // example, 80 becomes 0.8.
-                        Navigation.PushAsync(new LuxandClockingPage("mobile",CurrentTime.Value, mode,_lastPosition?.Latitude,_lastPosition?.Longitude,LabelAddress,tzoffset,dstoffset,_favAreaCode,null,null,null,null,App.ProfileData.gpsPicture
+                        Navigation.PushAsync(new LuxandClockingPage((int)CloudTAAPIv4.Constant.ClockingTypes.GPS,CurrentTime.Value, mode,_lastPosition?.Latitude,_lastPosition?.Longitude,LabelAddress,null,null,null,null,null,App.ProfileData.gpsPicture
                             ,App.ProfileData.useClockingProject,false,App.ProfileData.detectFace, App.ProfileData.enableLiveness,(App.ProfileData.faceVerifyThreshold/100d), App.ProfileData.livenessThreshold, App.ProfileData.minFaceWidthRatio,App.ProfileData.maxFaceWidthRatio, App.ProfileData.faceCenterOffsetRatio));
                     }
                     else
@@ -1109,7 +1110,7 @@ namespace MobileTAv4.Views
             {
                 string pCompanycode = await App.GetPropertierDataAsync<string>("APP_PROP_COMPANYCODE");
                 IGoogle gservice = DependencyService.Get<IGoogle>(DependencyFetchTarget.GlobalInstance);
-                bool availlable = gservice != null ? gservice.IsAvailable() : false;
+                bool availlable = gservice != null ? gservice.IsGoogleServiceAvialable() : false;
 
                 DeviceLog dlog = new DeviceLog();
                 dlog.category = "Gps_debug";
@@ -1203,7 +1204,7 @@ namespace MobileTAv4.Views
                         }
                         else
                         {
-                            needGoogleTZ = _timezoneCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _timezoneCacheData.Latitude, _timezoneCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate;
+                            needGoogleTZ = _timezoneCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _timezoneCacheData.Latitude, _timezoneCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate;
                         }
 
                         _favAreaCode = fad.code;
@@ -1213,7 +1214,7 @@ namespace MobileTAv4.Views
                 // This applies the same 50 m rule as the rest of the page, using the Google cache
                 // when gisEngine is empty and the API geocoder cache otherwise. A missing cache
                 // always counts as moved.
-                bool distanceCheck = App.ProfileData != null && string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) ? _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate : _apiGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate;
+                bool distanceCheck = App.ProfileData != null && string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) ? _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate : _apiGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate;
 
                 // No street address is fetched while the pin stays on the preset area or when only
                 // preset areas are allowed. The preset name and location are shown instead.
@@ -1233,7 +1234,7 @@ namespace MobileTAv4.Views
                     // A new Google lookup is needed when no address is shown yet, nothing is
                     // cached, or the position moved at least _minimumDistanceForUpdate metres.
                     // Otherwise the cached first result is reused.
-                    if (string.IsNullOrWhiteSpace(LabelAddress) || _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate)
+                    if (string.IsNullOrWhiteSpace(LabelAddress) || _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate)
                     {
                         needGoogleAddess = true;
                     }
@@ -1247,7 +1248,7 @@ namespace MobileTAv4.Views
                 {
                     // With an API geocoder, the address and the time zone come from one call, so
                     // moving 50 m or more refreshes both.
-                    if (_apiGeoCacheData == null || _apiGeoCacheData.GeoDatas == null || GeolocatorUtils.CalculateDistance(lat, lng, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate)
+                    if (_apiGeoCacheData == null || _apiGeoCacheData.GeoDatas == null || GeolocatorUtils.CalculateDistance(lat, lng, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate)
                     {
                         needGoogleAddess = true;
                         needGoogleTZ = true;
@@ -1311,7 +1312,7 @@ namespace MobileTAv4.Views
                             _googleGeoCacheData.Addresses = ret.results.ToList();
                             // The preferred result is the first street_address, then the first
                             // route, then whatever comes first.
-                            GoogleGeocode street_address = ret.results.Any(t => t.types.Contains("street_address")) ? ret.results.FirstOrDefault(t => t.types.Contains("street_address")) : ret.results.Any(t => t.types.Contains("route")) ? ret.results.FirstOrDefault(t => t.types.Contains("route")) : ret.results.FirstOrDefault();
+                            Models.GoogleGeocodeModel.GoogleGeocode street_address = ret.results.Any(t => t.types.Contains("street_address")) ? ret.results.FirstOrDefault(t => t.types.Contains("street_address")) : ret.results.Any(t => t.types.Contains("route")) ? ret.results.FirstOrDefault(t => t.types.Contains("route")) : ret.results.FirstOrDefault();
                             if (street_address != null)
                             {
                                 LabelAddress = street_address.formatted_address;
@@ -1333,7 +1334,7 @@ namespace MobileTAv4.Views
                                     // Otherwise a time-zone request is made only when there is no
                                     // cache or the position moved at least 50 m from where it was
                                     // cached.
-                                    needGoogleTZ = _timezoneCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _timezoneCacheData.Latitude, _timezoneCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate;
+                                    needGoogleTZ = _timezoneCacheData == null || GeolocatorUtils.CalculateDistance(lat, lng, _timezoneCacheData.Latitude, _timezoneCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate;
                                 }
                             }
                             else
@@ -1675,7 +1676,7 @@ namespace MobileTAv4.Views
         {
             string pCompanycode = await App.GetPropertierDataAsync<string>("APP_PROP_COMPANYCODE");
             IGoogle gservice = DependencyService.Get<IGoogle>(DependencyFetchTarget.GlobalInstance);
-            bool availlable = gservice != null ? gservice.IsAvailable() : false;
+            bool availlable = gservice != null ? gservice.IsGoogleServiceAvialable() : false;
 
             DeviceLog dlog = new DeviceLog();
             dlog.category = "Gps_debug";
@@ -1758,12 +1759,12 @@ namespace MobileTAv4.Views
                     // red one.
                     if (mobileClocking.mode.ToLower() == "in")
                     {
-                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Green, _useScale);
+                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, MapPinModel.PinColor.Green, _useScale);
                         _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                     }
                     else
                     {
-                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Red, _useScale);
+                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, MapPinModel.PinColor.Red, _useScale);
                         _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                     }
                     map.Pins.Add(_myPin);
@@ -1772,12 +1773,12 @@ namespace MobileTAv4.Views
                 {
                     if (mobileClocking.mode.ToLower() == "in")
                     {
-                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Green, _useScale);
+                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, MapPinModel.PinColor.Green, _useScale);
                         _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                     }
                     else
                     {
-                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Red, _useScale);
+                        MemoryStream ms = Drawing2DServices.DrawMapPinStream(mobileClocking.picture, _pinSize, 8, MapPinModel.PinColor.Red, _useScale);
                         _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                     }
                     _myPin.Position = mapPos;
@@ -1888,12 +1889,12 @@ namespace MobileTAv4.Views
                         _myPin = new Pin { Type = PinType.Place, Position = mapPos, Label = mClocking.mode, Address = "" };
                         if (mClocking.mode.ToLower() == "in")
                         {
-                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Green, _useScale);
+                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, MapPinModel.PinColor.Green, _useScale);
                             _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                         }
                         else
                         {
-                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Red, _useScale);
+                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, MapPinModel.PinColor.Red, _useScale);
                             _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                         }
                         map.Pins.Add(_myPin);
@@ -1902,12 +1903,12 @@ namespace MobileTAv4.Views
                     {
                         if (mClocking.mode.ToLower() == "in")
                         {
-                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Green, _useScale);
+                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, MapPinModel.PinColor.Green, _useScale);
                             _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                         }
                         else
                         {
-                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, Drawing2DServices.PinColor.Red, _useScale);
+                            MemoryStream ms = Drawing2DServices.DrawMapPinStream(mClocking.picture, _pinSize, 8, MapPinModel.PinColor.Red, _useScale);
                             _myPin.Icon = BitmapDescriptorFactory.FromStream(ms);
                         }
                         _myPin.Position = mapPos;
@@ -2025,7 +2026,7 @@ namespace MobileTAv4.Views
         {
             // _lastPosition is read whenever a cache exists, so this handler expects at least one
             // fix to have arrived. Lookups are repeated only after a move of 50 m or more.
-            var distanceCheck = App.ProfileData != null && string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) ? _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate : _apiGeoCacheData == null || GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Meters) >= _minimumDistanceForUpdate;
+            var distanceCheck = App.ProfileData != null && string.IsNullOrWhiteSpace(App.ProfileData.gisEngine) ? _googleGeoCacheData == null || GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _googleGeoCacheData.Latitude, _googleGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate : _apiGeoCacheData == null || GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, _apiGeoCacheData.Latitude, _apiGeoCacheData.Longitude, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 >= _minimumDistanceForUpdate;
             // In preset-only mode no geocoding is done here, because only preset areas will be
             // listed.
             if (App.ProfileData != null && !App.ProfileData.onlyFavoriteGPS && distanceCheck)

@@ -21,7 +21,6 @@ using FFImageLoading.Forms;
 using SkiaSharp;
 using FFImageLoading;
 using MobileTAv4.Services;
-using MobileTAv4.Configs;
 
 namespace MobileTAv4.Views
 {
@@ -625,7 +624,10 @@ namespace MobileTAv4.Views
         private void ediName_Unfocused(object sender, FocusEventArgs e)
         {
         }
-        
 
+        public void CleanupPage()
+        {
+            System.GC.Collect();
+        }
     }
 }

@@ -4,7 +4,6 @@ using MobileTAv4.Helpers;
 using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
 using Plugin.Permissions.Abstractions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using MobileTAv4.Models;
 using MobileTAv4.Services;
-using MobileTAv4.Services.UI;
 using Plugin.FirebasePushNotification;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -7,10 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
 
-using MobileTAv4.APIManager;
-using MobileTAv4.Entities;
 using MobileTAv4.Helpers;
-using MobileTAv4.Plugins;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
 

@@ -1,5 +1,4 @@
 using System;
-using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 
 namespace MobileTAv4.Views

@@ -1,6 +1,5 @@
 using MobileTAv4.Resources;
 using MobileTAv4.ViewModels;
-using MobileTAv4.Views.ERPMenu;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

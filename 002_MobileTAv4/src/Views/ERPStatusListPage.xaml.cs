@@ -11,7 +11,7 @@ namespace MobileTAv4.Views
     public partial class ERPStatusListPage : ContentPage
     {
         #region Properties
-        string _pageTitle = Resources.AppResource.Status;
+        string _pageTitle = MobileTAv4.Resources.AppResource.Status;
         public string PageTitle
         {
             get { return _pageTitle; }

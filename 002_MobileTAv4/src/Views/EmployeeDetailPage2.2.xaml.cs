@@ -1,21 +1,12 @@
-using MobileTAv4.ModelViews;
 using System.Diagnostics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static MobileTAv4.Models.xEmployee;
-using static MobileTAv4.Models.xEnum;
 
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmployeeDetailPage2 : ContentPage
     {
-        public EmployeeDetailPage2()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateSwitchItemTemplate()
         {
             // The factory runs once per row, so each row gets its own grid, label and switch.
@@ -45,7 +36,7 @@ namespace MobileTAv4.Views
                 label.SetBinding(Label.TextProperty, "Text");
                 grid.Children.Add(label, 0, 0);
 
-                var toggle = new Switch
+                var toggle = new Xamarin.Forms.Switch
                 {
                     HorizontalOptions = LayoutOptions.End,
                     VerticalOptions = LayoutOptions.Center
@@ -54,7 +45,7 @@ namespace MobileTAv4.Views
                 // still shows.
                 toggle.SetBinding(VisualElement.IsEnabledProperty, "Enabled");
                 // TwoWay so flipping the switch writes the new state back to the row's IsToggled.
-                toggle.SetBinding(Switch.IsToggledProperty, "IsToggled", BindingMode.TwoWay);
+                toggle.SetBinding(Xamarin.Forms.Switch.IsToggledProperty, "IsToggled", BindingMode.TwoWay);
                 grid.Children.Add(toggle, 1, 0);
 
                 return grid;

@@ -20,6 +20,7 @@ namespace MobileTAv4.Views
             // Brings the loading overlay to the top of the absolute layout so it covers the form
             // while the view model loads.
             absLayout.RaiseChild(loading_layout);
+            SetItemTemplates();
             _vm = new EmployeeDetail2PageViewModel();
             SetPickerUpdateMode();
             SubscribeVMEvent();
@@ -43,6 +44,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
             
             absLayout.RaiseChild(loading_layout);
+            SetItemTemplates();
             _vm = new EmployeeDetail2PageViewModel(employee, enableToolbar);
             SetPickerUpdateMode();
             SubscribeVMEvent();
@@ -57,6 +59,7 @@ namespace MobileTAv4.Views
             InitializeComponent();
             
             absLayout.RaiseChild(loading_layout);
+            SetItemTemplates();
             _vm = new EmployeeDetail2PageViewModel(employeeId, enableToolbar);
             SetPickerUpdateMode();
             SubscribeVMEvent();
@@ -64,6 +67,13 @@ namespace MobileTAv4.Views
             BindingContext = _vm;
         }
 
+
+        // The rows of the organisation and role lists are built by their template pieces.
+        void SetItemTemplates()
+        {
+            BindableLayout.SetItemTemplate(lstOrgs, new DataTemplate(LoadOrganizationItemTemplate));
+            BindableLayout.SetItemTemplate(lstRoles, CreateSwitchItemTemplate());
+        }
 
         void SubscribeVMEvent()
         {

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CloudTAAPIv4.Enums;
-using MobileTAv4.Resources.Strings;
 using MobileTAv4.Helpers;
 using Utility = MobileTAv4.Helpers.Utility;
 

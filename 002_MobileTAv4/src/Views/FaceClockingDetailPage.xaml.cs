@@ -1,7 +1,6 @@
 using MobileTAv4.ViewModels;
-using MobileTAv4.HelperClasses;
-using MobileTAv4.Resources.Language;
 using Xamarin.CommunityToolkit.Effects;
+using MobileTAv4.Resources.Language;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

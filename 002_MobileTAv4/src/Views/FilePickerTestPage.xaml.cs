@@ -39,7 +39,7 @@ namespace MobileTAv4.Views
 
             var openFileResult = await Helpers.Utility.OpenFileFromBase64Async(this.fileResultData.FileName, this.fileResultData.Base64);
             if (openFileResult.Success == false)
-                await Application.Current.MainPage.DisplayAlert(Resources.AppResource.DailogTitle, openFileResult.ErrorMessage, Resources.AppResource.Close);
+                await Application.Current.MainPage.DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, openFileResult.ErrorMessage, MobileTAv4.Resources.AppResource.Close);
         }
     }
 }

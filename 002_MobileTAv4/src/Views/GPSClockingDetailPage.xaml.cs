@@ -10,7 +10,6 @@ using MobileTAv4.Resources;
 using MobileTAv4.Helpers;
 using MobileTAv4.Services;
 using Xamarin.Forms.GoogleMaps;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace MobileTAv4.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]

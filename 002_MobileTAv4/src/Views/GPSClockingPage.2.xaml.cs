@@ -1,8 +1,6 @@
 using CloudTAAPIv4;
 using CloudTAAPIv4.Models;
-using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
-using MobileTAv4.Controls;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
@@ -25,6 +23,7 @@ using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 using XLabs.Ioc;
+using Position = Xamarin.Forms.GoogleMaps.Position;
 
 namespace MobileTAv4.Views
 {

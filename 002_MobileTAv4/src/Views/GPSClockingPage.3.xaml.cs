@@ -6,7 +6,6 @@ using System.Linq;
 using CloudTAAPIv4;
 using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
-using CloudTAAPIv4.Models.ClockingImage;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,13 +13,8 @@ using XLabs.Platform.Device;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
-using MobileTAv4.Controls;
 using Plugin.DeviceInfo;
 using CarouselView.FormsPlugin.Abstractions;
-using StoreDirection = MobileTAv4.Helpers.GPSConstant.StoreDirection;
-using XImageSegmentDirection = MobileTAv4.Helpers.GPSConstant.XImageSegmentDirection;
-using YImageSegmentDirection = MobileTAv4.Helpers.GPSConstant.YImageSegmentDirection;
-using MobileTAv4.Security;
 using Plugin.FirebasePushNotification;
 using Plugin.FirebasePushNotification.Abstractions;
 
@@ -430,7 +424,7 @@ namespace MobileTAv4.Views
 
         void editComment_Unfocused(object sender, FocusEventArgs e)
         {
-            DependencyService.Get<IKeyboardHelper>()?.HideKeyboard();
+            DependencyService.Get<IHideKeyboard>()?.hideKeyboard();
             if (Device.RuntimePlatform == "iOS")
             {
                 btm_layout.TranslateTo(0, 0);
@@ -439,7 +433,7 @@ namespace MobileTAv4.Views
 
         void BorderlessEntry_Unfocused(object sender, FocusEventArgs e)
         {
-            DependencyService.Get<IKeyboardHelper>()?.HideKeyboard();
+            DependencyService.Get<IHideKeyboard>()?.hideKeyboard();
             if (Device.RuntimePlatform == "iOS")
             {
                 btm_layout.TranslateTo(0, 0);

@@ -1,9 +1,5 @@
 using CarouselView.FormsPlugin.Abstractions;
 using CloudTAAPIv4;
-using CloudTAAPIv4.Model;
-using CloudTAAPIv4.Model.Config;
-using CloudTAAPIv4.Model.GPS;
-using CloudTAAPIv4.Model.TA;
 using MobileTAv4.Helpers;
 using MobileTAv4.Services;
 using Newtonsoft.Json;
@@ -25,7 +21,6 @@ using TextAlignment = Xamarin.Forms.TextAlignment;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GPSClockingPage : ContentPage, INotifyPropertyChanged, IPageManager, IPageLifecycle
     {
         private static readonly object _lockPositionChange = new object();

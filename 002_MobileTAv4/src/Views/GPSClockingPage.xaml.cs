@@ -20,7 +20,6 @@ using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using Newtonsoft.Json;
-using CloudTAAPIv4.DTO;
 using System.Transactions;
 using Position = Xamarin.Forms.GoogleMaps.Position;
 namespace MobileTAv4.Views
@@ -323,6 +322,7 @@ namespace MobileTAv4.Views
             absLayout.RaiseChild(loading_layout);
             absLayout.RaiseChild(popupBackGround);
             absLayout.RaiseChild(selected_address_Layout);
+            lstAddress.ItemTemplate = CreateAddressItemTemplate();
             BindingContext = this;
             // IsClockingMode is set just before this check, so the page always asks for monitoring
             // to start.

@@ -1,7 +1,6 @@
 using MobileTAv4.Models;
 using System.Collections.Generic;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,15 +1,12 @@
-using MobileTAv4.CloudTAServices;
 using MobileTAv4.Models;
 using MobileTAv4.Services;
 using MobileTAv4.Resources;
-using MobileTAv4.Services.StatisticsLeaveEmployeePermission;
 using MobileTAv4.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HistoryLeavePage : ContentPage, IPageManager
     {
         /// <summary>

@@ -8,6 +8,8 @@ namespace MobileTAv4.Views {
     public partial class HistoryLeavePage : global::Xamarin.Forms.ContentPage, global::MobileTAv4.Services.IPageManager {
 
         private sealed partial class lv {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one history row. Each call returns a fresh ViewCell with its own controls, so
             /// every row binds to its own item and nothing is shared between rows.

@@ -1,5 +1,4 @@
 using CloudTAAPIv4.Models;
-using CloudTAAPIv4.Models.Responses;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
@@ -40,6 +39,8 @@ namespace MobileTAv4.Views
             IsShowRemark_layout.RaiseChild(IsShowRemark);
             absLayout.RaiseChild(allActions_Layout);
             absLayout.RaiseChild(IsLoadingData_Layout);
+            actionListView.ItemTemplate = new DataTemplate(new lv { parentValues = new object[] { this } }.LoadDataTemplate);
+            BindableLayout.SetItemTemplate(lstSendTo, CreateActionItemTemplate());
         }
 
         public HistoryLeavePage(EmployeeHistoryViewModel en, FlowAccessMode flowAccessMode)
@@ -60,6 +61,8 @@ namespace MobileTAv4.Views
             IsShowRemark_layout.RaiseChild(IsShowRemark);
             absLayout.RaiseChild(allActions_Layout);
             absLayout.RaiseChild(IsLoadingData_Layout);
+            actionListView.ItemTemplate = new DataTemplate(new lv { parentValues = new object[] { this } }.LoadDataTemplate);
+            BindableLayout.SetItemTemplate(lstSendTo, CreateActionItemTemplate());
         }
 
         void _vm_PushModal(object sender, Page e)

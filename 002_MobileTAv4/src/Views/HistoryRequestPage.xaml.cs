@@ -26,7 +26,7 @@ namespace MobileTAv4.Views
         {
             InitializeComponent();
 
-            this._vm = new HistoryRequestPageViewModel(Navigation);
+            this._vm = new HistoryRequestPageViewModel();
             
             this.BindingContext = this._vm;
 

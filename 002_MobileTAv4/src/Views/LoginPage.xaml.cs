@@ -28,6 +28,14 @@ namespace MobileTAv4.Views
             _vm.Warning += _vm_Warning;
             BindingContext = _vm;            
         }
+        /// <summary>
+        /// Opened by the legacy MainPage after a logout (true) and by MainPageViewModel when the
+        /// profile is lost (false); the form is the same either way.
+        /// </summary>
+        public LoginPage(bool isLogout, bool isExpired = false) : this()
+        {
+        }
+
         private void _vm_LoginSuccess(object sender, EventArgs e)
         {
             // The opener is notified before the pop, while this page is still on the stack.
@@ -36,7 +44,7 @@ namespace MobileTAv4.Views
         }
         private void _vm_Warning(object sender, string e)
         {
-            DisplayAlert(Resources.AppResource.DailogTitle, e, Resources.AppResource.Close);
+            DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, e, MobileTAv4.Resources.AppResource.Close);
         }
         private void _vm_Navigated(object sender, Page e)
         {

@@ -124,8 +124,8 @@ namespace MobileTAv4.Views
             var s = !ShowData;
             if (!s)
             {
-                var helper = DependencyService.Get<IKeyboardHelper>();
-                helper?.HideKeyboard();
+                var helper = DependencyService.Get<IHideKeyboard>();
+                helper?.hideKeyboard();
             }
             // In fixed detail mode the data panel stays hidden whatever the toggle says. The
             // keyboard is hidden whenever the panel is being closed.

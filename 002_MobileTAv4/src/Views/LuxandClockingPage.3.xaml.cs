@@ -1,5 +1,4 @@
 using Luxand;
-using MobileTAApp;
 using MobileTAv4.CustomCamera;
 using System;
 using Xamarin.Essentials;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LuxandClockingPage : ContentPage
     {
         private AbsoluteLayout layout;
@@ -44,7 +42,7 @@ namespace MobileTAv4.Views
         /// </summary>
         private void InitializeComponent()
         {
-            SetBinding(Page.TitleProperty, "ClockingTitle");
+            this.SetBinding(Page.TitleProperty, "ClockingTitle");
 
             layout = new AbsoluteLayout
             {
@@ -624,196 +622,5 @@ namespace MobileTAv4.Views
             layout.Children.Add(content);
             Content = layout;
         }
-
-        private void CameraView_MediaCaptureFailed(object sender, string e)
-        {
-        }
-        private void CameraView_MediaCaptured(object sender, MediaCapturedEventArgs e)
-        {
-        }
-        private void CameraView_OnAvailable(object sender, bool e)
-        {
-        }
-
-        private void CameraToggle_Tapped(object sender, EventArgs e)
-        {
-            // This flips between the front and back camera. Any value other than Front becomes
-            // Front.
-            _cameraView.CameraOptions = CameraOptions.Front == _cameraView.CameraOptions ? CameraOptions.Back : CameraOptions.Front;
-        }
-
-        private void CameraSwitch_Tapped(object sender, EventArgs e)
-        {
-            _cameraView.RestartCameraPreview();
-        }
-
-        private void PanGestureRecognizer_PanUpdated(object sender, PanUpdatedEventArgs e)
-        {
-            if (e.StatusType == GestureStatus.Started)
-            {
-                // The offset at the start of a pan is stored because TotalX and TotalY are
-                // measured from the gesture start, not from the previous update.
-                AccX = cameraGesture.TranslationX;
-                AccY = cameraGesture.TranslationY;
-            }
-
-            
-
-            // Apply translation given summation of all PanUpdated deltaX/deltaY.
-            // Clamp translation to edges of screen
-            cameraGesture.TranslationX = Math.Min(Math.Max(AccX + e.TotalX, -cameraGesture.Width), Width);
-            // Each axis is clamped between the negative size of the gesture view and the page
-            // size. For example, AccX 20 and TotalX -50 give -30, which stays as it is if the view
-            // is wider than 30.
-            cameraGesture.TranslationY = Math.Min(Math.Max(AccY + e.TotalY, -cameraGesture.Height), Height);
-
-            
-
-            // On completion the view is moved with zero duration to the clamped position already
-            // set above.
-            if (e.StatusType == GestureStatus.Completed)
-                cameraGesture.TranslateTo(cameraGesture.TranslationX, cameraGesture.TranslationY, 0);
-        }
-
-
-        private void PinchGestureRecognizer_PinchUpdated(object sender, PinchGestureUpdatedEventArgs e)
-        {
-
-            if (e.Status == GestureStatus.Running)
-            {
-
-                // The pinch scale is kept in the range 1 to 3. For example, 3.5 becomes 3.
-                if (e.Scale <= 3)
-                {
-                    if (e.Scale >= 1)
-                    {
-                        cameraGesture.Scale = e.Scale;
-                        cameraGesture.ScaleTo(e.Scale, 250, Easing.VertexCurve);
-
-                    }
-                    else
-                    {
-                        // Below 1 the scale snaps back to 1, and the view is shifted left by half
-                        // its width.
-                        cameraGesture.Scale = 1;
-
-                        cameraGesture.ScaleTo(1, 250, Easing.VertexCurve);
-                        cameraGesture.TranslateTo(-cameraGesture.Width / 2, 0);
-                    }
-                }
-                else
-                {
-                    cameraGesture.Scale = 3;
-                    cameraGesture.ScaleTo(3, 250, Easing.VertexCurve);
-                }
-            }
-        }
-        private void _cameraView_VerifySuccess(object sender, byte[] e)
-        {
-
-        }
-        private void _cameraView_VerifyFailed(object sender, EventArgs e)
-        {
-        }
-
-        private async void _cameraView_CompairingResult(object sender, float e)
-        {
-            try
-            {
-                // The IsBusy check drops comparison results that arrive while an earlier one is
-                // still being processed, so only one server comparison runs at a time.
-                if (!IsBusy)
-                {
-                    dynamic dto = new
-                    {
-                        profile_image_blob = Util.StringUtil.GetBase64StringForImage(_cameraView.FaceImage),
-                        reference_profile = Preferences.Get(PreferenceKey.RegisterFacePhoto, AppSetting.Instance.Profile_image_blob)
-                    };
-
-                    // IsBusy is set before the await so results raised during the request are
-                    // ignored.
-                    IsBusy = true;
-
-                    var resultProfileCompairing = await GpsClockingManager.Instance.ProfileCompairing(dto);
-                    IsBusy = false;
-
-                    // A clocking is saved only when the response carries a result whose state is
-                    // 1; a null result or any other state goes to the catch.
-                    if (resultProfileCompairing.ResponseResult != null && resultProfileCompairing.ResponseResult.state == 1)
-                    {
-                        // The camera is stopped before saving, so no further comparison results
-                        // are raised while the clocking is stored.
-                        await _cameraView.StopCameraAsync(null);
-
-                        await SaveClockingAsync(_cameraView.FaceImageBytes);
-                    }
-                    else
-                    {
-                        throw new Exception(Helper.LocalizeTranslate.GetTranslate("CantFetchInformationGotNull"));
-                    }
-
-                    IsBusy = false;
-                }
-            }
-            catch(Exception exp)
-            {
-
-            }
-        }
-
-
-        private void Debug_Tapped(object sender, EventArgs e)
-        {
-            IsDebug = !IsDebug;
-        }
-
-        private void ShowData_Tapped(object sender, EventArgs e)
-        {
-            ShowData = !ShowData;
-            // ShowDetailToggleIcon is raised by hand because it depends on ShowData.
-            this.OnPropertyChanged(nameof(ShowDetailToggleIcon));
-        }
-
-        private async void _cameraView_StatusReported(object sender, Luxand.FacesProcessor.FaceProcessReportData e)
-        {
-            try
-            {
-                if (e != null)
-                {
-                    var detectedFaces = e.DetectionResult;
-
-                    if (detectedFaces != null)
-                    {
-                        if (detectedFaces.FacesCount > 0)
-                        {
-                            // Only the first detected face drives the overlay rectangle; its
-                            // bounds are truncated to int.
-                            OverlayRect tr = detectedFaces.Faces[0].rect;
-                            OverlayContainer.AddOverlayRect((int)tr.left, (int)tr.top, (int)tr.right, (int)tr.bottom);
-                        }
-                        else
-                        {
-                            // With no face found, the overlay rectangle is cleared so no stale box
-                            // is shown.
-                            OverlayContainer.ResetOVerlayRect();
-                        }
-
-
-                    }
-                }
-            }
-            catch(Exception ex)
-            {
-                OverlayContainer.ResetOVerlayRect();
-            }
-            finally
-            {
-                // This handler also clears IsBusy after every status report, including ones that
-                // arrive while a comparison request is still pending.
-                IsBusy = false;
-            }
-        }
-
-     
     }
 }

@@ -18,7 +18,7 @@ namespace MobileTAv4.Views
         /// _clockingType. Only one post runs at a time. On failure the camera reopens so the user
         /// can try again.
         /// </summary>
-        private async void NextPostClockingAsync(string clockingImage64)
+        private async void SaveClockingAsync(string clockingImage64)
         {
             // Re-entry guard: a second call made while a post is running returns at once instead
             // of sending a duplicate clocking.

@@ -5,8 +5,7 @@ using System.Windows.Input;
 using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
 using MobileTAv4.Helpers;
-using MobileTAv4.Helpers.Constants;
-using MobileTAv4.Helpers.Extensions;
+using static MobileTAv4.Helpers.Extensions;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
@@ -479,7 +478,7 @@ namespace MobileTAv4.Views
             });
         }
 
-        TaskCompletionSource<CustomCamera.MediaCapturedEventArgs> MediaCapturedTask;
+        TaskCompletionSource<MobileTAv4.CustomCamera.MediaCapturedEventArgs> MediaCapturedTask;
         /// <summary>
         /// Runs unawaited from ClockingCommand, so it is only reached after ValidateClocking has
         /// passed. With face verification on, no photo is taken here; saving happens in
@@ -511,14 +510,14 @@ namespace MobileTAv4.Views
                 IsLoading = true;
                 // The task must exist before Shutter is called so the capture callback has
                 // something to complete; the await below holds until that callback sets a result.
-                MediaCapturedTask = new TaskCompletionSource<CustomCamera.MediaCapturedEventArgs>();
+                MediaCapturedTask = new TaskCompletionSource<MobileTAv4.CustomCamera.MediaCapturedEventArgs>();
                 _cameraView?.Shutter();
                 var result = await MediaCapturedTask.Task;
                 var mediaCapture = result;
                 if (mediaCapture != null)
                 {
                     var base64 = Convert.ToBase64String(mediaCapture.ImageData);
-                    var flip = _cameraView.CameraOptions == CustomCamera.CameraOptions.Front;
+                    var flip = _cameraView.CameraOptions == CameraOptions.Front;
                   
                     string clockingImage;
                     // Android images are turned by the rotation the camera reports, other

@@ -2,7 +2,6 @@ using CloudTAAPIv4;
 using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
 using FFImageLoading.Transformations;
-using MobileTAv4.Classes;
 using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
@@ -310,17 +309,17 @@ namespace MobileTAv4.Views
             // Check AppVersion
             SingleResultDTO<AppVersionAlertDTO> versionResult = await APIv4.CheckAppVersionAsync(new AppVersionCheckDTO
             {
-                Platform = Xamarin.Forms.Device.RuntimePlatform == Device.iOS ? DevicePlatform.iOS : DevicePlatform.Android,
+                Platform = Xamarin.Forms.Device.RuntimePlatform == Device.iOS ? CloudTAAPIv4.Models.DevicePlatform.IOS : CloudTAAPIv4.Models.DevicePlatform.Android,
                 Version = App.AppInfo?.AppVersion,
                 Build = App.AppInfo?.BuildNo
             });
 
             if (versionResult.IsSuccess && versionResult.ResultData != null && versionResult.ResultData != null && versionResult.ResultData != null)
             {
-                var noAccept = versionResult.ResultData.AlertType == AppVersionAlertType.NotAllowAccess;
-                var flexible = versionResult.ResultData.AlertType == AppVersionAlertType.FlexibleUpdate;
+                var noAccept = versionResult.ResultData.AlertType == AppVersionAlertType.ForceUpdate;
+                var flexible = versionResult.ResultData.AlertType == AppVersionAlertType.NewVersion;
 
-                // NotAllowAccess ends startup here. The store page opens and the app is closed,
+                // ForceUpdate ends startup here. The store page opens and the app is closed,
                 // and passCheck stays false so saved credentials are never used.
                 if (noAccept)
                 {
@@ -514,7 +513,7 @@ namespace MobileTAv4.Views
         {
             FullName = !String.IsNullOrWhiteSpace(App.UserProfile?.displayFullname) ? App.UserProfile?.displayFullname : App.UserProfile?.fullname;
             Description = App.UserProfile?.position;
-            ProfileImage = (App.UserProfile?.picture).ImageBase64toImageSource("profile_generic.png"); 
+            ProfileImage = Utility.ImageBase64toImageSource(App.UserProfile?.picture, "profile_generic.png"); 
         }
 
         public async void LoadProfilePictureAsync(string employeeId)
@@ -536,14 +535,14 @@ namespace MobileTAv4.Views
                 App.UserProfile.lastPictureUpdateTime = lastPictureUpdate.UpdateTime;
                 await App.SavePropertierDataAsync(AppLocalDataType.ProfileData, App.UserProfile);
 
-                ProfileImage = App.UserProfile.picture.ImageBase64toImageSource("profile_generic.png");
+                ProfileImage = Utility.ImageBase64toImageSource(App.UserProfile.picture, "profile_generic.png");
             }
         }
 
         private void ClearUserData()
         {
             Authenticated = false;
-            ProfileImage = string.Empty.ImageBase64toImageSource("profile_generic.png");
+            ProfileImage = Utility.ImageBase64toImageSource(string.Empty, "profile_generic.png");
             FullName = "Guest User";
             Description = AppResource.TapToSignIn;
         }
@@ -708,7 +707,7 @@ namespace MobileTAv4.Views
         public async void UpdateBadgeAsync()
         {
             // On failure, both the page badge and the icon badge keep their last values.
-            var result = await APIv4.GetNotificationContentsCount(isRead: false, islatest: false, sourceType: 0);
+            var result = await APIv4.GetNotificationContentsCount(false, false, 0);
             if (result.IsSuccess)
             {
                 var totalBadge = (int)result.ResultData;

@@ -55,7 +55,7 @@ namespace MobileTAv4.Views
 
         private void _vm_Warning(object sender, string e)
         {
-            DisplayAlert(Resources.AppResource.DailogTitle, e, Resources.AppResource.Close);
+            DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, e, MobileTAv4.Resources.AppResource.Close);
         }
 
         private void _vm_ToggledMenu(object sender, ToggleMenuEventArgs e)

@@ -28,7 +28,7 @@ namespace MobileTAv4.Views
 
         private async void ViewModel_Alert(object sender, string e)
         {
-            await DisplayAlert(Resources.AppResource.DailogTitle, e, Resources.AppResource.Close);
+            await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, e, MobileTAv4.Resources.AppResource.Close);
         }
 
         private void ViewModel_ToggledMenu(object sender, ToggleMenuEventArgs e)

@@ -1,8 +1,6 @@
-using MobileTAv4.API.Interface;
-using MobileTAv4.API.Models;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
 using MobileTAv4.ViewModels;
+using MobileTAv4.Resources.Language;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -21,6 +19,11 @@ namespace MobileTAv4.Views
             // Bindings stay empty until a BindingContext with HaveNoApprover, StartDate and the
             // other bound members is assigned.
             InitializeComponent();
+        }
+
+        public void CleanupPage()
+        {
+            System.GC.Collect();
         }
     }
 }

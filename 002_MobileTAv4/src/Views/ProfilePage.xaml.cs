@@ -419,7 +419,7 @@ namespace MobileTAv4.Views
                     // Taps are ignored while the page is loading.
                     if (stat != null && !IsLoading)
                     {
-                        DisplayAlert(stat.LeaveTypeName, stat.LeaveStatText, Resources.AppResource.Close);
+                        DisplayAlert(stat.LeaveTypeName, stat.LeaveStatText, MobileTAv4.Resources.AppResource.Close);
                     }
                 });
             }
@@ -476,6 +476,13 @@ namespace MobileTAv4.Views
 
             InitialByEmployeeIdAsync(empId);
         }
+        /// <summary>
+        /// A team member's profile, opened from a member's calendar.
+        /// </summary>
+        public ProfilePage(MobileTAv4.API.TeamMemberData member) : this(member.employeeId)
+        {
+        }
+
         private async void InitialByEmployeeIdAsync(string empId)
         {
             // Bound properties are set on the main thread because this method continues after
@@ -497,7 +504,7 @@ namespace MobileTAv4.Views
                 IsLoading = false;
                 // Returning here leaves the page empty and skips the picture and leave load. The
                 // user can retry after the alert.
-                await DisplayAlert(Resources.AppResource.DailogTitle, employeeResult.ResultMessage, Resources.AppResource.Close);
+                await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, employeeResult.ResultMessage, MobileTAv4.Resources.AppResource.Close);
                 return;
             }
 
@@ -652,7 +659,7 @@ namespace MobileTAv4.Views
                         newCrop = null;
 
                         NewProfileImg = _oldPicture;
-                        await DisplayAlert(Resources.AppResource.DailogTitle, responsePicture.ResultMessage, Resources.AppResource.OK);
+                        await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, responsePicture.ResultMessage, MobileTAv4.Resources.AppResource.OK);
                         // Local profile data is persisted only after the user dismisses the alert.
                         // ProfileUpdated is raised last, so listeners see the updated
                         // App.UserProfile.
@@ -662,7 +669,7 @@ namespace MobileTAv4.Views
                 }
                 else
                 {
-                   await DisplayAlert(Resources.AppResource.DailogTitle, responsePicture.ResultMessage, Resources.AppResource.Close);
+                   await DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, responsePicture.ResultMessage, MobileTAv4.Resources.AppResource.Close);
                 }
             }
         }
@@ -683,7 +690,7 @@ namespace MobileTAv4.Views
             {
                 IsLoading = false;
                 closeMenu = true;
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Resources.AppResource.DailogTitle, fileResult.ErrorMessage, Resources.AppResource.OK);
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, fileResult.ErrorMessage, MobileTAv4.Resources.AppResource.OK);
             }
             else
             {
@@ -732,7 +739,7 @@ namespace MobileTAv4.Views
             {
                 IsLoading = false;
                 closeMenu = true;
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Resources.AppResource.DailogTitle, fileResult.ErrorMessage, Resources.AppResource.OK);
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(MobileTAv4.Resources.AppResource.DailogTitle, fileResult.ErrorMessage, MobileTAv4.Resources.AppResource.OK);
             }
             else
             {

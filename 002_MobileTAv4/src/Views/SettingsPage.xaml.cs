@@ -4,7 +4,6 @@ using MobileTAv4.Helpers;
 using MobileTAv4.Models;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
-using MobileTAv4.Views.Components.XEntry;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

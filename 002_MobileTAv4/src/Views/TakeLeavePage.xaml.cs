@@ -1,13 +1,9 @@
-using MobileTAv4.API.Models;
-using MobileTAv4.API.Models.DynamicForm;
 using MobileTAv4.Converters;
 using MobileTAv4.Helpers;
-using MobileTAv4.Helpers.Media;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
-using MobileTAv4.Views.DynamicForms;
 using System.Diagnostics;
 using System.Linq;
+using MobileTAv4.Resources.Language;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -543,6 +539,11 @@ namespace MobileTAv4.Views
             AddToGrid(grid, separator, 0, 1);
             AddToGrid(grid, minutePicker, 0, 2);
             return grid;
+        }
+
+        public void CleanupPage()
+        {
+            System.GC.Collect();
         }
     }
 }

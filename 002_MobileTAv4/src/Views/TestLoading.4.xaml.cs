@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TestLoading : ContentPage
     {
         /// <summary>

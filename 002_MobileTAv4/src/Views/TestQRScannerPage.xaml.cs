@@ -47,14 +47,14 @@ namespace MobileTAv4.Views
                 _lastScannedCode = text;
             }
 
-            var rawText = String.Join(',', e.RawBytes.Select(x => x.ToString()).ToArray());
+            var rawText = String.Join(",", e.RawBytes.Select(x => x.ToString()).ToArray());
 
             var rawByte = e.GetByteSegment();
-            var rawByteText = String.Join(',', rawByte.Select(x => x.ToString()).ToArray());
+            var rawByteText = String.Join(",", rawByte.Select(x => x.ToString()).ToArray());
 
             var format = e.BarcodeFormat.ToString();
 
-            var metaData = String.Join(',', e.ResultMetadata.Select(x => $"{x.Key.ToString()}:{x.Value}({x.Value.GetType()})").ToArray());
+            var metaData = String.Join(",", e.ResultMetadata.Select(x => $"{x.Key.ToString()}:{x.Value}({x.Value.GetType()})").ToArray());
 
             String str = $"[{count}] : {text}";
             var ptResult = String.Join(Environment.NewLine, e.ResultPoints.Select((x, i) => $"[{i}]: x = {x.X} , y = {x.Y}").ToArray());

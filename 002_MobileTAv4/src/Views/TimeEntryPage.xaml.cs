@@ -4,21 +4,18 @@ using Plugin.Media.Abstractions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Thermometer.Common.PopupModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileTAv4.API;
 using MobileTAv4.Converters;
 using MobileTAv4.Models;
-using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
-using Thermometer.Util;
+using MobileTAv4.Resources.Language;
 using Xamarin.Forms.Internals;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
-using Plugin.BLE.Abstractions.Extensions;
 using System.Globalization;
 using MobileTAv4.Helpers;
 
@@ -530,7 +527,7 @@ namespace MobileTAv4.Views
         ViewModels.ViewModel_TimeEntry vModel = new ViewModels.ViewModel_TimeEntry();
         ViewModels.ViewModel_CheckNoti vModel_ck = new ViewModels.ViewModel_CheckNoti();
 
-        public void MemoryCleanup()
+        public void CleanupPage()
         {
             // Button images are cleared on iOS only. Any exception is swallowed, so cleanup never
             // throws.
@@ -1438,5 +1435,6 @@ namespace MobileTAv4.Views
             GetStandardTime();
         }
         #endregion
+
     }
 }

@@ -1,7 +1,6 @@
 using MobileTAv4.API;
 using MobileTAv4.Resources.Language;
 using MobileTAv4.Services;
-using Plugin.Connectivity;
 using Plugin.Permissions;
 using System;
 using System.Collections.Generic;
@@ -12,6 +11,7 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Plugin.Geolocator.Abstractions;
 
 namespace MobileTAv4.Views
 {
@@ -181,7 +181,7 @@ namespace MobileTAv4.Views
             StopScan();
         }
 
-        public void OnPause()
+        public void OnSleep()
         {
             StopScan();
         }
@@ -382,7 +382,7 @@ namespace MobileTAv4.Views
                              Double.TryParse(CurrentwifiData.favorite.radius, out var radius) &&
                              Double.TryParse(CurrentwifiData.favorite.gpsLat, out var lat) &&
                              Double.TryParse(CurrentwifiData.favorite.gpsLong, out var lon) &&
-                             GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, lat, lon, GeolocatorUtils.DistanceUnits.Meters) <= radius)
+                             GeolocatorUtils.CalculateDistance(_lastPosition.Latitude, _lastPosition.Longitude, lat, lon, GeolocatorUtils.DistanceUnits.Kilometers) * 1000 <= radius)
                     {
                         if (ServerTime != null)
                         {
@@ -425,28 +425,21 @@ namespace MobileTAv4.Views
                     ? (double?)_lon : null;
 
                 Navigation.PushAsync(new LuxandClockingPage(
-                    clockingMode: "wifi",
-                    serverTime: serverTime,
-                    location: null,
-                    lat: lat,
-                    lon: lon,
+                    clockingType: (int)CloudTAAPIv4.Constant.ClockingTypes.Wifi,
+                    clockingTime: serverTime,
+                    latitude: lat,
+                    longitude: lon,
                     address: wifi?.favorite?.gpsLocation ?? string.Empty,
-                    eventId: null,
-                    trainNo: null,
-                    projectCode: wifi?.favorite?.code ?? string.Empty,
-                    deviceId: wifi?.deviceId,
-                    deviceName: $"{LocaleResource.SSID} {wifi?.name ?? "-"}",
-                    workingDate: null,
-                    taskCode: null,
-                    iBeaconPicture: App.ProfileData.iBeaconPicture,
-                    useClockingProject: App.ProfileData.useClockingProject,
-                    isNotificationClocking: false,
-                    detectFace: App.ProfileData.detectFace,
+                    serialNo: wifi?.deviceId,
+                    deviceTitle: $"{LocaleResource.SSID} {wifi?.name ?? "-"}",
+                    isRequirePic: App.ProfileData.iBeaconPicture,
+                    showProject: App.ProfileData.useClockingProject,
+                    enableFaceVerification: App.ProfileData.detectFace,
                     enableLiveness: App.ProfileData.enableLiveness,
-                    matchingThreshold: App.ProfileData.faceVerifyThreshold / 100d,
-                    livenessThreshold: App.ProfileData.livenessThreshold,
-                    minFaceWidthRatio: App.ProfileData.minFaceWidthRatio,
-                    maxFaceWidthRatio: App.ProfileData.maxFaceWidthRatio,
+                    similarThresold: App.ProfileData.faceVerifyThreshold / 100d,
+                    livenessThresold: App.ProfileData.livenessThreshold,
+                    faceWidthRatioMin: App.ProfileData.minFaceWidthRatio,
+                    faceWidthRatioMax: App.ProfileData.maxFaceWidthRatio,
                     faceCenterOffsetRatio: App.ProfileData.faceCenterOffsetRatio));
             }
             else

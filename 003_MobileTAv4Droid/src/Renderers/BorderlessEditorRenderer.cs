@@ -5,6 +5,7 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.BorderlessEditor), typeof(MobileTAv4.Droid.Renderers.BorderlessEditorRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     /// <summary>

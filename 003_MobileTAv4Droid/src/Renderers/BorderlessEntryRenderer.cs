@@ -6,6 +6,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.BorderlessEntry), typeof(MobileTAv4.Droid.Renderers.BorderlessEntryRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class BorderlessEntryRenderer : EntryRenderer

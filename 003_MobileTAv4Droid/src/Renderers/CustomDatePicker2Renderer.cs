@@ -11,7 +11,10 @@ using System.ComponentModel;
 using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
+using TextAlignment = Android.Views.TextAlignment;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.CustomDatePicker), typeof(MobileTAv4.Droid.Renderers.CustomDatePicker2Renderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomDatePicker2Renderer : DatePickerRenderer

@@ -10,7 +10,10 @@ using System.ComponentModel;
 using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
+using TextAlignment = Android.Views.TextAlignment;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(MobileTAv4.Droid.Renderers.CustomDatePickerRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomDatePickerRenderer : DatePickerRenderer

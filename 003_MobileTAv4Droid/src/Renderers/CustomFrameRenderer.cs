@@ -7,11 +7,10 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
-using static Android.Animation.AnimatorInflater;
 using Android.Animation;
 using AndroidX.Core.View;
-using Status = AndroidX.Core.Widget.NestedScrollView;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.CustomFrame), typeof(MobileTAv4.Droid.Renderers.CustomFrameRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomFrameRenderer : Xamarin.Forms.Platform.Android.AppCompat.FrameRenderer

@@ -10,8 +10,11 @@ using MobileTAv4;
 using MobileTAv4.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
+using TextAlignment = Android.Views.TextAlignment;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.CustomPicker), typeof(MobileTAv4.Droid.Renderers.CustomPicker2Renderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomPicker2Renderer : Xamarin.Forms.Platform.Android.AppCompat.PickerRenderer

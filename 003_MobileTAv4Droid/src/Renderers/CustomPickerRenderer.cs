@@ -10,8 +10,11 @@ using MobileTAv4;
 using MobileTAv4.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
+using TextAlignment = Android.Views.TextAlignment;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Picker), typeof(MobileTAv4.Droid.Renderers.CustomPickerRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomPickerRenderer : Xamarin.Forms.Platform.Android.AppCompat.PickerRenderer

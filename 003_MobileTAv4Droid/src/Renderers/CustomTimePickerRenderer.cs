@@ -5,12 +5,16 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using MobileTAv4;
+using MobileTAv4.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
+using TextAlignment = Android.Views.TextAlignment;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Helpers.CustomTimePicker), typeof(MobileTAv4.Droid.Renderers.CustomTimePickerRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
-    public class CustomTimePickerRenderer : TimePickerRenderer
+    public partial class CustomTimePickerRenderer : TimePickerRenderer
     {
         Context _context;
 
@@ -22,6 +26,11 @@ namespace MobileTAv4.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.TimePicker> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                // Cast assumes this renderer is only registered for CustomTimePicker.
+                customTimePicker = (CustomTimePicker)e.NewElement;
+            }
 
             // A throwaway EditText supplies the default typeface to match ordinary text inputs.
             EditText dummy = new EditText(_context);

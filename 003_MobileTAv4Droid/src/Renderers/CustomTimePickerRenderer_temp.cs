@@ -7,23 +7,12 @@ using Xamarin.Forms.Platform.Android;
 
 namespace MobileTAv4.Droid.Renderers
 {
-    public class CustomTimePickerRenderer_temp : TimePickerRenderer, TimePickerDialog.IOnTimeSetListener
+    /// <summary>
+    /// The time dialog's handling of CustomTimePickerRenderer.
+    /// </summary>
+    public partial class CustomTimePickerRenderer : TimePickerDialog.IOnTimeSetListener
     {
         CustomTimePicker customTimePicker;
-        public CustomTimePickerRenderer_temp(Context context) : base(context)
-        {
-
-        }
-
-        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.TimePicker> e)
-        {
-            base.OnElementChanged(e);
-            if (e.NewElement != null)
-            {
-                // Cast assumes this renderer is only registered for CustomTimePicker.
-                customTimePicker = (CustomTimePicker)e.NewElement;
-            }
-        }
 
         IElementController ElementController => Element as IElementController;
         void TimePickerDialog.IOnTimeSetListener.OnTimeSet(Android.Widget.TimePicker view, int hourOfDay, int minute)

@@ -15,6 +15,7 @@ using Android.App;
 using Android.Net.Http;
 using MobileTAv4.Views;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(MobileTAv4.Droid.Renderers.CustomWebViewRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class CustomWebViewRenderer : ViewRenderer<Xamarin.Forms.WebView, Android.Webkit.WebView>

@@ -10,6 +10,7 @@ using Xamarin.Forms.Platform.Android;
 using ListView = Android.Widget.ListView;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Helpers.DraggableListView), typeof(MobileTAv4.Droid.Renderers.DragAndDropListViewRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     public class DragAndDropListViewRenderer : ListViewRenderer, AdapterView.IOnItemLongClickListener

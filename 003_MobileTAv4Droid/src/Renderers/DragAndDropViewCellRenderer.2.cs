@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Animation;
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Views;
 using Android.OS;
 using Java.Lang;
@@ -15,7 +14,7 @@ using ListView = Android.Widget.ListView;
 using Xamarin.Forms.Platform.Android;
 using System.Collections;
 using MobileTAv4.Helpers;
-[assembly: ExportRenderer(typeof(DragAndDropViewCell),
+[assembly: ExportRenderer(typeof(DraggableViewCell),
     typeof(MobileTAv4.Droid.Renderers.DragAndDropViewCellRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {

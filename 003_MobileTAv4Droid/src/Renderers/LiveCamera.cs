@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Hardware;
-using Android.Opengl;
 using Android.Runtime;
 using Android.Views;
 using MobileTAv4.Helpers;

@@ -2,6 +2,7 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.RadioListView), typeof(MobileTAv4.Droid.Renderers.RadioListViewRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Android.Views;
 using MobileTAv4.Views.SwipeList;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.SwipeList.SwipeItemView), typeof(MobileTAv4.Droid.Renderers.SwipeItemRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     internal class SwipeItemRenderer : ViewRenderer

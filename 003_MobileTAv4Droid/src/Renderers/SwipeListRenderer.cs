@@ -5,6 +5,7 @@ using MobileTAv4.Views.SwipeList;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Views.SwipeList.SwipeListView), typeof(MobileTAv4.Droid.Renderers.SwipeListRenderer))]
 namespace MobileTAv4.Droid.Renderers
 {
     /// <summary>

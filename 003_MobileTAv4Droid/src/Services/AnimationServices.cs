@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Provider;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.AnimationServices))]
 namespace MobileTAv4.Droid.Services
 {
     [Android.Runtime.Preserve(AllMembers = true)]

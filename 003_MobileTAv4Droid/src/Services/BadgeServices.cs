@@ -8,6 +8,7 @@ using Plugin.CurrentActivity;
 using Plugin.Badge;
 using Android.Graphics;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.BadgeServices))]
 namespace MobileTAv4.Droid.Services
 {
 	public class BadgeServices : MobileTAv4.Services.IBadge

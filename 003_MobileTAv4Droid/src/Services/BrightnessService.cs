@@ -3,6 +3,7 @@ using Android.App;
 using Android.Provider;
 using Android.Views;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.BrightnessService))]
 namespace MobileTAv4.Droid.Services
 {
     public class BrightnessService : MobileTAv4.Services.IBrightnessService

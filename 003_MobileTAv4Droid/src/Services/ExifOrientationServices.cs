@@ -5,6 +5,7 @@ using Android.Media;
 using Android.Net;
 using Android.Provider;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.ExifOrientationServices))]
 namespace MobileTAv4.Droid.Services
 {
     public class ExifOrientationServices : MobileTAv4.Services.IExifOrientation

@@ -6,6 +6,7 @@ using Android.Gms.Location;
 using Plugin.CurrentActivity;
 using Plugin.Geolocator.Abstractions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.GoogleServices))]
 namespace MobileTAv4.Droid.Services
 {
 	/// <summary>
@@ -153,7 +154,7 @@ namespace MobileTAv4.Droid.Services
 			}
 			catch
 			{
-				return DateTimeOffset.UnixEpoch;
+				return DateTimeOffset.FromUnixTimeMilliseconds(0);
 			}
 		}
 	}

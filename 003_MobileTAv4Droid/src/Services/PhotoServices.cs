@@ -9,6 +9,7 @@ using Java.IO;
 using Android.Runtime;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MobileTAv4.Droid.Services.PhotoServices))]
 namespace MobileTAv4.Droid.Services
 {
 	public class PhotoServices : MobileTAv4.Services.IPhotoServices

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Media;
-using Java.Net;
 using MobileTAv4.Droid.Services;
 using MobileTAv4.Services;
 using System;

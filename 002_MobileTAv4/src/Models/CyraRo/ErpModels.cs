@@ -1,5 +1,3 @@
-using CloudTAAPIv4.Services;
-using MobileTAv4.Extension;
 using MobileTAv4.Helpers;
 using MobileTAv4.ViewModels;
 using System;

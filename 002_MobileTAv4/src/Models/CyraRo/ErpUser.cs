@@ -14,6 +14,6 @@ namespace MobileTAv4.Models.CyraRo
         /// <summary>
         /// Role ids. The list is null until assigned, so check before testing membership.
         /// </summary>
-        public List<int> AllRole { get; set; }
+        public List<long> AllRole { get; set; }
     } 
 }

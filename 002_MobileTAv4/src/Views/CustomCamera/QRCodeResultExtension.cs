@@ -23,7 +23,7 @@ namespace MobileTAv4.Views.CustomCamera
 
                 if (lst != null && lst.Count > 0)
                 {
-                    byte[] utf8Bytes = ThaiEncoding.Convert.ToUTF8(lst[0]);
+                    byte[] utf8Bytes = Chonla.ThaiEncoding.Convert.ToUTF8(lst[0]);
 
                     return Encoding.UTF8.GetString(utf8Bytes);
                 }

@@ -130,7 +130,7 @@ namespace MobileTAv4.Views.CustomEntry
 
             // The upper bound is exclusive, so the code is 100000 to 999999. It always has six
             // digits, which matches MaxLength = 6 on the entry.
-            int nextValue = RandomNumberGenerator.GetInt32(100000, 1000000);
+            int nextValue = rand.Next(100000, 1000000);
 
             _currentCapthCha = nextValue.ToString();
 
@@ -247,7 +247,7 @@ namespace MobileTAv4.Views.CustomEntry
             {
                 Random rand = new Random();
 
-                int nextValue = RandomNumberGenerator.GetInt32(100000, 1000000);
+                int nextValue = rand.Next(100000, 1000000);
 
                 _currentCapthCha = nextValue.ToString();
 

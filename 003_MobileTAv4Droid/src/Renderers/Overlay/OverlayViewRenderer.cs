@@ -5,6 +5,7 @@ using MobileTAv4.Overlay;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MobileTAv4.Overlay.OverlayView), typeof(MobileTAv4.Droid.Renderers.Overlay.OverlayViewRenderer))]
 namespace MobileTAv4.Droid.Renderers.Overlay
 {
     public class OverlayViewRenderer : ViewRenderer<OverlayView, NativeOverlayView>

@@ -1,0 +1,7 @@
+namespace MobileTAv4.Services
+{
+    public interface IHideKeyboard
+    {
+        void hideKeyboard();
+    }
+}

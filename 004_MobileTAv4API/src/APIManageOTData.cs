@@ -833,6 +833,7 @@ namespace MobileTAv4.API
         public string EmployeeId { get; set; }
         public int Year { get; set; }
         public string LeaveTypeName { get; set; }
+        public string TimeUnit { get; set; }
         public int Limits { get; set; }
         public int LimitHours { get; set; }
         public int Leaves { get; set; }
@@ -876,6 +877,8 @@ namespace MobileTAv4.API
         public string name { get; set; }
         public string nameTh { get; set; }
         public string canAttach { get; set; }
+        public string timeUnit { get; set; }
+        public string leaveCheckUnit { get; set; }
         public int isCanPay { get; set; }
         /// <summary>
         /// Only the exact string "th-TH" selects the Thai name. Any other language, including "th",

@@ -3,7 +3,9 @@ using MobileTAv4.Models;
 using MobileTAv4.Services;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using MobileTAv4.Resources;
 using MobileTAv4.Resources.Language;
+using MobileTAv4.ViewModels;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -46,10 +48,31 @@ namespace MobileTAv4.Views
         ListView ApprovalView;
         ContentView loading_layout;
         ActivityIndicator loading;
+        AOTApprovalViewModel _vm;
 
         public AOTApprovalPage()
         {
             InitializeComponent();
+            BindingContext = _vm = new AOTApprovalViewModel();
+        }
+
+        /// <summary>
+        /// Opens the tapped request's detail, where it can be approved or rejected.
+        /// </summary>
+        private async void ApprovalView_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            var item = (AOTApprovalViewModel.AOTTeamApprovalForShow)e.Item;
+            await Navigation.PushAsync(new AOTHistoryReqDetailPage(item.en.LogDetailId, item.en.TypeLowercase, false, item.en.flowId, item.en.flowType));
+        }
+
+        private void btnSearch_Clicked(object sender, System.EventArgs e)
+        {
+            _vm.btnSearch_ClickedEvent();
+        }
+
+        private void OnEmpSelected(object sender, MembersWithPictureViewDTO member)
+        {
+            _vm.selectedEmp = new TeamMemberData { employeeId = member.employeeId, firstName = member.firstName, lastName = member.lastName };
         }
 
         /// <summary>
@@ -61,7 +84,7 @@ namespace MobileTAv4.Views
         void InitializeComponent()
         {
             this.ControlTemplate = (ControlTemplate)Application.Current.Resources["MemoryFooterTemplate"];
-            this.Title = Wordings.menuApprovalAOT;
+            this.Title = LocaleResource.menuApprovalAOT;
 
             #region Condition Search Menu Toolbar
             var filterItem = new IconToolbarItem
@@ -219,7 +242,7 @@ namespace MobileTAv4.Views
 
             lbSearchWithDate = new Label
             {
-                Text = Wordings.lbSearchWithDate,
+                Text = AppResource.SearchWithDate,
                 TextColor = Color.Black,
                 FontAttributes = FontAttributes.Bold,
                 VerticalTextAlignment = TextAlignment.Center
@@ -237,7 +260,7 @@ namespace MobileTAv4.Views
             lbFromDate = new Label
             {
                 HeightRequest = 40,
-                Text = Wordings.lbFromDate,
+                Text = AppResource.FromDate,
                 TextColor = Color.Black,
                 FontAttributes = FontAttributes.Bold,
                 VerticalTextAlignment = TextAlignment.Center
@@ -268,7 +291,7 @@ namespace MobileTAv4.Views
             lbToDate = new Label
             {
                 HeightRequest = 40,
-                Text = Wordings.lbToDate,
+                Text = AppResource.ToDate,
                 TextColor = Color.Black,
                 FontAttributes = FontAttributes.Bold,
                 VerticalTextAlignment = TextAlignment.Center
@@ -299,7 +322,7 @@ namespace MobileTAv4.Views
 
             lbRequest = new Label
             {
-                Text = Wordings.lbRequest,
+                Text = AppResource.Request,
                 TextColor = Color.Black,
                 FontAttributes = FontAttributes.Bold,
                 VerticalTextAlignment = TextAlignment.Center
@@ -316,7 +339,7 @@ namespace MobileTAv4.Views
 
             lbEmployee = new Label
             {
-                Text = Wordings.lbEmployee,
+                Text = AppResource.Employee,
                 TextColor = Color.Black,
                 FontAttributes = FontAttributes.Bold,
                 VerticalTextAlignment = TextAlignment.Center
@@ -348,7 +371,7 @@ namespace MobileTAv4.Views
             {
                 Margin = new Thickness(0, 10, 0, 0),
                 WidthRequest = 200,
-                Text = Wordings.btnSearchApprovalPage,
+                Text = AppResource.Search,
                 TextColor = Color.White,
                 Style = (Style)Application.Current.Resources["btnBlue"]
             };
@@ -379,7 +402,7 @@ namespace MobileTAv4.Views
             ApprovalView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");
-            ApprovalView.ItemTemplate = new DataTemplate(LoadApprovalTemplate);
+            ApprovalView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             screen.Children.Add(ApprovalView);
             absLayout.Children.Add(screen);
             #endregion

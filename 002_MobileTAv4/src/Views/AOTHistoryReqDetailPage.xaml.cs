@@ -203,7 +203,7 @@ namespace MobileTAv4.Views
             try
             {
                 string prefix = "";
-                var omcReqResp = await App.RequestService.GetRequestHistoryAsync(prefix, new string[] { logDetailId });
+                var omcReqResp = await RequestService.GetRequestHistoryAsync(prefix, new string[] { logDetailId });
 
                 _vm = omcReqResp.Items.First();
                 _isDoubleApproverLevel = false;
@@ -289,8 +289,8 @@ namespace MobileTAv4.Views
                 }).ToList());
 
 
-                // The title is the raw type string, which is also what ToListTypeObject maps to
-                // the list type below.
+                // The title is the raw type string, which is also what the switch below
+                // matches.
                 Title = type;
                 var GetSendTo = "";
                 // gDay is 0 only for an approved or rejected request whose approve date is more
@@ -299,9 +299,9 @@ namespace MobileTAv4.Views
                 // approveDate also gives 1.
                 int gDay = ((_vm.requestStatus == RequestStatus.Approved || _vm.requestStatus == RequestStatus.Rejected) &&
                     _vm.approveDate != null && DateTime.Now.Subtract(_vm.approveDate.Value).Days > 7) ? 0 : 1;
-                switch (type.ToListTypeObject().ListType)
+                switch (type)
                 {
-                    case ListType.Leave:
+                    case "leave":
                         var data = await MobileTA_API_Service.GetLeaveData(logDetailId, gDay);
                         if (data != null)
                         {
@@ -319,7 +319,7 @@ namespace MobileTAv4.Views
                             if (!string.IsNullOrEmpty(data.attachFile))
                             {
                                 string url = $"{SharedConstants.BASE_API_URL}File/Leave/{data.attachFile}";
-                                imgLeave.Icon = App.CacheImage(data.attachFile, url);
+                                imgLeave.Source = ImageSource.FromUri(new Uri(url));
                                 var tapImage = new TapGestureRecognizer();
                                 tapImage.Tapped += (s, e) =>
                                 {
@@ -355,13 +355,12 @@ namespace MobileTAv4.Views
                             // to the history list runs at the same time as the alert rather than
                             // after it.
                             await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Not Found", "OK") : Task.CompletedTask,
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                                Navigation.PopAsync());
                             return;
                         }
                         break;
-                    case ListType.OnSite:
-                    case ListType.WorkPlace:
+                    case "onsite":
+                    case "workplace":
                         var data2 = await MobileTA_API_Service.GetOnSiteData(logDetailId, gDay);
                         if (data2 != null)
                         {
@@ -371,13 +370,13 @@ namespace MobileTAv4.Views
                             // current level's employees; otherwise it is shown only when the
                             // cancel status is not Pending.
                             var _GetEmp = data2.currentLevelEmployees.Any(x => x.employeeId == data2.employeeId);
-                            var _OnLoc = _GetEmp ? true : !data2.cancelStatusDisplay.IsEqual(ApprovalStatus.Pending);
+                            var _OnLoc = _GetEmp ? true : !string.Equals(data2.cancelStatusDisplay, "Pending", StringComparison.OrdinalIgnoreCase);
                             OnsiteLocation = _OnLoc;
                             GetSendTo = this.SetRequest(isHistoryRequestPage, GetSendTo, data2.requestBy);
                             if (!string.IsNullOrEmpty(data2.attachFile))
                             {
                                 string url = $"{SharedConstants.BASE_API_URL}File/Onsite/{data2.attachFile}";
-                                imgLeave.Icon = App.CacheImage(data2.attachFile, url);
+                                imgLeave.Source = ImageSource.FromUri(new Uri(url));
                                 var tapImage = new TapGestureRecognizer();
                                 tapImage.Tapped += (s, e) =>
                                 {
@@ -389,26 +388,25 @@ namespace MobileTAv4.Views
                         else
                         {
                             await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Not Found", "OK") : Task.CompletedTask,
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                                Navigation.PopAsync());
                             return;
                         }
                         break;
-                    case ListType.OT:
+                    case "overtime":
                         var data3 = await MobileTA_API_Service.GetOvertimeData(logDetailId, gDay);
                         if (data3 != null)
                         {
                             GetFlowType = data3.flowType;
                             GetFlowId = data3.flowId;
                             var _GetEmp = data3.currentLevelEmployees.Any(x => x.employeeId == data3.employeeId);
-                            var _OnLoc = _GetEmp ? true : !data3.cancelStatusDisplay.IsEqual(ApprovalStatus.Pending);
+                            var _OnLoc = _GetEmp ? true : !string.Equals(data3.cancelStatusDisplay, "Pending", StringComparison.OrdinalIgnoreCase);
                             OnsiteLocation = _OnLoc;
                             GetSendTo = this.SetRequest(isHistoryRequestPage, GetSendTo, data3.requestBy);
 
                             if (!string.IsNullOrEmpty(data3.attachFile))
                             {
                                 string url = $"{SharedConstants.BASE_API_URL}File/AOT/{data3.attachFile}";
-                                imgLeave.Icon = App.CacheImage(data3.attachFile, url);
+                                imgLeave.Source = ImageSource.FromUri(new Uri(url));
                                 var tapImage = new TapGestureRecognizer();
                                 tapImage.Tapped += (s, e) =>
                                 {
@@ -420,12 +418,11 @@ namespace MobileTAv4.Views
                         else
                         {
                             await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Not Found", "OK") : Task.CompletedTask,
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                                Navigation.PopAsync());
                             return;
                         }
                         break;
-                    case ListType.Entry:
+                    case "entry":
                         var data4 = await MobileTA_API_Service.GetEntryData(logDetailId, gDay);
                         if (data4 != null)
                         {
@@ -436,8 +433,7 @@ namespace MobileTAv4.Views
                         else
                         {
                             await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Not Found", "OK") : Task.CompletedTask,
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                                ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                                Navigation.PopAsync());
                             return;
                         }
                         break;
@@ -445,16 +441,14 @@ namespace MobileTAv4.Views
                     // found.
                     default:
                         await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Not Found", "OK") : Task.CompletedTask,
-                            ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                            ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                            Navigation.PopAsync());
                         return;
                 }
             }
             catch (Exception ex)
             {
                 await Task.WhenAll(App.CurrentPageIs(typeof(AOTHistoryReqDetailPage)) ? ((Page)this).DisplayAlert("", "Error", "OK") : Task.CompletedTask,
-                    ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsyncToMenu("MenuAOTHistoryRequest"),
-                    ((MainPage)Xamarin.Forms.Application.Current.MainPage).NavigateAsync("AOTHistoryRequest"));
+                    Navigation.PopAsync());
             }
         }
 
@@ -473,7 +467,7 @@ namespace MobileTAv4.Views
                 // otherwise read here.
                 if (resp.Success == true && dayTypes.Success == true)
                 {
-                    var data = App.LeaveTypes;
+                    var data = await RequestLeaveType.LoadType();
                     var leaveTypeData = data.FirstOrDefault(x => x.name == leaveType);
                     if (leaveTypeData != null)
                     {

@@ -12,7 +12,13 @@ using MobileTAv4.ViewModels;
 namespace MobileTAv4.Views
 {
     public partial class AOTTakeLeavePage: ContentPage, IMemoryCleaner {
+        AOTTakeLeavePageViewModel _vm;
 
+        public AOTTakeLeavePage()
+        {
+            InitializeComponent();
+            BindingContext = _vm = new AOTTakeLeavePageViewModel();
+        }
 
         /// <summary>
         /// Toggles the manager line between the single name and the full list; the caret icon

@@ -13,10 +13,11 @@ namespace MobileTAv4.Views
         public ApprovalPage()
         {
             InitializeComponent();
+            BindingContext = _vm = new ViewModels.ApprovalViewModel();
 
             // The factory runs once for each cell it creates, so every row gets its own views and
             // bindings and nothing is shared between cells.
-            listviewtemplate.ItemTemplate = new DataTemplate(() =>
+            ApprovalView.ItemTemplate = new DataTemplate(() =>
             {
 
                 // Three 25-unit rows add up to the 75-unit HeightRequest. Columns 0 to 4 hold the
@@ -92,7 +93,7 @@ namespace MobileTAv4.Views
                     }, 2, 0);
                 // Children[Count - 1] is the label added just above, so this binding must come
                 // straight after that Add and before any other child is added.
-                grid.Children[grid.Children.Count - 1].SetBinding(Label.TextProperty, new Binding(nameof(Leave.fullName)));
+                grid.Children[grid.Children.Count - 1].SetBinding(Label.TextProperty, new Binding(nameof(ViewModels.ApprovalViewModel.TeamApprovalForShow.fullName)));
                 // The name spans columns 2 and 3, so it can use the width left free by the time
                 // column.
                 Grid.SetColumnSpan(grid.Children[grid.Children.Count - 1], 2);
@@ -115,7 +116,7 @@ namespace MobileTAv4.Views
                     });
                 // Binds the icon just added; this must come before the next Add, or it would bind
                 // the label instead.
-                stackLeaveStatus.Children[stackLeaveStatus.Children.Count - 1].SetBinding(IconImage.IconProperty, new Binding(nameof(Leave.icon)));
+                stackLeaveStatus.Children[stackLeaveStatus.Children.Count - 1].SetBinding(IconImage.IconProperty, new Binding(nameof(ViewModels.ApprovalViewModel.TeamApprovalForShow.icon)));
                 stackLeaveStatus.Children.Add(
                     new Label
                     {
@@ -126,7 +127,7 @@ namespace MobileTAv4.Views
                     });
                 // The last child is now the label, so the type name binds to it and not to the
                 // icon.
-                stackLeaveStatus.Children[stackLeaveStatus.Children.Count - 1].SetBinding(Label.TextProperty, new Binding(nameof(Leave.leaveTypeName)));
+                stackLeaveStatus.Children[stackLeaveStatus.Children.Count - 1].SetBinding(Label.TextProperty, new Binding(nameof(ViewModels.ApprovalViewModel.TeamApprovalForShow.leaveTypeName)));
                 grid.Children.Add(stackLeaveStatus, 2, 1);
                 // The type line spans columns 2 to 4 and so shares column 4 with the arrow.
                 Grid.SetColumnSpan(stackLeaveStatus, 3);
@@ -206,7 +207,7 @@ namespace MobileTAv4.Views
             GC.WaitForPendingFinalizers();
             GC.Collect();
             GCSettings.LargeObjectHeapCompactionMode = GCLargeObjectHeapCompactionMode.Default;
-            SVC.Log(SVC.GetMemoryInfo(), "debug", this);
+            System.Diagnostics.Debug.WriteLine($"{GetType().Name}: {GC.GetTotalMemory(false)} bytes", "debug");
         }
 
         // Public Methods

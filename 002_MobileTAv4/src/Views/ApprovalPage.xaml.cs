@@ -5,12 +5,42 @@ using Xamarin.Forms.Xaml;
 
 using MobileTAv4.API;
 using MobileTAv4.Services;
+using MobileTAv4.ViewModels;
 
 using MobileTAv4.Resources.Language;
 namespace MobileTAv4.Views
 {
     public partial class ApprovalPage : ContentPage, IMemoryCleaner
     {
+        AbsoluteLayout absLayout;
+        StackLayout hint_layout;
+        Frame hint_Panel;
+        Label txtRequest;
+        Label txtApprove;
+        Label txtReject;
+        Label txtCancel;
+        StackLayout Filter_layout;
+        Frame filter_Panel;
+        Label lbSearchWithDate;
+        Label lbFromDate;
+        StackLayout lbGetStartDate_Panel;
+        Label lbGetStartDate;
+        DatePicker startDate;
+        Label lbToDate;
+        StackLayout lbGetEndDate_Panel;
+        Label lbGetEndDate;
+        DatePicker endDate;
+        Label lbRequest;
+        Label lbEmployee;
+        StackLayout TapEmployee_panel;
+        IconImage icnEmployee;
+        StackLayout txtEmployee;
+        Button btnSearch;
+        StackLayout screen;
+        ListView ApprovalView;
+        ContentView loading_layout;
+        ActivityIndicator loading;
+        ApprovalViewModel _vm;
 
         /// <summary>
         /// Children are added to absLayout in order, and later ones draw on top, so the loading
@@ -195,8 +225,6 @@ namespace MobileTAv4.Views
             ApprovalView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");
-            var itemTemplate = new ApprovalItemTemplate { root = this };
-            ApprovalView.ItemTemplate = new DataTemplate(itemTemplate.LoadDataTemplate);
             screen.Children.Add(ApprovalView);
             absLayout.Children.Add(screen);
 
@@ -256,39 +284,23 @@ namespace MobileTAv4.Views
             };
         }
 
+        /// <summary>
+        /// Opens the tapped request's detail, where it can be approved or rejected.
+        /// </summary>
         private async void ApprovalView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            listApproval.ToList().ForEach(z =>
-            {
-                // Only the tapped item gets the selected colour; every other item is set back to
-                // normal, so just one row stays highlighted.
-                z.StatRequestBackground = z == e.Item ? GlobalValue.ColorSelect : GlobalValue.ColorNormal;
-            });
-
-
-            var selectData = (sender as ListView).SelectedItem as DataTaApproval;
-
-
-            await GlobalFunction.NavigationPushAsync(new ApprovalDetailPage
-            {
-                DetailApprove = selectData
-            }, GlobalValue.sNavigationBarColor);
-
+            var item = (ApprovalViewModel.TeamApprovalForShow)e.Item;
+            await Navigation.PushAsync(new HistoryRequestDetailPage(item.en.LogDetailId, item.en.TypeLowercase, false, item.en.flowId, item.en.flowType));
         }
 
-        /// <summary>
-        /// Resets the date range to today and switches date search off before reloading the list.
-        /// </summary>
         private void btnSearch_Clicked(object sender, EventArgs e)
         {
-            // Shows the loading overlay while the list reloads.
-            isOnInitial = true;
-            SearchStatus = false;
-            startDate.Date = DateTime.Now;
-            endDate.Date = DateTime.Now;
-            SearchWithDate = false;
+            _vm.btnSearch_ClickedEvent();
+        }
 
-            LoadList();
+        private void OnEmpSelected(object sender, MembersWithPictureViewDTO member)
+        {
+            _vm.selectedEmp = new TeamMemberData { employeeId = member.employeeId, firstName = member.firstName, lastName = member.lastName };
         }
     }
 

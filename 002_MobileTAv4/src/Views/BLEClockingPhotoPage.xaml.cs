@@ -83,7 +83,7 @@ namespace MobileTAv4.Views
             {
                 // Either camera or storage being denied is enough to prompt. Yes sends a
                 // ForceClose message, and cancel leaves the page.
-                var response = await Application.Current.MainPage.DisplayAlert(sharedConstants.permissionDialogTitle, sharedConstants.permissionDialogCam1, sharedConstants.yesBtn, sharedConstants.cancelBtn);
+                var response = await Application.Current.MainPage.DisplayAlert(MobileTAv4.Resources.AppResource.CameraAndStoragePermissionRequire, MobileTAv4.Resources.AppResource.PlsAllowCameraAndStoragePermission, MobileTAv4.Resources.AppResource.Yes, MobileTAv4.Resources.AppResource.Cancel);
                 if (response)
                 {
                     MessagingCenter.Send<string>("ForceClose", "warning");

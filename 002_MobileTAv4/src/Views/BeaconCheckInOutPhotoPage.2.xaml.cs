@@ -12,6 +12,18 @@ namespace MobileTAv4.Views
 {
     public partial class BeaconCheckInOutPhotoPage : ContentPage
     {
+        AbsoluteLayout absLayout;
+        Frame framLoading;
+        Image profile_img;
+        Image clocking_img;
+        ActivityIndicator loading_detect;
+        ActivityIndicator loading;
+        ContentView loading_layout;
+        LiveCameraView liveCamera;
+        Image imgFocus;
+        Editor ediName;
+        Grid btn_layout;
+
         /// <summary>
         /// The page builds its UI in code; every binding path resolves against a BindingContext
         /// assigned elsewhere.

@@ -24,12 +24,9 @@ namespace MobileTAv4.Helpers
             BindableProperty.Create(nameof(RightCommand), typeof(ICommand), typeof(CtnTopBar));
 
         public double BrandLogoWidth { get => (double)GetValue(BrandLogoWidthProperty); set => SetValue(BrandLogoWidthProperty, value); }
-        [TypeConverter(typeof(ImageSourceConverter))]
         public ImageSource LeftCommandImage { get => (ImageSource)GetValue(LeftCommandImageProperty); set => SetValue(LeftCommandImageProperty, value); }
         public ICommand LeftCommand { get => (ICommand)GetValue(LeftCommandProperty); set => SetValue(LeftCommandProperty, value); }
-        [TypeConverter(typeof(ImageSourceConverter))]
         public ImageSource TitleLabelImage { get => (ImageSource)GetValue(TitleLabelImageProperty); set => SetValue(TitleLabelImageProperty, value); }
-        [TypeConverter(typeof(ImageSourceConverter))]
         public ImageSource RightCommandImage { get => (ImageSource)GetValue(RightCommandImageProperty); set => SetValue(RightCommandImageProperty, value); }
         public ICommand RightCommand { get => (ICommand)GetValue(RightCommandProperty); set => SetValue(RightCommandProperty, value); }
 

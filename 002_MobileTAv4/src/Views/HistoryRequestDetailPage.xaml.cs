@@ -143,6 +143,39 @@ namespace MobileTAv4.Views
 
         #region : get data :
 
+        /// <summary>
+        /// Loads the request's detail by its type (leave, onsite, overtime or entry) and keeps its
+        /// flow id and type for the action buttons; a leave also gets its balance rows. A request
+        /// that is not found, or any error, shows an alert and goes back.
+        /// </summary>
+        private async Task getData(string logDetailId, string type, bool isHistoryRequestPage)
+        {
+            try
+            {
+                Title = type;
+                RequestDetailData data = type == "leave" ? await GetLeaveData(logDetailId, 1)
+                    : type == "onsite" ? await GetOnSiteData(logDetailId, 1)
+                    : type == "overtime" ? await GetOvertimeData(logDetailId, 1)
+                    : type == "entry" ? await GetEntryData(logDetailId, 1) : null;
+                if (data == null)
+                {
+                    await DisplayAlert("", "Not Found", "OK");
+                    await Navigation.PopAsync();
+                    return;
+                }
+                GetFlowType = data.flowType;
+                GetFlowId = data.flowId;
+                SetRequest(isHistoryRequestPage, "", data.requestBy);
+                if (type == "leave")
+                    await SetLeaveType(data.employeeId, data.checkDate, data.leaveId);
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("", "Error", "OK");
+                await Navigation.PopAsync();
+            }
+        }
+
         private async Task SetLeaveType(string employeeId, string checkDate, string leaveType)
         {
             var getData = await GetLeaveSummaries(employeeId, checkDate);
@@ -181,7 +214,7 @@ namespace MobileTAv4.Views
 
                     laHeader = new Label
                     {
-                        Text = Language.leaves_header_left + " / " + Language.leaves_header_right,
+                        Text = AppResource.Leave + " / " + AppResource.Limit,
                         TextColor = Color.Gray,
                         HorizontalOptions = LayoutOptions.CenterAndExpand,
                         HorizontalTextAlignment = TextAlignment.Center,
@@ -210,7 +243,7 @@ namespace MobileTAv4.Views
                         {
                             laLeaveFirst = new Label
                             {
-                                Text = $"{Language.leaves_title} {enFirst.Leaves} / {enFirst.Limits} ครั้ง",
+                                Text = $"{AppResource.Leave} {enFirst.Leaves} / {enFirst.Limits} ครั้ง",
                                 TextColor = Color.Gray,
                                 HorizontalTextAlignment = TextAlignment.End,
                                 VerticalTextAlignment = TextAlignment.Center,
@@ -222,13 +255,13 @@ namespace MobileTAv4.Views
                             // The hour parts are dropped when zero, while minutes always print.
                             // Example: Leaves 2, LeaveHours 0, LeaveMinutes 30, Limits 10,
                             // LimitHours 0 gives "{title} 2 {day} 30 {hour_title} / 10 {day} ".
-                            var leaveHour = enFirst.LeaveHours != 0 ? $" {enFirst.LeaveHours} " + Language.leaves_hour : "";
-                            var limitHour = enFirst.LimitHours != 0 ? $"{enFirst.LimitHours} " + Language.leaves_hour + " " : "";
+                            var leaveHour = enFirst.LeaveHours != 0 ? $" {enFirst.LeaveHours} " + AppResource.Hours : "";
+                            var limitHour = enFirst.LimitHours != 0 ? $"{enFirst.LimitHours} " + AppResource.Hours + " " : "";
                             laLeaveFirst = new Label
                             {
-                                Text = $"{Language.leaves_title} {enFirst.Leaves} " + Language.leaves_day + leaveHour +
-                                       $" {enFirst.LeaveMinutes} " + Language.leaves_hour_title +
-                                       " / " + $"{enFirst.Limits} " + Language.leaves_day + " " + limitHour,
+                                Text = $"{AppResource.Leave} {enFirst.Leaves} " + AppResource.Days + leaveHour +
+                                       $" {enFirst.LeaveMinutes} " + AppResource.Minutes +
+                                       " / " + $"{enFirst.Limits} " + AppResource.Days + " " + limitHour,
                                 TextColor = Color.Gray,
                                 HorizontalTextAlignment = TextAlignment.End,
                                 VerticalTextAlignment = TextAlignment.Center,
@@ -242,8 +275,8 @@ namespace MobileTAv4.Views
                         {
                             laLeaveFirst = new Label
                             {
-                                Text = $"{Language.leaves_title} {enFirst.Leaves} / {enFirst.Limits} " +
-                                       Language.leaves_time,
+                                Text = $"{AppResource.Leave} {enFirst.Leaves} / {enFirst.Limits} " +
+                                       AppResource.Times,
                                 TextColor = Color.Gray,
                                 HorizontalTextAlignment = TextAlignment.End,
                                 VerticalTextAlignment = TextAlignment.Center,
@@ -254,13 +287,13 @@ namespace MobileTAv4.Views
                         {
                             // Same layout as the Thai branch, but the minutes use leaves_minute as
                             // their unit label.
-                            var leaveHour = enFirst.LeaveHours != 0 ? $" {enFirst.LeaveHours} " + Language.leaves_hour : "";
-                            var limitHour = enFirst.LimitHours != 0 ? $"{enFirst.LimitHours} " + Language.leaves_hour + " " : "";
+                            var leaveHour = enFirst.LeaveHours != 0 ? $" {enFirst.LeaveHours} " + AppResource.Hours : "";
+                            var limitHour = enFirst.LimitHours != 0 ? $"{enFirst.LimitHours} " + AppResource.Hours + " " : "";
                             laLeaveFirst = new Label
                             {
-                                Text = $"{Language.leaves_title} {enFirst.Leaves} " + Language.leaves_day + leaveHour +
-                                       $" {enFirst.LeaveMinutes} " + Language.leaves_minute + " / " +
-                                       $"{enFirst.Limits} " + Language.leaves_day + " " + limitHour,
+                                Text = $"{AppResource.Leave} {enFirst.Leaves} " + AppResource.Days + leaveHour +
+                                       $" {enFirst.LeaveMinutes} " + AppResource.Minutes + " / " +
+                                       $"{enFirst.Limits} " + AppResource.Days + " " + limitHour,
                                 TextColor = Color.Gray,
                                 HorizontalTextAlignment = TextAlignment.End,
                                 VerticalTextAlignment = TextAlignment.Center,

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileTAv4.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TestLoading : ContentPage
 	{
 		private AbsoluteLayout absLayout;
@@ -256,23 +255,6 @@ namespace MobileTAv4.Views
 			};
 			stepBar.SetBinding(VisualElement.BackgroundColorProperty, colorPath);
 			return stepBar;
-		}
-
-        void Button_Clicked(System.Object sender, System.EventArgs e)
-        {
-			// Any stored value other than "1", including one never saved, yields "1" only when
-			// missing; anything else sets the profile picture to "0".
-			if (Preferences.Get("ProfileOpacity", "1") == "1")
-				FaceDetectingService.Instance.ProfileOpacity = "1";
-			else
-				FaceDetectingService.Instance.ProfileOpacity = "0";
-
-			// The clocking picture defaults the other way: missing or "0" gives "0", any other
-			// stored value gives "1".
-			if (Preferences.Get("ClockingOpacity", "0") == "0")
-				FaceDetectingService.Instance.ClockingOpacity = "0";
-			else
-				FaceDetectingService.Instance.ClockingOpacity = "1";
 		}
     }
 }

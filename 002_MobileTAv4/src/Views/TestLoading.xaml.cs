@@ -14,6 +14,25 @@ namespace MobileTAv4.Views
         private string _faceDetectedText;
 
         private Rectangle _IndicatiorLayoutBound;
+        private AbsoluteLayoutFlags _IndicationLayoutFlags = AbsoluteLayoutFlags.PositionProportional;
+        private int _IndicatorSize = 45;
+        private List<double> _OpacityList = new List<double> { 0, 0.25, 0.5, 0.75, 1 };
+        private Color _FrameBackColor = Color.Transparent;
+        private Color _state1Backcolor = Color.FromHex("#d9d9d9");
+        private Color _state2Backcolor = Color.FromHex("#d9d9d9");
+        private Color _state3Backcolor = Color.FromHex("#d9d9d9");
+
+        // Face-detect stages: step colours, texts, and where the indicator sits while detecting
+        // (under the steps in the card) and otherwise (the middle of the screen).
+        readonly Color _processedColor = Color.FromHex("#92d050");
+        readonly Color _unprocessed = Color.FromHex("#d9d9d9");
+        readonly string _faceDetectState1Text = MobileTAv4.Resources.AppResource.FaceDetecting;
+        readonly string _faceDetectState2Text = MobileTAv4.Resources.AppResource.FaceComparing;
+        readonly string _faceDetectState3Text = MobileTAv4.Resources.AppResource.FaceVerifyComplete;
+        readonly AbsoluteLayoutFlags _faceDetectIndicatiorLayoutFlag = AbsoluteLayoutFlags.XProportional;
+        readonly Rectangle _faceDetectIndicatiorLayoutBound = new Rectangle(0.5, 255, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize);
+        readonly AbsoluteLayoutFlags _unfaceDetectIndicatiorLayoutFlag = AbsoluteLayoutFlags.PositionProportional;
+        readonly Rectangle _unfaceDetectIndicatiorLayoutBound = new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize);
 
         /// <summary>
         /// Both opacity fields start at 0, so the image bound to each stays transparent until its

@@ -618,7 +618,7 @@ namespace MobileTAv4.Views
             base.OnBackButtonPressed();
             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
             {
-                App.Current.MainPage = new NavigationPage(new MenuPage());
+                App.Current.MainPage = new NavigationPage(new MINOZOMainPage());
             });
             return true;
         }

@@ -112,7 +112,9 @@ namespace Android.OS
                         {
                             var thread = new Thread(() =>
                             {
-                                PrepareMainLooper();
+                                // The getter holds the lock while it waits for this thread.
+                                Prepare();
+                                _main = _current;
                                 ready.Set();
                                 Loop();
                             }) { IsBackground = true, Name = "main" };

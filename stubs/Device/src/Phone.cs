@@ -34,6 +34,7 @@ namespace DeviceStandIn
   type N text            type text into an entry/editor/search bar (then Done); a prompt's field
   pick N value           picker: item index (0..) or its text; date: yyyy-MM-dd; time: HH:mm
   switch N on|off        a switch, check box or radio button
+  swipe N left|right     a carousel or card view: left shows the next item, right the previous
   back                   the phone's back button (closes a dialog first)
   answer N|text          answer the dialog: a button's number or text; a prompt takes text
   gps LAT LON [ACC] [mock]   set the phone's GPS position (accuracy in metres, 5 by default)
@@ -347,6 +348,9 @@ namespace DeviceStandIn
 
         public Screen Switch(string target, bool on) => Act(Find(target), t => t.Toggle, a => a(on), "switched");
 
+        /// <summary>A swipe on a carousel or card view: left shows the next item (+1), right the previous (-1).</summary>
+        public Screen Swipe(string target, bool left) => Act(Find(target), t => t.Swipe, a => a(left ? 1 : -1), "swiped");
+
         Screen Act<TAction>(Target target, Func<Target, TAction> get, Action<TAction> run, string verb) where TAction : Delegate
         {
             var action = get(target);
@@ -525,6 +529,14 @@ namespace DeviceStandIn
                         if (on != "on" && on != "off")
                             throw new ArgumentException("switch N on|off");
                         return Switch(target, on == "on").Text;
+                    }
+                    case "swipe":
+                    {
+                        var (target, value) = SplitTarget(rest, "swipe N left|right");
+                        var way = value.Trim().ToLowerInvariant();
+                        if (way != "left" && way != "right")
+                            throw new ArgumentException("swipe N left|right");
+                        return Swipe(target, way == "left").Text;
                     }
                     case "back":
                         return Back().Text;

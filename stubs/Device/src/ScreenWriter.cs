@@ -25,6 +25,7 @@ namespace DeviceStandIn
         internal Action<string> Type;
         internal Action<string> Pick;
         internal Action<bool> Toggle;
+        internal Action<int> Swipe;
     }
 
     /// <summary>One drawing of the screen.</summary>
@@ -188,6 +189,18 @@ namespace DeviceStandIn
         {
             if (element == null)
                 return;
+            try
+            {
+                WalkElement(element, depth);
+            }
+            catch (Exception e)
+            {
+                Line(depth, "(" + element.GetType().Name + " could not be shown: " + e.Message + ")");
+            }
+        }
+
+        void WalkElement(Element element, int depth)
+        {
             if (element is VisualElement visual)
             {
                 if (!visual.IsVisible)
@@ -195,6 +208,12 @@ namespace DeviceStandIn
                 _phone.Attach(visual);
             }
             var view = element as View;
+            var swipe = element.GetType().GetMethod("Swipe", new[] { typeof(int) });
+            if (swipe != null)
+            {
+                var target = Add(new Target { Element = element, Text = element.GetType().Name, Swipe = step => swipe.Invoke(element, new object[] { step }) });
+                Line(depth, Tag(target) + "<" + element.GetType().Name + ": swipe left/right>");
+            }
             var tap = TapTarget(view);
             switch (element)
             {
@@ -351,6 +370,13 @@ namespace DeviceStandIn
             {
                 if (TryItemsSource(element, depth, tap))
                     return;
+                if (ownText == null && typeof(ImageSource).IsAssignableFrom(PropertyOf(element, "Source")?.PropertyType ?? typeof(void)))
+                {
+                    var text = ImageText(PropertyOf(element, "Source").GetValue(element) as ImageSource, element);
+                    Line(depth, Tag(tap) + "[" + text + "]");
+                    Named(tap, text);
+                    return;
+                }
                 if (ownText != null || tap != null)
                 {
                     Line(depth, Tag(tap) + (ownText != null ? Clean(ownText) : "[" + element.GetType().Name + "]"));
@@ -682,15 +708,17 @@ namespace DeviceStandIn
             return string.IsNullOrWhiteSpace(text) ? null : text;
         }
 
-        static string StringProperty(object o, string name)
+        static string StringProperty(object o, string name) => PropertyOf(o, name)?.GetValue(o) as string;
+
+        static PropertyInfo PropertyOf(object o, string name)
         {
             try
             {
-                return o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o) as string;
+                return o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
             }
             catch (AmbiguousMatchException)
             {
-                return null;
+                return o.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).First(p => p.Name == name);
             }
         }
 

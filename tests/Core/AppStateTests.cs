@@ -25,7 +25,7 @@ namespace MobileTAv4.Tests.Core
     {
         public AppStateTests()
         {
-            FormsHost.EnsureApplication();
+            AndroidHost.Start();
             Application.Current.Properties.Clear();
             App.UserProfile = null;
             App.ERPUser = null;
@@ -104,50 +104,6 @@ namespace MobileTAv4.Tests.Core
 
             Assert.False(App.IsERPAdmin);
             Assert.True(App.IsERPOrganizationDirector);
-        }
-    }
-
-    /// <summary>
-    /// Just enough of a Xamarin.Forms platform for an Application to exist in a test process.
-    /// </summary>
-    static class FormsHost
-    {
-        static readonly object Gate = new object();
-
-        public static void EnsureApplication()
-        {
-            lock (Gate)
-            {
-                if (Application.Current != null) return;
-                Device.PlatformServices = new Services();
-                DependencyService.Register<ISystemResourcesProvider, Resources>();
-                Application.Current = new Application();
-            }
-        }
-
-        sealed class Resources : ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-        }
-
-        sealed class Services : IPlatformServices
-        {
-            public bool IsInvokeRequired => false;
-            public string RuntimePlatform => Device.Android;
-            public OSAppTheme RequestedTheme => OSAppTheme.Light;
-            public void BeginInvokeOnMainThread(Action action) => action();
-            public Ticker CreateTicker() => throw new NotSupportedException();
-            public Assembly[] GetAssemblies() => new[] { typeof(App).Assembly, typeof(FormsHost).Assembly };
-            public string GetHash(string input) => input;
-            public string GetMD5Hash(string input) => input;
-            public Color GetNamedColor(string name) => Color.Default;
-            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
-            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
-            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
-            public void OpenUriAction(Uri uri) { }
-            public void QuitApplication() { }
-            public void StartTimer(TimeSpan interval, Func<bool> callback) { }
         }
     }
 }

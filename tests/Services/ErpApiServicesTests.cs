@@ -25,7 +25,7 @@ namespace MobileTAv4.Tests.Services
 
         static ErpApiServicesTests()
         {
-            MobileTAv4.Tests.Core.FormsHost.EnsureApplication();
+            MobileTAv4.Tests.AndroidHost.Start();
             // LoginAsync saves the user with Application.SavePropertiesAsync, which needs a store.
             DependencyService.Register<IDeserializer, MemoryStore>();
         }

@@ -1,5 +1,6 @@
 // Stands in for Android.Graphics, Android.Graphics.Drawables and Android.Animation of Mono.Android as
-// 003 calls them: Color, Rect, Bitmap (pixels in memory), Canvas, Typeface, drawables, the state-list
+// 003 calls them: Color, Rect, RectF, Paint, Path, Bitmap (pixels in memory), Canvas (draws nothing),
+// Typeface, drawables, the state-list
 // animator and ObjectAnimator (which sets the animated property to its end value).
 using System;
 using System.Globalization;
@@ -76,6 +77,66 @@ namespace Android.Graphics
         Jpeg = 256,
     }
 
+    public class RectF : Java.Lang.Object
+    {
+        public RectF(float left, float top, float right, float bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public float Left;
+        public float Top;
+        public float Right;
+        public float Bottom;
+    }
+
+    public class Paint : Java.Lang.Object
+    {
+        public Color Color { get; set; }
+        public int Alpha { get; set; } = 255;
+        public bool AntiAlias { get; set; }
+        public float StrokeWidth { get; set; }
+
+        public void SetStyle(Style style)
+        {
+        }
+
+        public enum Style
+        {
+            Fill = 0,
+            Stroke = 1,
+        }
+    }
+
+    public enum PathFillType
+    {
+        Winding = 0,
+        EvenOdd = 1,
+    }
+
+    /// <summary>The shapes a path is made of (nothing is drawn).</summary>
+    public class Path : Java.Lang.Object
+    {
+        public PathFillType FillType { get; set; }
+
+        public void AddRect(RectF rect, Direction dir)
+        {
+        }
+
+        public void AddOval(RectF oval, Direction dir)
+        {
+        }
+
+        public enum Direction
+        {
+            Cw = 0,
+            Ccw = 1,
+        }
+    }
+
     public class Typeface : Java.Lang.Object
     {
         public static Typeface Default { get; } = new Typeface();
@@ -139,6 +200,10 @@ namespace Android.Graphics
 
         public int Width { get; }
         public int Height { get; }
+
+        public void DrawPath(Path path, Paint paint)
+        {
+        }
     }
 }
 

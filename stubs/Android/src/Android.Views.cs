@@ -184,6 +184,15 @@ namespace Android.Views
         {
         }
 
+        /// <summary>Nothing is drawn on the stand-in device, so the view is not redrawn.</summary>
+        public void Invalidate()
+        {
+        }
+
+        protected virtual void OnDraw(Canvas canvas)
+        {
+        }
+
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
         public virtual void Layout(int l, int t, int r, int b)

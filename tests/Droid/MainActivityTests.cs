@@ -12,18 +12,17 @@ using MobileTAv4.Services.BeaconServices;
 using MobileTAv4.Views;
 using Xamarin.Forms;
 using Xunit;
+using Application = Xamarin.Forms.Application;
 
 namespace MobileTAv4.Tests.Droid
 {
+    [Collection("App static state")]
     public class MainActivityTests
     {
         [Fact]
         public void MainActivityStartsTheAppOnItsMainPageWithTheAndroidServices()
         {
-            Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", Path.Combine(Path.GetTempPath(), "droid-tests-" + Guid.NewGuid().ToString("N")));
-            var instrumentation = new Instrumentation();
-
-            var activity = instrumentation.StartActivitySync(new Intent(instrumentation.TargetContext, typeof(MainActivity)));
+            var activity = AndroidHost.Start();
 
             Assert.Same(activity, MainActivity.thisMainActivity);
             Assert.IsType<App>(Application.Current);

@@ -40,6 +40,9 @@ namespace Android.Content
         /// <summary>The app's private files folder on the stand-in device.</summary>
         public virtual Java.IO.File FilesDir => Folder("files");
 
+        /// <summary>The app's private cache folder on the stand-in device.</summary>
+        public virtual Java.IO.File CacheDir => Folder("cache");
+
         public virtual Java.IO.File GetExternalFilesDir(string type) => Folder(Path.Combine("external", type ?? ""));
 
         static Java.IO.File Folder(string name)

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using Xamarin.Forms;
 
@@ -384,15 +383,16 @@ namespace DeviceStandIn
                 }
                 return;
             }
-            if (tap == null && ownText == null)
+            if (tap == null)
             {
                 foreach (var child in children)
                     Walk(child, depth);
                 return;
             }
             var summary = ownText ?? Summary(element);
+            var full = ownText != null ? Clean(ownText) : Summary(element, true);
             Named(tap, summary);
-            Nested(depth, Tag(tap) + "> " + Clean(summary), Tag(tap) + "> " + (ownText != null ? Clean(ownText) : Summary(element, true)), () =>
+            Nested(depth, Tag(tap) + "> " + Clean(summary), Tag(tap) + "> " + (full.Length > 0 ? full : "(icon)"), () =>
             {
                 foreach (var child in children)
                     Walk(child, depth + 1);
@@ -429,7 +429,7 @@ namespace DeviceStandIn
                     var target = Add(new Target { Element = span, Text = span.Text, Enabled = label.IsEnabled, Tap = () => spanTaps.First().SendTapped(label) });
                     spans.Add(Tag(target) + "<" + Clean(span.Text) + ">");
                 }
-            if (string.IsNullOrWhiteSpace(text) && tap == null && spans.Count == 0)
+            if ((string.IsNullOrWhiteSpace(text) || IsIconOnly(text)) && tap == null && spans.Count == 0)
                 return;
             Line(depth, Tag(tap) + Clean(text) + (spans.Count > 0 ? "   " + string.Join(" ", spans) : ""));
             Named(tap, text);
@@ -759,12 +759,15 @@ namespace DeviceStandIn
         internal static string Summary(Element element, bool full = false)
         {
             var parts = new List<string>();
-            Collect(element, parts, full ? int.MaxValue : 6);
+            var icons = new List<string>();
+            Collect(element, parts, icons, full ? int.MaxValue : 6);
             var text = string.Join(" | ", parts.Where(p => !string.IsNullOrWhiteSpace(p)).Select(Clean));
+            if (text.Length == 0 && icons.Count > 0)
+                text = "icon " + string.Join(" ", icons);
             return !full && text.Length > Width ? text.Substring(0, Width - 3) + "..." : text;
         }
 
-        static void Collect(Element element, List<string> parts, int limit)
+        static void Collect(Element element, List<string> parts, List<string> icons, int limit)
         {
             if (element == null || parts.Count > limit)
                 return;
@@ -773,7 +776,9 @@ namespace DeviceStandIn
             switch (element)
             {
                 case Label label:
-                    parts.Add(LabelText(label));
+                    var labelText = LabelText(label);
+                    if (!string.IsNullOrWhiteSpace(labelText) && !IsIconOnly(labelText))
+                        parts.Add(labelText);
                     return;
                 case Button button:
                     parts.Add(button.Text);
@@ -784,7 +789,7 @@ namespace DeviceStandIn
                 case Image image:
                     var icon = StringProperty(image, "Icon");
                     if (!string.IsNullOrEmpty(icon))
-                        parts.Add(icon);
+                        icons.Add(icon);
                     return;
                 case ItemsView _:
                 case ListView _:
@@ -797,8 +802,11 @@ namespace DeviceStandIn
                 return;
             }
             foreach (var child in Children(element))
-                Collect(child, parts, limit);
+                Collect(child, parts, icons, limit);
         }
+
+        /// <summary>A text of icon-font glyphs only (private use area), e.g. a FontAwesome icon label.</summary>
+        static bool IsIconOnly(string text) => text.Trim().All(c => c >= '\uE000' && c <= '\uF8FF');
 
         /// <summary>One line: newlines shown as " / ", icon-font glyphs (private use area) as "*".</summary>
         static string Clean(string text)

@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using Android.App;
-using Android.Content;
-using MobileTAv4.Droid;
+using MobileTAv4.Tests.Jobs;
 
 // The app and its clients keep static state: tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -10,18 +7,11 @@ using MobileTAv4.Droid;
 namespace MobileTAv4.Tests
 {
     /// <summary>
-    /// Starts the app once per test run the way the phone does: MainActivity through the Android
-    /// stand-in's Instrumentation, with its files in a fresh folder.
+    /// The app as the phone started it: the one Phone of the test run (Jobs/AppSession) launches
+    /// MainActivity once, with its files in a fresh folder, and this is its activity.
     /// </summary>
     static class AndroidHost
     {
-        static readonly Lazy<Activity> activity = new Lazy<Activity>(() =>
-        {
-            Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", Path.Combine(Path.GetTempPath(), "droid-tests-" + Guid.NewGuid().ToString("N")));
-            var instrumentation = new Instrumentation();
-            return instrumentation.StartActivitySync(new Intent(instrumentation.TargetContext, typeof(MainActivity)));
-        });
-
-        public static Activity Start() => activity.Value;
+        public static Activity Start() => AppSession.Phone.Activity;
     }
 }

@@ -621,7 +621,7 @@ namespace Server
                 MaxApproveLevel = 1,
                 Status = f.status,
                 StatusText = statusText,
-                StatusLevel = f.status == 1 ? 1 : 0,
+                StatusLevel = f.status == 2 ? 1 : 0,
                 LeaveType = f.leaveTypeId,
                 LeaveTypeName = lt?.name,
                 LeaveTypeLocalName = lt?.localName,

@@ -230,7 +230,8 @@ namespace Server
                     q = q.Where(a => !held.Contains((int)a["id"]));
                 }
             }
-            return Ok(q.ToList());
+            // each asset names its photos (id and main flag); the app fetches each photo's data by its id
+            return Ok(q.Select(a => { var c = (JObject)a.DeepClone(); c["assetImage"] = new JArray(Images((int)a["id"]).Select(i => new JObject { ["Id"] = i["Id"], ["IsMain"] = i["IsMain"] })); return c; }).ToList());
         }
 
         Resp AssetDetail(Req req, JObject user)
@@ -248,8 +249,9 @@ namespace Server
         Resp AssetImages(Req req, JObject user)
         {
             var id = (int?)(req.Json as JObject)?["Id"];
-            if (Asset(id) == null) return Fail("Asset not found.");
-            return Ok(Images(id.Value).ToList());
+            var images = E["assetImages"].Cast<JObject>().Where(i => (int)i["Id"] == id).ToList();
+            if (images.Count == 0) return Fail("Image not found.");
+            return Ok(images);
         }
 
         Resp AddAssetImage(Req req, JObject user)
@@ -361,7 +363,8 @@ namespace Server
             var roomId = (int?)b["CurrentAssetRoomId"] ?? 0;
             var track = E["tracks"].FirstOrDefault(t => (int)t["Id"] == trackId);
             if (track == null) return Fail("Counting round not found.");
-            if ((string)track["Status"] != "O") return Fail("This counting round is closed.");
+            // the app's round codes: N new, W working; any other is closed
+            if ((string)track["Status"] != "N" && (string)track["Status"] != "W") return Fail("This counting round is closed.");
             var asset = E["assets"].Cast<JObject>().FirstOrDefault(a => string.Equals((string)a["code"], code, StringComparison.OrdinalIgnoreCase));
             if (asset == null) return Fail($"Asset {code} not found.");
             var room = Room(roomId);
@@ -413,7 +416,8 @@ namespace Server
             IEnumerable<JObject> q = Forms(k).Cast<JObject>();
             foreach (var key in new[] { "Status", "Code", "DocumentCode", "TransferType", "Type", "BudgetYear" })
                 if (Has(body, key, out var v)) q = q.Where(f => string.Equals((string)f[key], (string)v, StringComparison.OrdinalIgnoreCase));
-            foreach (var p in body.Properties().Where(p => p.Name.EndsWith("OrganizationId") && Has(body, p.Name, out _)))
+            // a plain OrganizationId is the caller's own (sent with AllRole), not a field of the form
+            foreach (var p in body.Properties().Where(p => p.Name.EndsWith("OrganizationId") && p.Name != "OrganizationId" && Has(body, p.Name, out _)))
                 q = q.Where(f => (int?)f[p.Name] == (int)p.Value);
             return Ok(q.OrderByDescending(f => (int)f["Id"]).ToList());
         }

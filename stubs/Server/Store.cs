@@ -234,7 +234,7 @@ namespace Server
                 f.from = store.At(f.fromWorkday != null ? store.WorkDay(f.fromWorkday.Value) : today.AddDays(f.fromDay), f.fromTime ?? store.company.shiftStart);
                 f.to = store.At(f.toWorkday != null ? store.WorkDay(f.toWorkday.Value) : today.AddDays(f.toDay), f.toTime ?? store.company.shiftEnd);
                 foreach (var a in f.actions)
-                    a.time = f.from.AddDays(-3);
+                    a.time = f.from.AddDays(-3) < store.Now ? f.from.AddDays(-3) : store.Now.AddHours(-1);
             }
             foreach (var n in store.notifications)
                 n.createdTime = store.Now.AddMinutes(-n.minutesAgo);

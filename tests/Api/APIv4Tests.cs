@@ -8,13 +8,19 @@ using Xunit;
 namespace MobileTAv4.Tests.Api
 {
     [Collection("ApiServer")]
-    public class APIv4Tests
+    public class APIv4Tests : IDisposable
     {
         private const string Ok = "{\"returnCode\":0,\"returnMessage\":\"OK\",\"data\":{\"name\":\"Place A\",\"place_id\":\"p1\"}}";
 
         public APIv4Tests()
         {
             APIv4.ClearCacheAuthenData();
+            APIv4.SetAlterUrl(ApiTestServer.CloudTABase);
+        }
+
+        public void Dispose()
+        {
+            APIv4.SetAlterUrl(null);
         }
 
         private static (int, string) LoginReply(string token) =>

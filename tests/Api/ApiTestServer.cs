@@ -12,10 +12,11 @@ using Xunit;
 namespace MobileTAv4.Tests.Api
 {
     /// <summary>
-    /// One HTTP listener on 127.0.0.1 (free port) that answers for both REST servers. APIv4 and
-    /// SharedConstants read their base-URI variables once, in static initialisers, so the module
-    /// initializer below sets CLOUDTA_API_BASE_URI and MOBILETA_API_BASE_URL before any test runs.
-    /// Tests that use it belong to the "ApiServer" collection, which runs alone.
+    /// One HTTP listener on 127.0.0.1 (free port) that answers for both REST servers.
+    /// SharedConstants reads its base-URI variable once, in a static initialiser, so the module
+    /// initializer below sets MOBILETA_API_BASE_URL before any test runs; APIv4's BASE_URI points at
+    /// the server stand-in of the job tests (Jobs/AppSession), so the APIv4 tests point it here with
+    /// APIv4.SetAlterUrl(CloudTABase). Tests that use it belong to the "ApiServer" collection.
     /// </summary>
     public static class ApiTestServer
     {
@@ -40,7 +41,6 @@ namespace MobileTAv4.Tests.Api
             _listener = new HttpListener();
             _listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
             _listener.Start();
-            Environment.SetEnvironmentVariable("CLOUDTA_API_BASE_URI", CloudTABase);
             Environment.SetEnvironmentVariable("MOBILETA_API_BASE_URL", MobileTABase);
             Task.Run(ServeAsync);
         }

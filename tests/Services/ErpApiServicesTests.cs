@@ -17,7 +17,7 @@ namespace MobileTAv4.Tests.Services
     /// signed-in user is kept in Application.Current.Properties.
     /// </summary>
     [Collection("ApiServer")]
-    public class ErpApiServicesTests
+    public class ErpApiServicesTests : IDisposable
     {
         const string Login = "/erpapi/api/User/Login";
         const string AssetDetail = "/erpapi/Asset/GetAssetDetail";
@@ -25,10 +25,11 @@ namespace MobileTAv4.Tests.Services
 
         static ErpApiServicesTests()
         {
+            // LoginAsync saves the user with Application.SavePropertiesAsync: the app's store on the phone.
             MobileTAv4.Tests.AndroidHost.Start();
-            // LoginAsync saves the user with Application.SavePropertiesAsync, which needs a store.
-            DependencyService.Register<IDeserializer, MemoryStore>();
         }
+
+        readonly string _devBaseUrl = Environment.GetEnvironmentVariable("ERP_API_DEV_BASE_URL");
 
         public ErpApiServicesTests()
         {
@@ -36,6 +37,13 @@ namespace MobileTAv4.Tests.Services
             App.IsTestERPUser = true;
             ErpApiServices.ClearERPUser();
             Application.Current.Properties.Remove("ERP_USER");
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("ERP_API_DEV_BASE_URL", _devBaseUrl);
+            App.IsTestERPUser = false;
+            ErpApiServices.ClearERPUser();
         }
 
         static string LoginReply(string token) => "{\"Token\":\"" + token + "\",\"UserId\":7}";
@@ -102,12 +110,6 @@ namespace MobileTAv4.Tests.Services
             var call = ApiTestServer.Requests.Single(r => r.PathAndQuery == "/erpapi/AssetChangeForm/GetAssetTransferFormDivisionList");
             Assert.Equal("GET", call.Method);
             Assert.Equal("Bearer T1", call.Header("Authorization"));
-        }
-
-        sealed class MemoryStore : IDeserializer
-        {
-            public Task<IDictionary<string, object>> DeserializePropertiesAsync() => Task.FromResult<IDictionary<string, object>>(null);
-            public Task SerializePropertiesAsync(IDictionary<string, object> properties) => Task.CompletedTask;
         }
     }
 }

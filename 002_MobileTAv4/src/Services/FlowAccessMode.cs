@@ -1,16 +1,16 @@
 namespace MobileTAv4.Services
 {
     /// <summary>
-    /// Who is looking at a request flow: its owner, a manager, HR admin, the leave list of the
-    /// user, or an actor (approver) of the flow.
+    /// Who is looking at a request flow: its owner (MyLeave: the user's own leave, the same mode),
+    /// a manager, HR admin, or an actor (approver) of the flow.
     /// </summary>
     public enum FlowAccessMode
     {
         Owner,
         Manager,
         AdminHR,
-        MyLeave,
-        Actor
+        Actor,
+        MyLeave = Owner
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ namespace MobileTAv4.ViewModels {
             // In read-only mode the add command does nothing, even if the button is still bound.
             if (_readOnly) return;
             var page = new AssetReturnFormDetailPage();
-            page.OnReturnFormUpdated += DetailPage_OnReturnFormUpdated;
+            page.OnReturnFormAdded += DetailPage_OnReturnFormUpdated;
             OnPushPage?.Invoke(this, page);
         });
 

@@ -100,19 +100,19 @@ namespace MobileTAv4.Views
             Setters = { new Setter { Property = VisualElement.IsVisibleProperty, Value = true } }
          });
 
-         var saveButton = new Button();
+         var saveButton = new Button { Text = "Save" };
          saveButton.SetBinding(Button.CommandProperty, "SaveCommand");
-         var cancelButton = new Button();
+         var cancelButton = new Button { Text = "Cancel" };
          cancelButton.SetBinding(Button.CommandProperty, "CancelCommand");
          savePanel.Children.Add(saveButton);
          savePanel.Children.Add(cancelButton);
 
-         var addButton = new Button();
+         var addButton = new Button { Text = "Add" };
          addButton.SetBinding(VisualElement.IsVisibleProperty, "IsAdd");
          addButton.SetBinding(Button.CommandProperty, "AddCommand");
 
-         var editButton = new Button();
-         editButton.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
+         var editButton = new Button { Text = "Edit" };
+         editButton.SetBinding(VisualElement.IsVisibleProperty, "IsEdit", converter: new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter());
          editButton.SetBinding(Button.CommandProperty, "EditCommand");
 
          var bar = new StackLayout();

@@ -114,7 +114,7 @@ namespace MobileTAv4.Views
             actionBar.Children.Add(addButton);
 
             var editButton = new Button { Text = "Edit" };
-            editButton.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
+            editButton.SetBinding(VisualElement.IsVisibleProperty, "IsEdit", converter: new InvertedBoolConverter());
             editButton.SetBinding(Button.CommandProperty, "EditCommand");
             actionBar.Children.Add(editButton);
 

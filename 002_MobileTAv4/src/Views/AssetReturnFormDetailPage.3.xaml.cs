@@ -8,7 +8,7 @@ namespace MobileTAv4.Views
     {
         private View CreateEditBar()
         {
-            var addButton = new Button();
+            var addButton = new Button { Text = "Add" };
             // Paths resolve against the inherited BindingContext; nameof keeps them matching view
             // model property renames.
             addButton.SetBinding(Button.CommandProperty, nameof(AssetReturnFormDetailPageViewModel.AddCommand));
@@ -18,7 +18,7 @@ namespace MobileTAv4.Views
             // showing it.
             editSwitch.SetBinding(Switch.IsToggledProperty, nameof(AssetReturnFormDetailPageViewModel.IsEdit), BindingMode.TwoWay);
 
-            var editButton = new Button();
+            var editButton = new Button { Text = "Edit" };
             editButton.SetBinding(Button.CommandProperty, nameof(AssetReturnFormDetailPageViewModel.EditCommand));
 
             return new StackLayout

@@ -27,7 +27,7 @@ namespace MobileTAv4.Views
             saveCancelBar.SetBinding(IsVisibleProperty, nameof(AssetTransferDetailPageViewModel.IsEdit));
 
             var btnSave = new Button { Text = "Save" };
-            btnSave.SetBinding(IsEnabledProperty, nameof(AssetTransferDetailPageViewModel.IsAdd));
+            btnSave.SetBinding(IsEnabledProperty, nameof(AssetTransferDetailPageViewModel.IsEdit));
             btnSave.SetBinding(Button.CommandProperty, nameof(AssetTransferDetailPageViewModel.SaveCommand));
 
             var btnCancel = new Button { Text = "Cancel" };
@@ -41,7 +41,7 @@ namespace MobileTAv4.Views
             btnAdd.SetBinding(Button.CommandProperty, nameof(AssetTransferDetailPageViewModel.AddCommand));
 
             var btnEdit = new Button { Text = "Edit" };
-            btnEdit.SetBinding(IsVisibleProperty, nameof(AssetTransferDetailPageViewModel.IsEdit));
+            btnEdit.SetBinding(IsVisibleProperty, nameof(AssetTransferDetailPageViewModel.IsEdit), converter: new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter());
             btnEdit.SetBinding(Button.CommandProperty, nameof(AssetTransferDetailPageViewModel.EditCommand));
 
             // Children stack vertically in the order they are added.

@@ -131,6 +131,7 @@ namespace MobileTAv4.Views
             MenuPropertyChange?.Invoke(this, EventArgs.Empty);
         }
     }
+    [ContentProperty("Menus")]
     public class SlideMenu : ContentView
     {
         #region properties

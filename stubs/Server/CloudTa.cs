@@ -295,7 +295,7 @@ namespace Server
         Resp SettingPage(Req req, Employee me) => Ok(new SettingPageData
         {
             DefaultLanguageSelection = S.company.languages,
-            PushNotification = S.Setting(Target(req, me), "PushNotification") != "false"
+            PushNotification = S.Setting(Target(req, me), SettingsKeys.PushNotification) != "false"
         });
 
         Resp GpsClockingPage(Req req, Employee me)
@@ -1172,10 +1172,10 @@ namespace Server
             var def = S.settings.FirstOrDefault(d => d.key == key);
             if (def == null) return NotFound($"Setting {key}");
             if (e == me ? !def.selfEditable && !IsHr(me) : !IsHr(me) && S.ApproverOf(e) != me) return Denied();
-            if (def.type == (byte)SettingTypes.Boolean && !useDefault && value != "true" && value != "false") return Fail(111, $"{key} takes true or false.");
+            if (def.type == (byte)SettingTypes.Boolean && !useDefault && !bool.TryParse(value, out _)) return Fail(111, $"{key} takes true or false.");
             if (def.type == (byte)SettingTypes.Integer && !useDefault && !int.TryParse(value, out _)) return Fail(111, $"{key} takes a whole number.");
             if (useDefault) e.settings.Remove(key);
-            else e.settings[key] = value;
+            else e.settings[key] = def.type == (byte)SettingTypes.Boolean ? value.ToLowerInvariant() : value;
             return null;
         }
 

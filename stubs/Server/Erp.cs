@@ -335,17 +335,23 @@ namespace Server
             var b = req.Json as JObject ?? new JObject();
             var trackId = (int?)b["AssetTrackId"] ?? 0;
             var orgId = (int?)b["CurrentOrganizationId"] ?? 0;
-            var roomId = (int?)b["CurrentAssetRoomId"] ?? 0;
+            var roomId = (int?)b["CurrentAssetRoomId"];
             if (E["tracks"].All(t => (int)t["Id"] != trackId)) return Fail("Counting round not found.");
-            var room = Room(roomId);
-            if (room == null) return Fail("Room not found.");
-            var items = TrackItems(trackId, orgId, roomId).ToList();
-            foreach (var asset in E["assets"].Cast<JObject>().Where(a => (int?)a["organizationId"] == orgId && (string)a["room"] == (string)room["RoomCode"]))
-                if (items.All(i => (int)i["AssetId"] != (int)asset["id"]))
-                    items.Add(NewTrackItem(trackId, orgId, roomId, asset, "N"));
+            // no room (the report): every room of the organisation
+            var rooms = roomId == null ? E["rooms"].Cast<JObject>().Where(r => (int?)r["OrganizationId"] == orgId).ToList() : new List<JObject> { Room(roomId) };
+            if (rooms.Contains(null)) return Fail("Room not found.");
+            var items = new List<JObject>();
+            foreach (var room in rooms)
+            {
+                var inRoom = TrackItems(trackId, orgId, (int)room["Id"]).ToList();
+                foreach (var asset in E["assets"].Cast<JObject>().Where(a => (int?)a["organizationId"] == orgId && (string)a["room"] == (string)room["RoomCode"]))
+                    if (inRoom.All(i => (int)i["AssetId"] != (int)asset["id"]))
+                        inRoom.Add(NewTrackItem(trackId, orgId, (int)room["Id"], asset, "N"));
+                items.AddRange(inRoom);
+            }
             return Ok(new JObject
             {
-                ["assetTrackId"] = trackId, ["currentOrganizationId"] = orgId, ["currentAssetRoomId"] = roomId,
+                ["assetTrackId"] = trackId, ["currentOrganizationId"] = orgId, ["currentAssetRoomId"] = roomId ?? 0,
                 ["totalAssetTrackItem"] = items.Count,
                 ["notFoundAssetTrackItem"] = items.Count(i => (string)i["TrackStatus"] == "N"),
                 ["foundAssetTrackItem"] = items.Count(i => (string)i["TrackStatus"] == "Y"),
@@ -665,20 +671,25 @@ namespace Server
             var form = FindGroup((int?)b["AssetWriteOffGroupId"], out var group);
             if (form == null) return Fail("Group not found.");
             if (Locked(form) is Resp locked) return locked;
-            var asset = Asset((int?)b["AssetId"]);
-            if (asset == null) return Fail("Asset not found.");
-            if (((JArray)form["GroupDatas"]).SelectMany(g => g["ItemDatas"]).Any(i => (int)i["AssetId"] == (int)asset["id"]))
-                return Fail($"Asset {asset["code"]} is already in this write-off.");
+            // the client sends AssetId as an array of the picked assets
+            var ids = b["AssetId"] is JArray many ? many.Select(x => (int?)x).ToList() : new List<int?> { (int?)b["AssetId"] };
+            var assets = ids.Select(Asset).ToList();
+            if (assets.Count == 0 || assets.Contains(null)) return Fail("Asset not found.");
             var items = (JArray)group["ItemDatas"];
-            items.Add(new JObject
+            foreach (var asset in assets)
             {
-                ["Id"] = NextId(), ["CreateBy"] = user["UserId"], ["CreateOn"] = S.Now.DateTime, ["AssetWriteOffId"] = form["Id"], ["AssetWriteOffGroupId"] = group["Id"],
-                ["AssetId"] = asset["id"], ["Code"] = asset["code"], ["AssetNumberGFMIS"] = asset["assetNumberGfmis"], ["AssetSpecBrand"] = asset["assetSpecBrand"],
-                ["ApproveDate"] = asset["approveDate"], ["AccountValue"] = asset["cost"], ["CostEstimate"] = asset["scrapValue"], ["Price"] = null,
-                ["SequenceNumber"] = items.Count + 1
-            });
+                if (((JArray)form["GroupDatas"]).SelectMany(g => g["ItemDatas"]).Any(i => (int)i["AssetId"] == (int)asset["id"]))
+                    return Fail($"Asset {asset["code"]} is already in this write-off.");
+                items.Add(new JObject
+                {
+                    ["Id"] = NextId(), ["CreateBy"] = user["UserId"], ["CreateOn"] = S.Now.DateTime, ["AssetWriteOffId"] = form["Id"], ["AssetWriteOffGroupId"] = group["Id"],
+                    ["AssetId"] = asset["id"], ["Code"] = asset["code"], ["AssetNumberGFMIS"] = asset["assetNumberGfmis"], ["AssetSpecBrand"] = asset["assetSpecBrand"],
+                    ["ApproveDate"] = asset["approveDate"], ["AccountValue"] = asset["cost"], ["CostEstimate"] = asset["scrapValue"], ["Price"] = null,
+                    ["SequenceNumber"] = items.Count + 1
+                });
+            }
             Totals(group);
-            return Ok(items, $"Asset {asset["code"]} added.");
+            return Ok(items, $"Asset {string.Join(", ", assets.Select(a => (string)a["code"]))} added.");
         }
 
         Resp UpdateGroupItem(Req req, JObject user)

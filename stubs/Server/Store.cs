@@ -242,7 +242,8 @@ namespace Server
         }
 
         public TimeSpan Offset => TimeSpan.FromMinutes(company.offsetMinutes);
-        public DateTimeOffset Now => DateTimeOffset.UtcNow.ToOffset(Offset);
+        /// <summary>The server's clock; SERVER_CLOCK_SKEW_MINUTES sets it off from the true time (a server clock that is wrong).</summary>
+        public DateTimeOffset Now => DateTimeOffset.UtcNow.AddMinutes(double.TryParse(Environment.GetEnvironmentVariable("SERVER_CLOCK_SKEW_MINUTES"), out var skew) ? skew : 0).ToOffset(Offset);
         public DateTime Today => Now.Date;
 
         public DateTimeOffset At(DateTime date, string hhmm)

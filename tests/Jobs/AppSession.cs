@@ -193,18 +193,31 @@ namespace MobileTAv4.Tests.Jobs
                 }
             }
 
-            screen = Phone.Tap("Tap to sign in");
+            screen = AcceptAgreements(SignIn(user, password));
+            if (!string.Equals(SignedInUser, user, StringComparison.OrdinalIgnoreCase))
+                throw new InvalidOperationException("log-in as " + user + " failed:\n" + screen.Text);
+            return screen;
+        }
+
+        /// <summary>
+        /// The app's sign-in from the guest main page: "Tap to sign in", user name, password, the
+        /// captcha read from the screen, "Sign in". Returns the screen right after (agreement pages
+        /// or an alert are left for the caller).
+        /// </summary>
+        public static Screen SignIn(string user, string password)
+        {
+            var screen = Phone.Tap("Tap to sign in");
             screen = Phone.Type("Username", user);
             screen = Phone.Type("Password", password);
             var captcha = Regex.Matches(screen.Text, @"^\s*(\d{6})\s*$", RegexOptions.Multiline).Cast<Match>().LastOrDefault()
                 ?? throw new InvalidOperationException("no captcha on the login page:\n" + screen.Text);
             screen = Phone.Type("CaptCha", captcha.Groups[1].Value);
-            screen = Phone.Tap("Sign in");
-            screen = AcceptAgreements(screen);
-            if (!string.Equals(SignedInUser, user, StringComparison.OrdinalIgnoreCase))
-                throw new InvalidOperationException("log-in as " + user + " failed:\n" + screen.Text);
-            return screen;
+            return Phone.Tap("Sign in");
         }
+
+        /// <summary>The session the app stored for its signed-in user (user name, password, token).</summary>
+        public static CacheAuthenData StoredSession() => Phone.RunOnMain(() =>
+            App.GetPropertierDataAsync<CacheAuthenData>(AppLocalDataType.CacheAuthenData).Result);
 
         /// <summary>Accepts the agreement pages the app shows after sign-in (if any).</summary>
         public static Screen AcceptAgreements(Screen screen)

@@ -225,11 +225,13 @@ namespace MobileTAv4.Tests.Jobs
                 Phone.Tap("fas-chevron-right");
             for (; months < 0; months++)
                 Phone.Tap("fas-chevron-left");
-            return Phone.Tap(date.Day.ToString());
+            // A number names an element: the day is found by its text.
+            return Phone.Tap(Targets(Phone.Screen).First(t => t.Text.Trim() == date.Day.ToString()).Number.ToString());
         }
 
         static Screen TapRow(Screen screen, string text) =>
-            Phone.Tap(Targets(screen).First(t => t.Text.Contains(text)).Number.ToString());
+            Phone.Tap((Targets(screen).FirstOrDefault(t => t.Text.Contains(text))
+                ?? throw new InvalidOperationException("no row \"" + text + "\" on the screen:\n" + screen.Text)).Number.ToString());
 
         static Screen TapLast(Screen screen, string text) =>
             Phone.Tap(Targets(screen).Last(t => t.Text.Trim() == text).Number.ToString());

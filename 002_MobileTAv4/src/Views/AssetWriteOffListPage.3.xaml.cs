@@ -7,7 +7,7 @@ namespace MobileTAv4.Views
 {
     public partial class AssetWriteOffListPage : ContentPage
     {
-        private static DataTemplate CreateWriteOffItemTemplate()
+        private DataTemplate CreateWriteOffItemTemplate()
         {
             // The factory lambda runs once for each cell the list builds, so every item gets its
             // own labels rather than sharing one set.
@@ -30,9 +30,15 @@ namespace MobileTAv4.Views
                 var statusLabel = new Label();
                 statusLabel.SetBinding(Label.TextProperty, nameof(ERPAssetWriteOff.StatusName));
 
+                // A tap on the row opens the write-off, as the page's markup has it.
+                var tap = new TapGestureRecognizer();
+                tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.AssetWriteOffSelectedCommand", source: this));
+                tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+
                 // Child order sets the vertical display order.
                 return new StackLayout
                 {
+                    GestureRecognizers = { tap },
                     Padding = new Thickness(10),
                     Children =
                     {

@@ -60,7 +60,8 @@ namespace MobileTAv4.Views
 
         static void OnIsVisibleChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((IconToolbarItem)bindable).UpdateVisibility();
+            // Later, not while the page is handing its binding context down its ToolbarItems.
+            Device.BeginInvokeOnMainThread(((IconToolbarItem)bindable).UpdateVisibility);
         }
 
         void UpdateVisibility()

@@ -111,6 +111,13 @@ namespace Xamarin.Forms.Platform.Android
                 RemoveView(Control);
             Control = control;
             AddView(control);
+            // The next layout pass measures and lays out the new control (here over the whole screen).
+            new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(() =>
+            {
+                var metrics = Context.Resources.DisplayMetrics;
+                control.Measure(MeasureSpec.MakeMeasureSpec(metrics.WidthPixels, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(metrics.HeightPixels, MeasureSpecMode.Exactly));
+                control.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);
+            });
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<TView> e)

@@ -41,6 +41,7 @@ namespace DeviceStandIn
   push TITLE BODY [JSON] a push notice arrives (quote texts with spaces; JSON: the data fields)
   open [K]               tap push notice K in the notification shade (the latest by default)
   refresh                pull to refresh the list on screen
+  scan TEXT              the camera on screen sees a QR code holding TEXT
   wait [SECONDS]         let time pass, then show the screen
   screen                 show the screen again
   help                   this list
@@ -468,6 +469,41 @@ namespace DeviceStandIn
             return Settle();
         }
 
+        /// <summary>
+        /// The camera sees a QR code holding the text: the code is drawn and read back with ZXing, as
+        /// the platform side of a camera view does with its frames, and the result goes to the camera
+        /// view on the screen (its RaiseQRCodeDetected).
+        /// </summary>
+        public Screen Scan(string text)
+        {
+            var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 200, 200);
+            var pixels = new byte[matrix.Width * matrix.Height];
+            for (var y = 0; y < matrix.Height; y++)
+                for (var x = 0; x < matrix.Width; x++)
+                    pixels[y * matrix.Width + x] = matrix[x, y] ? (byte)0 : (byte)255;
+            var frame = new ZXing.RGBLuminanceSource(pixels, matrix.Width, matrix.Height, ZXing.RGBLuminanceSource.BitmapFormat.Gray8);
+            var result = new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(frame)));
+            var seen = RunOnMain(() =>
+            {
+                var leaf = CurrentChain(VisibleRoot(Application.Current)).LastOrDefault();
+                foreach (var element in leaf?.Descendants() ?? Enumerable.Empty<Element>())
+                {
+                    if (element is VisualElement v && !IsShown(v))
+                        continue;
+                    var raise = element.GetType().GetMethod("RaiseQRCodeDetected", new[] { typeof(ZXing.Result) });
+                    if (raise != null)
+                    {
+                        raise.Invoke(element, new object[] { result });
+                        return true;
+                    }
+                }
+                return false;
+            });
+            if (!seen)
+                throw new InvalidOperationException("no camera is open on the screen");
+            return Settle();
+        }
+
         static bool IsShown(VisualElement element)
         {
             for (Element e = element; e != null; e = e.Parent)
@@ -549,6 +585,8 @@ namespace DeviceStandIn
                         return OpenNotice(rest.Length == 0 ? (int?)null : int.Parse(rest, CultureInfo.InvariantCulture)).Text;
                     case "refresh":
                         return Refresh().Text;
+                    case "scan":
+                        return Scan(Unquote(Required(rest, "scan TEXT"))).Text;
                     case "wait":
                         return Wait(TimeSpan.FromSeconds(rest.Length == 0 ? 1 : double.Parse(rest, CultureInfo.InvariantCulture))).Text;
                     default:

@@ -202,9 +202,10 @@ namespace DeviceStandIn
         {
             if (element is VisualElement visual)
             {
+                // As on Android, a hidden view has its renderer too (it only is not drawn).
+                _phone.Attach(visual);
                 if (!visual.IsVisible)
                     return;
-                _phone.Attach(visual);
             }
             var view = element as View;
             var swipe = element.GetType().GetMethod("Swipe", new[] { typeof(int) });
@@ -392,7 +393,8 @@ namespace DeviceStandIn
             var summary = ownText ?? Summary(element);
             var full = ownText != null ? Clean(ownText) : Summary(element, true);
             Named(tap, summary);
-            Nested(depth, Tag(tap) + "> " + Clean(summary), Tag(tap) + "> " + (full.Length > 0 ? full : "(icon)"), () =>
+            var off = tap.Enabled ? "" : " (disabled)";
+            Nested(depth, Tag(tap) + "> " + Clean(summary) + off, Tag(tap) + "> " + (full.Length > 0 ? full : "(icon)") + off, () =>
             {
                 foreach (var child in children)
                     Walk(child, depth + 1);

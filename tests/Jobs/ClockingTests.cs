@@ -115,7 +115,7 @@ namespace MobileTAv4.Tests.Jobs
             OpenGpsClocking("carol", "carol123", HeadOfficeLat, HeadOfficeLng);
             var screen = AppSession.AcceptAgreements(Phone.Tap("Check in"));
             Assert.Contains("== <- Clocking GPS ==", screen.Text);   // LuxandClockingPage
-            // the face check never runs (no camera frames reach it), so the clocking is refused
+            // the camera is not opened, so the clocking is refused
             Assert.Contains("Photo require", Phone.Tap("Clock in").Text);
             Phone.Back();
             Assert.Equal(before, Clockings("carol", "carol123").Count);
@@ -134,6 +134,7 @@ namespace MobileTAv4.Tests.Jobs
                 screen = Phone.Tap("Test");
                 Assert.Contains("== <- QR Scanner ==", screen.Text);
                 Assert.Contains("Check Duplicated", screen.Text);
+                Assert.Contains("[0] : QR-TEST-42", Phone.Scan("QR-TEST-42").Text);
             }
             finally
             {

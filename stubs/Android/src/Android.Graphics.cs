@@ -1,5 +1,6 @@
 // Stands in for Android.Graphics, Android.Graphics.Drawables and Android.Animation of Mono.Android as
-// 003 calls them: Color, Rect, RectF, Paint, Path, Bitmap (pixels in memory), Canvas (draws nothing),
+// 003 calls them: Color, Rect, RectF, Paint, Path, Bitmap (pixels in memory), BitmapFactory (decodes a
+// JPEG/PNG with SkiaSharp), Canvas (draws nothing),
 // Typeface, drawables, the state-list
 // animator and ObjectAnimator (which sets the animated property to its end value).
 using System;
@@ -160,6 +161,15 @@ namespace Android.Graphics
 
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, config);
 
+        internal static Bitmap FromSkia(SkiaSharp.SKBitmap decoded)
+        {
+            var bitmap = new Bitmap(decoded.Width, decoded.Height, Config.Argb8888);
+            var colors = decoded.Pixels;
+            for (var i = 0; i < colors.Length; i++)
+                bitmap._pixels[i] = (colors[i].Alpha << 24) | (colors[i].Red << 16) | (colors[i].Green << 8) | colors[i].Blue;
+            return bitmap;
+        }
+
         public Bitmap Copy(Config config, bool isMutable)
         {
             var copy = new Bitmap(Width, Height, config);
@@ -187,6 +197,22 @@ namespace Android.Graphics
         {
             public static Config Argb8888 { get; } = new Config();
             public static Config Rgb565 { get; } = new Config();
+        }
+    }
+
+    public static class BitmapFactory
+    {
+        /// <summary>Decodes a JPEG or PNG into ARGB pixels; null when the bytes are no image.</summary>
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
+        {
+            using (var codec = SkiaSharp.SKCodec.Create(new System.IO.MemoryStream(data, offset, length)))
+            {
+                if (codec == null)
+                    return null;
+                var info = codec.Info.WithColorType(SkiaSharp.SKColorType.Bgra8888).WithAlphaType(SkiaSharp.SKAlphaType.Unpremul);
+                using (var decoded = SkiaSharp.SKBitmap.Decode(codec, info))
+                    return decoded == null ? null : Bitmap.FromSkia(decoded);
+            }
         }
     }
 

@@ -470,39 +470,43 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// The camera sees a QR code holding the text: the code is drawn and read back with ZXing, as
-        /// the platform side of a camera view does with its frames, and the result goes to the camera
-        /// view on the screen (its RaiseQRCodeDetected).
+        /// The camera sees a QR code holding the text: the code is drawn as a picture and held in
+        /// front of the camera (what the camera sees, ANDROID_CAMERA_IMAGE) for ScanHoldTime, long
+        /// enough for the camera view on screen to read it from its frames, then taken away.
         /// </summary>
         public Screen Scan(string text)
         {
             var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 200, 200);
-            var pixels = new byte[matrix.Width * matrix.Height];
-            for (var y = 0; y < matrix.Height; y++)
-                for (var x = 0; x < matrix.Width; x++)
-                    pixels[y * matrix.Width + x] = matrix[x, y] ? (byte)0 : (byte)255;
-            var frame = new ZXing.RGBLuminanceSource(pixels, matrix.Width, matrix.Height, ZXing.RGBLuminanceSource.BitmapFormat.Gray8);
-            var result = new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(frame)));
-            var seen = RunOnMain(() =>
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "phone-qr-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var picture = new SkiaSharp.SKBitmap(matrix.Width, matrix.Height))
             {
-                var leaf = CurrentChain(VisibleRoot(Application.Current)).LastOrDefault();
-                foreach (var element in leaf?.Descendants() ?? Enumerable.Empty<Element>())
+                for (var y = 0; y < matrix.Height; y++)
+                    for (var x = 0; x < matrix.Width; x++)
+                        picture.SetPixel(x, y, matrix[x, y] ? SkiaSharp.SKColors.Black : SkiaSharp.SKColors.White);
+                using (var file = System.IO.File.Create(path))
+                    picture.Encode(file, SkiaSharp.SKEncodedImageFormat.Png, 100);
+            }
+            var seen = Environment.GetEnvironmentVariable("ANDROID_CAMERA_IMAGE");
+            Environment.SetEnvironmentVariable("ANDROID_CAMERA_IMAGE", path);
+            try
+            {
+                Thread.Sleep(ScanHoldTime);
+                _instrumentation.WaitForIdleSync();
+            }
+            finally
+            {
+                // on the main thread, where the camera reads its picture
+                RunOnMain(() =>
                 {
-                    if (element is VisualElement v && !IsShown(v))
-                        continue;
-                    var raise = element.GetType().GetMethod("RaiseQRCodeDetected", new[] { typeof(ZXing.Result) });
-                    if (raise != null)
-                    {
-                        raise.Invoke(element, new object[] { result });
-                        return true;
-                    }
-                }
-                return false;
-            });
-            if (!seen)
-                throw new InvalidOperationException("no camera is open on the screen");
+                    Environment.SetEnvironmentVariable("ANDROID_CAMERA_IMAGE", seen);
+                    System.IO.File.Delete(path);
+                    return true;
+                });
+            }
             return Settle();
         }
+
+        public TimeSpan ScanHoldTime { get; set; } = TimeSpan.FromMilliseconds(600);
 
         static bool IsShown(VisualElement element)
         {

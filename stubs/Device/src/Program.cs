@@ -10,7 +10,6 @@ namespace DeviceStandIn
         static int Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
-#if WITH_APP
             using (var phone = new Phone())
             {
                 Screen screen;
@@ -41,10 +40,6 @@ namespace DeviceStandIn
                 }
             }
             return 0;
-#else
-            Console.Error.WriteLine("This phone was built without the app (-p:WithoutApp=true).");
-            return 2;
-#endif
         }
     }
 }

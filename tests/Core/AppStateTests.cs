@@ -33,28 +33,19 @@ namespace MobileTAv4.Tests.Core
         }
 
         [Fact]
-        public void GetLang_prefers_the_profile_language_over_the_stored_one()
+        public void GetLang_prefers_the_profile_language_then_the_stored_one_then_thai()
         {
             Application.Current.Properties["AppLang"] = "th-TH";
             App.UserProfile = new ProfileViewDTO { preferLanguage = "en-US" };
-
             Assert.Equal("en-US", App.GetLang());
-        }
 
-        [Fact]
-        public void GetLang_uses_the_stored_language_without_a_profile_language()
-        {
             Application.Current.Properties["AppLang"] = "en-US";
             App.UserProfile = new ProfileViewDTO { preferLanguage = "" };
-
             Assert.Equal("en-US", App.GetLang());
-        }
 
-        [Fact]
-        public void GetLang_falls_back_to_thai_when_nothing_or_an_empty_value_is_stored()
-        {
+            App.UserProfile = null;
+            Application.Current.Properties.Remove("AppLang");
             Assert.Equal("th-TH", App.GetLang());
-
             Application.Current.Properties["AppLang"] = "";
             Assert.Equal("th-TH", App.GetLang());
         }

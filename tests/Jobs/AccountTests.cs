@@ -14,7 +14,7 @@ namespace MobileTAv4.Tests.Jobs
     /// <summary>
     /// Start-up, log in / log out, profile, profile photo, my roles, settings and the re-login on an
     /// ended token, through MainActivity on the phone against the server stand-in.
-    /// Seed data used: alice's agreements, carol's session and roles, manager's photo, bob's
+    /// Seed data used: alice's agreements, carol's session, roles and leave quotas, manager's photo, bob's
     /// settings (push notification, preferred language) and the app's own settings.
     /// </summary>
     [Collection("App static state")]
@@ -163,6 +163,11 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Matches(@"Employee Id :\s*\n\s*E004", screen.Text);
             Assert.Matches(@"Email :\s*\n\s*carol@demo.example", screen.Text);
             Assert.Matches(@"Organization :\s*\n\s*Human Resources", screen.Text);
+            using (var carol = AppSession.CloudTa("carol", "carol123"))
+            {
+                var annual = Send(carol, HttpMethod.Post, "LeaveUsage/GetSumLeaveUsage?allItems=true", "{}")["data"].First(x => (string)x["leaveTypeName"] == "Annual Leave");
+                Assert.Contains($"> Annual Leave | {annual["usages"][0]["remainTotalMinutes"]} / {annual["quotaTotalMinutes"]} | {annual["usages"][0]["remainDecimalDays"]} / {annual["quotaDecimalDays"]} Days", screen.Text);
+            }
         }
 
         [Fact]

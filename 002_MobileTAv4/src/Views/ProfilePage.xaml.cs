@@ -453,6 +453,7 @@ namespace MobileTAv4.Views
 
             absLayout.RaiseChild(loading);
             absLayout.RaiseChild(loading_layout);
+            BindableLayout.SetItemTemplate(leaveStatLayout, new DataTemplate(CreateLeaveStatItem));
 
             // The page is its own binding source, so the XAML binds directly to the properties
             // above.
@@ -471,6 +472,7 @@ namespace MobileTAv4.Views
 
             absLayout.RaiseChild(loading);
             absLayout.RaiseChild(loading_layout);
+            BindableLayout.SetItemTemplate(leaveStatLayout, new DataTemplate(CreateLeaveStatItem));
 
             this.BindingContext = this;
 
@@ -574,6 +576,16 @@ namespace MobileTAv4.Views
 
             var picresult = await EmployeePictureServices.GetLastUpdatedFullPictureAsync(employeeId);
 
+            // Accepted leave counted against the current quotas, as on the calendar page.
+            var leaveResult = await CloudTAAPIv4.APIv4.GetLeaveUsage(new CloudTAAPIv4.Models.LeavesUsageFillterParam()
+            {
+                employeeId = new string[] { employeeId },
+                fromDate = DateTime.Now.Date.ToDateFormat(),
+                toDate = DateTime.Now.Date.ToDateFormat(),
+                leaveStatus = new int[] { CloudTAAPIv4.Constant.FlowActivityTypes.Accepted.GetHashCode() },
+                viewStatistics = true
+            });
+
             Device.BeginInvokeOnMainThread(() =>
             {
                 if (picresult.IsSuccess && picresult.Picture != null)
@@ -593,6 +605,8 @@ namespace MobileTAv4.Views
                     _oldCropped = string.Empty;
                     NewProfileImg = _oldPicture;
                 }
+                LeaveUsages = new ObservableCollection<ProfileLeaveStats>(leaveResult.IsSuccess && leaveResult.ResultDatas != null
+                    ? leaveResult.ResultDatas.Select(x => new ProfileLeaveStats(x, _useDecimalDayFormat)) : Enumerable.Empty<ProfileLeaveStats>());
             });
 
             // Queued after the picture update, so the loading flag clears only once the image has

@@ -5,7 +5,7 @@ namespace MobileTAv4.Resources.Language {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
-    // Generated from LocaleResource.resx by tools/make_resx.py, in the shape ResGen writes.
+    // Generated from LocaleResource.resx, in the shape ResGen writes.
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public class LocaleResource {

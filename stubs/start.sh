@@ -16,6 +16,7 @@ export ERP_API_PROD_BASE_URL=http://127.0.0.1:$port/erpapi/
 export ERP_API_DEV_BASE_URL=http://127.0.0.1:$port/erpapi/
 export GOOGLE_MAPS_API_BASE_URI=http://127.0.0.1:$port/maps/api/
 export AZURE_FACE_BASE_URI=http://127.0.0.1:$port/face/v1.0
+export IPIFY_API_BASE_URI=http://127.0.0.1:$port/ipify/
 export ANDROID_DATA_DIR=${ANDROID_DATA_DIR:-$HOME/.local/share/android-standin}
 export ANDROID_APP_VERSION_NAME=${ANDROID_APP_VERSION_NAME:-4.0.0}
 dotnet stubs/Device/bin/Debug/net10.0/Device.dll

@@ -295,6 +295,9 @@ namespace MobileTAv4
             // update current Thread 
             Thread.CurrentThread.CurrentCulture = cultureInfo;
             Thread.CurrentThread.CurrentUICulture = cultureInfo;
+            // Called after an await (sign-in, Settings), the lines above change only the caller's
+            // async context, which is dropped when it returns: the main thread takes it itself.
+            Device.BeginInvokeOnMainThread(() => { Thread.CurrentThread.CurrentCulture = cultureInfo; Thread.CurrentThread.CurrentUICulture = cultureInfo; });
             LocalizationResourceManager.Current.CurrentCulture = new CultureInfo(language);
             APIv4.SetLocale(language);
             // This only writes to Properties. It is not flushed to storage here.

@@ -9,6 +9,7 @@ using System.Linq;
 using CloudTAAPIv4.Constant;
 using CloudTAAPIv4.Models;
 using Newtonsoft.Json.Linq;
+using SkiaSharp;
 
 namespace Server
 {
@@ -216,6 +217,7 @@ namespace Server
                 companyName = S.company.name,
                 position = me.position,
                 gender = me.gender,
+                startWorkingDate = me.startWorkingDate,
                 email = me.email,
                 mobileNo = me.mobileNo,
                 isActive = me.isActive,
@@ -246,7 +248,8 @@ namespace Server
             var e = string.IsNullOrEmpty(req["id"]) ? me : S.Employee(req["id"]);
             if (e == null) return NotFound("Employee");
             var bytes = string.IsNullOrEmpty(e.picture) ? null : Convert.FromBase64String(e.picture);
-            return Ok(new EmployeePictureViewDTO { employeeId = e.id, picture = bytes, thumbnail = bytes, croppedPicture = bytes, UpdatedTime = e.pictureTime ?? S.Now, CreatedTime = e.pictureTime ?? S.Now });
+            var full = e.fullPicture == null ? bytes : Convert.FromBase64String(e.fullPicture);
+            return Ok(new EmployeePictureViewDTO { employeeId = e.id, picture = full, thumbnail = bytes, croppedPicture = bytes, UpdatedTime = e.pictureTime ?? S.Now, CreatedTime = e.pictureTime ?? S.Now });
         }
 
         Resp PutPicture(Req req, Employee me)
@@ -262,9 +265,26 @@ namespace Server
                     catch (FormatException) { return Fail(111, "Picture is not base64 data."); }
                 }
                 e.picture = string.IsNullOrEmpty(p.picture) ? null : p.picture;
+                // The crop rectangle sent with the picture makes the employee's picture; the whole
+                // one is kept as the full picture.
+                e.fullPicture = e.picture != null && p.width > 0 && p.height > 0 ? e.picture : null;
+                if (e.fullPicture != null)
+                    e.picture = Crop(Convert.FromBase64String(e.fullPicture), SKRectI.Create(p.x ?? 0, p.y ?? 0, p.width.Value, p.height.Value));
                 e.pictureTime = S.Now;
             }
             return Ok(null, "Picture saved.");
+        }
+
+        /// <summary>The part of the picture inside the rectangle, as JPEG in base64 (as the app crops it).</summary>
+        static string Crop(byte[] picture, SKRectI rectangle)
+        {
+            using (var bitmap = SKBitmap.Decode(picture))
+            using (var cropped = new SKBitmap())
+            {
+                bitmap.ExtractSubset(cropped, rectangle);
+                using (var image = SKImage.FromBitmap(cropped))
+                    return Convert.ToBase64String(image.Encode(SKEncodedImageFormat.Jpeg, 100).ToArray());
+            }
         }
 
         Resp UserDetailPage(Req req, Employee me) => Ok(new UserDetailPageData
@@ -1039,8 +1059,8 @@ namespace Server
                 id = e.id, firstName = e.firstName, lastName = e.lastName, localFirstName = e.localFirstName, localLastName = e.localLastName,
                 gender = e.gender, position = e.position, organizations = org == null ? new List<EmployeeOrganizationDetail>() : new List<EmployeeOrganizationDetail> { OrgDetail(e, org) },
                 roles = e.roles.ToList(), userId = e.userName, userName = e.userName, preferLanguage = e.preferLanguage, email = e.email, mobileNo = e.mobileNo,
-                isActive = e.isActive, picture = pic, thumbnail = pic, croppedPicture = pic,
-                createdTime = S.Now, updatedTime = e.pictureTime ?? S.Now
+                isActive = e.isActive, picture = e.fullPicture == null ? pic : Convert.FromBase64String(e.fullPicture), thumbnail = pic, croppedPicture = pic,
+                startWorkingDate = e.startWorkingDate, createdTime = S.Now, updatedTime = e.pictureTime ?? S.Now
             };
         }
 

@@ -261,7 +261,7 @@ namespace Server
             if (Asset(assetId) == null) return Fail("Asset not found.");
             var data = (string)b["imageData"];
             if (string.IsNullOrEmpty(data)) return Fail("Image data is required.");
-            var isMain = (bool?)b["isMain"] == true || !Images(assetId.Value).Any();
+            var isMain = (string)b["isMain"] == "Y" || !Images(assetId.Value).Any();
             if (isMain) foreach (var i in Images(assetId.Value)) i["IsMain"] = "N";
             var image = new JObject
             {
@@ -422,9 +422,19 @@ namespace Server
             IEnumerable<JObject> q = Forms(k).Cast<JObject>();
             foreach (var key in new[] { "Status", "Code", "DocumentCode", "TransferType", "Type", "BudgetYear" })
                 if (Has(body, key, out var v)) q = q.Where(f => string.Equals((string)f[key], (string)v, StringComparison.OrdinalIgnoreCase));
-            // a plain OrganizationId is the caller's own (sent with AllRole), not a field of the form
-            foreach (var p in body.Properties().Where(p => p.Name.EndsWith("OrganizationId") && p.Name != "OrganizationId" && Has(body, p.Name, out _)))
-                q = q.Where(f => (int?)f[p.Name] == (int)p.Value);
+            // a borrow form without the flag is not returned yet
+            if (Has(body, "IsReturnComplete", out var done)) q = q.Where(f => ((string)f["IsReturnComplete"] ?? "N") == (string)done);
+            // a plain OrganizationId is the caller's own (sent with AllRole), not a field of the form;
+            // the app names some by the organization alone (TargetOrganization, SendOrganization)
+            foreach (var p in body.Properties().Where(p => (p.Name.EndsWith("OrganizationId") || p.Name.EndsWith("Organization")) && p.Name != "OrganizationId" && Has(body, p.Name, out _)))
+                q = q.Where(f => (int?)f[p.Name.EndsWith("Id") ? p.Name : p.Name + "Id"] == (int)p.Value);
+            // the date range, under the names each list sends, on the form's own date
+            foreach (var (from, to, field) in new[] { ("DocumentDateStart", "DocumentDateTo", "DocumentDate"), ("TransferDateFrom", "TransferDateTo", "TransferDate"),
+                ("RequestDateFrom", "RequestDateTo", "RequestDate"), ("WriteOffFromDate", "WriteOffToDate", "WriteOffDate") })
+            {
+                if (Has(body, from, out var d0)) q = q.Where(f => ((DateTime?)f[field])?.Date >= ((DateTime)d0).Date);
+                if (Has(body, to, out var d1)) q = q.Where(f => ((DateTime?)f[field])?.Date <= ((DateTime)d1).Date);
+            }
             return Ok(q.OrderByDescending(f => (int)f["Id"]).ToList());
         }
 

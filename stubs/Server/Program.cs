@@ -1,9 +1,10 @@
-// Stand-in for the CloudTA v4 API server and the ERP API server (and the two outside services the
-// app calls, Azure Face and Google geocoding): one small HTTP server on 127.0.0.1 that keeps its
+// Stand-in for the CloudTA v4 API server and the ERP API server (and the outside services the app
+// calls, Azure Face, Google geocoding and ipify): one small HTTP server on 127.0.0.1 that keeps its
 // data in memory, loaded from seed.json. Prefixes on one port:
 //   /ta/api/     CloudTA v4 API (CloudTa.cs)
 //   /erpapi/     ERP API (Erp.cs)
 //   /face/v1.0/  Azure Face, /maps/api/ Google geocoding and time zone (Outside.cs)
+//   /ipify/      ipify: the caller's IP address as text
 // Usage: dotnet run -- --port 5080 [--seed path/to/seed.json] [--token-minutes N]
 using System;
 using System.Collections.Generic;
@@ -26,9 +27,13 @@ namespace Server
         public NameValueCollection Query;
         public NameValueCollection Headers;
         public string Body;
+        /// <summary>The body as sent (an image posted as application/octet-stream).</summary>
+        public byte[] Bytes;
         public Match Match;
         /// <summary>Scheme and authority the client used, e.g. "http://127.0.0.1:5080/".</summary>
         public string Root;
+        /// <summary>The client's IP address.</summary>
+        public string Caller;
 
         public string this[string group] => Uri.UnescapeDataString(Match.Groups[group].Value);
 
@@ -94,6 +99,7 @@ namespace Server
             {
                 ("/ta/api/", new CloudTa(store).Routes()),
                 ("/erpapi/", new Erp(store).Routes()),
+                ("/ipify/", new List<Route> { new Route("GET", "", req => new Resp { Body = req.Caller }) }),
                 ("/", new Outside(store).Routes()),
             };
 
@@ -117,9 +123,9 @@ namespace Server
             var path = request.Url.AbsolutePath;
             try
             {
-                string body;
-                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-                    body = reader.ReadToEnd();
+                var bytes = new MemoryStream();
+                request.InputStream.CopyTo(bytes);
+                var body = Encoding.UTF8.GetString(bytes.ToArray());
                 resp = null;
                 foreach (var (prefix, routes) in services)
                 {
@@ -137,8 +143,10 @@ namespace Server
                             Query = request.QueryString,
                             Headers = request.Headers,
                             Body = body,
+                            Bytes = bytes.ToArray(),
                             Match = m,
-                            Root = request.Url.GetLeftPart(UriPartial.Authority) + "/"
+                            Root = request.Url.GetLeftPart(UriPartial.Authority) + "/",
+                            Caller = request.RemoteEndPoint.Address.ToString()
                         };
                         lock (store.Lock)
                             resp = route.Handler(req);

@@ -53,7 +53,10 @@ namespace Server
         public bool onlyPresetLocation;
         public int faceVerificationMode;
         public string picture;
+        /// <summary>The picture as sent when the employee's picture is a crop of it.</summary>
+        public string fullPicture;
         public DateTimeOffset? pictureTime;
+        public DateTime? startWorkingDate;
         public List<int> acceptedPolicies = new List<int>();
         public Dictionary<string, string> settings = new Dictionary<string, string>();
         public List<JObject> devices = new List<JObject>();

@@ -66,7 +66,7 @@ namespace MobileTAv4.Tests.Core
         public void ERP_roles_come_from_the_user_role_list_when_custom_roles_are_off()
         {
             App.SettingData = new SettingsData { ERPRoleConfig = new ERPRoleConfigData { UseCustomRole = false, IsERPAdmin = true } };
-            App.ERPUser = new ErpUser { AllRole = new List<long> { (long)Role.UpdateCounter, (long)Role.AssetPerson } };
+            App.ERPUser = new ErpUser { AllRole = new List<long> { 20, 8 } }; // the ERP's ids: counting officer, asset officer
 
             Assert.True(App.IsERPCountingOfficer);
             Assert.True(App.IsERPAssetOfficer);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -7,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using DeviceStandIn;
 using Newtonsoft.Json.Linq;
+using SkiaSharp;
 using Xunit;
 
 namespace MobileTAv4.Tests.Jobs
@@ -163,6 +165,7 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Matches(@"Employee Id :\s*\n\s*E004", screen.Text);
             Assert.Matches(@"Email :\s*\n\s*carol@demo.example", screen.Text);
             Assert.Matches(@"Organization :\s*\n\s*Human Resources", screen.Text);
+            Assert.Matches(@"Start date :\s*\n\s*08/01/2018", screen.Text);
             using (var carol = AppSession.CloudTa("carol", "carol123"))
             {
                 var annual = Send(carol, HttpMethod.Post, "LeaveUsage/GetSumLeaveUsage?allItems=true", "{}")["data"].First(x => (string)x["leaveTypeName"] == "Annual Leave");
@@ -174,7 +177,14 @@ namespace MobileTAv4.Tests.Jobs
         public void ProfilePhoto_BrowsedAdjustedAndSubmitted_IsTheEmployeesPictureOnTheServer()
         {
             AppSession.LogInAs("manager", "manager123");
+            // the camera's picture is 40 x 20: the app crops a square of it
+            var camera = Path.Combine(Path.GetTempPath(), "photo-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var picture = new SKBitmap(40, 20))
+            using (var file = File.Create(camera))
+                picture.Encode(file, SKEncodedImageFormat.Png, 100);
+            Environment.SetEnvironmentVariable("ANDROID_CAMERA_IMAGE", camera);
             using (var manager = AppSession.CloudTa("manager", "manager123"))
+            try
             {
                 var before = (string)Send(manager, HttpMethod.Get, "EmployeePictures/E001").SelectToken("data.picture");
 
@@ -187,9 +197,19 @@ namespace MobileTAv4.Tests.Jobs
                 Assert.Contains("Picture saved.", screen.Text);
                 Phone.Answer("OK");
 
-                var after = (string)Send(manager, HttpMethod.Get, "EmployeePictures/E001").SelectToken("data.picture");
+                var data = Send(manager, HttpMethod.Get, "EmployeePictures/E001")["data"];
+                var after = (string)data["picture"];
                 Assert.False(string.IsNullOrEmpty(after));
                 Assert.NotEqual(before, after);
+                // the cropped picture is the one signing in gives (the header's)
+                using (var cropped = SKBitmap.Decode(Convert.FromBase64String((string)data["croppedPicture"])))
+                    Assert.Equal((20, 20), (cropped.Width, cropped.Height));
+                Assert.Equal((string)data["croppedPicture"], (string)Send(manager, HttpMethod.Get, "Profile").SelectToken("data.picture"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ANDROID_CAMERA_IMAGE", null);
+                File.Delete(camera);
             }
         }
 
@@ -215,9 +235,11 @@ namespace MobileTAv4.Tests.Jobs
             try
             {
                 Phone.Tap("Settings");
+                Assert.Equal("127.0.0.1", Phone.RunOnMain(() => ((Views.SettingsPage)App.Current.MainPage.Navigation.NavigationStack.Last()).DnsIp));
                 var screen = Phone.Pick("Select lang", "th-TH");
 
                 Assert.Contains("== My MINOZO ==", screen.Text);
+                Assert.Same(AppSession.MainPage, Phone.RunOnMain(() => App.RootPage));
                 Assert.Equal("th-TH", Phone.RunOnMain(() => App.GetLang()));
                 using (var bob = AppSession.CloudTa("bob", "bob123"))
                     Assert.Equal("th-TH", (string)Send(bob, HttpMethod.Get, "Profile").SelectToken("data.preferLanguage"));

@@ -58,6 +58,7 @@ namespace MobileTAv4.Tests.Jobs
             Environment.SetEnvironmentVariable("CLOUDTA_API_BASE_URI", CloudTaBase);
             Environment.SetEnvironmentVariable("ERP_API_PROD_BASE_URL", ErpBase);
             Environment.SetEnvironmentVariable("ERP_API_DEV_BASE_URL", ErpBase);
+            Environment.SetEnvironmentVariable("IPIFY_API_BASE_URI", ServerRoot + "ipify/");
             Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("ANDROID_APP_VERSION_NAME", "4.0.0");
 

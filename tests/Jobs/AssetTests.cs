@@ -15,7 +15,8 @@ namespace MobileTAv4.Tests.Jobs
 {
     /// <summary>
     /// Asset search, scan, information and photos, change history; asset counting and its report;
-    /// the role gates of the asset menu. Seed data used: the assets (read only), the photo of NB-0001,
+    /// the role gates of the asset menu. Seed data used: the assets (read only), the photo of NB-0001
+    /// (a second one is added, made the main one and deleted again),
     /// the change history of MN-0002, and the counting rounds CNT-2026-01 (ENG-101 and HR) and
     /// CNT-2025-01 (closed, ENG-102), which no other group counts.
     /// </summary>
@@ -149,6 +150,11 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains("Date 05/02/2025 | Transfer | Bob Brown", screen.Text);
             using (var client = AppSession.Erp("manager", "manager123"))
                 Assert.Equal(2, ((JArray)client.GetJson("Asset/GetAssetChangeList?AssetId=4")["Data"]).Count);
+
+            // a row opens the form it names
+            Assert.Contains("BR-2026-0001", Phone.Tap("Borrow").Text);
+            Phone.Back();
+            Assert.Contains("\"TF-2026-0001\"", Phone.Tap("Transfer").Text);
         }
 
         [Fact]
@@ -239,6 +245,16 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Equal(editable, screen.Text.Contains("fas-camera"));
             Assert.Equal(editable, screen.Text.Contains("fas-trash-alt"));
             Assert.Contains("[image]", screen.Text);   // the main photo
+            if (!editable) return;
+
+            // a photo from the camera, made the main one, then deleted (NB-0001's own photo is main again)
+            Phone.Tap("fas-camera");
+            Phone.Tap("fas-check-circle");
+            Func<JToken> images = () => ErpPost("Asset/GetAssetDetail", new { AssetCode = "NB-0001" })["Data"]["assetImage"];
+            Assert.Equal(new[] { "N", "Y" }, images().Select(i => (string)i["IsMain"]));
+            Phone.Tap("fas-trash-alt");
+            Phone.Answer("OK");
+            Assert.Equal("Y", (string)images().Single()["IsMain"]);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -98,14 +99,27 @@ namespace MobileTAv4.Tests.Jobs
             Phone.Answer("OK");
 
             var screen = Phone.Tap("History clocking");
-            // the row, then its tappable content
+            // the row, then its tappable content; dates in the profile's en-US calendar (as after a
+            // restart), no Buddhist-era year
             var row = screen.Targets.Where(t => t.Text != null && t.Text.StartsWith("IN | ") && t.Text.Contains(time + " | Mobile GPS | Head Office")).Skip(1).First();
             Assert.Contains(time, row.Text);
+            Assert.DoesNotMatch(@"/25\d\d ", screen.Text);
+            var day = System.Text.RegularExpressions.Regex.Match(row.Text, @"\d\d/\d\d/\d{4}").Value;
+            var oldest = System.Text.RegularExpressions.Regex.Match(screen.Targets.Last(t => t.Text != null && t.Text.Contains(" | Mobile GPS")).Text, @"\d\d/\d\d/\d{4}").Value;
             screen = Phone.Tap(row.Number.ToString());
-            Assert.Contains("== <- Location ==", screen.Text);
+            Assert.Contains("== <- Clocking GPS ==", screen.Text);
             Assert.Contains("E003 : Bob Brown", screen.Text);
             Assert.Contains(time, screen.Text);
             Assert.Contains("Head Office", screen.Text);
+
+            // the date filter: from and to the oldest row's day lists that day only
+            Phone.Back();
+            screen = Phone.Tap("fas-filter");
+            foreach (var picker in screen.Targets.Where(t => t.Element is Xamarin.Forms.DatePicker).ToList())
+                Phone.Pick(picker.Number.ToString(), DateTime.ParseExact(oldest, "dd/MM/yyyy", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd"));
+            screen = Phone.Tap("Search");
+            Assert.Contains(" | " + oldest + " ", screen.Text);
+            Assert.DoesNotContain(" | " + day + " ", screen.Text);
         }
 
         [Fact]

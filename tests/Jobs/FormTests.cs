@@ -13,7 +13,7 @@ namespace MobileTAv4.Tests.Jobs
     /// The asset forms: requisition, borrow, return form, transfer, return, maintenance and
     /// write-off (list, create, edit, items, attachments), reached as the app does: main page →
     /// Asset system → the form's menu entry → its search page → its list. User: manager (ERP
-    /// admin, sees every form). Seed data changed here and by no other group: the forms 10, 12, 20,
+    /// admin, sees every form); carol for the lists her roles give read-only. Seed data changed here and by no other group: the forms 10, 12, 20,
     /// 30, 40, 50, 60, 70 (group 71) and the forms these tests create.
     /// </summary>
     [Collection("App static state")]
@@ -26,8 +26,9 @@ namespace MobileTAv4.Tests.Jobs
         [Fact]
         public void RequisitionIsCreatedAndTakesAnItemAndAnAttachment()
         {
-            var screen = OpenList("Asset Requisition");
+            var screen = OpenList("Asset Requisition", () => Dates("Document date", "2026-11-25", "2026-12-31"));
             Assert.Contains("DOC-001 | Asset requisition n", screen.Text);
+            Assert.DoesNotContain("DOC-002", screen.Text);   // dated 20/11
 
             screen = Phone.Tap("fas-plus");
             screen = Phone.Type(Line(screen, "\"0601/"), "DOC-901");
@@ -47,11 +48,20 @@ namespace MobileTAv4.Tests.Jobs
         [Fact]
         public void BorrowFormIsCreatedAndTakesAnItemAndAnAttachment()
         {
-            var screen = OpenList("Asset Borrow");
+            var screen = OpenList("Asset Borrow", () => Organization("Target organization", "ENG Engineering"));
+            Assert.DoesNotContain("BR-2026-0001", screen.Text);   // its target is HR
+            screen = Filter(() => { Phone.Tap("Clear"); Phone.Switch(After(Phone.Screen, "Borrow status", "status y"), true); });
+            Assert.DoesNotContain("BR-2026-0001", screen.Text);   // not returned
+            screen = Filter(() => Phone.Tap("Clear"));
             Assert.Contains("BR-2026-0001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
             screen = Phone.Pick(After(screen, "Transfer date", "[date:"), "2026-12-01");
+            screen = Phone.Tap(After(screen, "Target organization", "fas-times"));   // the target HR, then its officer
+            Phone.Tap(After(screen, "Target organization", ">"));
+            screen = Phone.Tap("HR Human Resources");
+            screen = Phone.Tap(Line(screen, "fas-chevron-down"));
+            screen = Phone.Tap(After(screen, "Carol White", "Carol White", 1));
             screen = Phone.Type(Line(screen, "(multi-line)"), "Job test borrow");
             var from = int.Parse(Line(screen, "(multi-line)")) + 1;
             screen = Phone.Pick(from.ToString(), "2026-12-02");
@@ -61,16 +71,19 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset borrow form successfully", screen.Text);
             Phone.Answer("Close");
-            Assert.Contains(List("AssetChangeForm/GetAssetBorrowFormList"), f => (string)f["Reason"] == "Job test borrow" && (string)f["Status"] == "N");
+            Assert.Contains(List("AssetChangeForm/GetAssetBorrowFormList"), f => (string)f["Reason"] == "Job test borrow" && (string)f["Status"] == "N" && (int)f["TargetOrganizationId"] == 2 && (int)f["SourceOfficerId"] == 104);
 
             Phone.Tap("BR-2026-0001");
+            EditKeeps("SourceOfficerId", () => Detail("AssetChangeForm/GetAssetBorrowFormDetail?Id=20"));
             ItemsAndAttachment("NB-0001", () => Detail("AssetChangeForm/GetAssetBorrowFormDetail?Id=20"));
         }
 
         [Fact]
         public void ReturnFormIsCreatedAndTakesAnItemAndAnAttachment()
         {
-            var screen = OpenList("Asset Return Form");
+            var screen = OpenList("Asset Return Form", () => Dates("Transfer date", "2026-12-11", "2026-12-31"));
+            Assert.DoesNotContain("RF-2026-0001", screen.Text);   // dated 10/12
+            screen = Filter(() => Phone.Tap("Clear"));
             Assert.Contains("RF-2026-0001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
@@ -90,7 +103,12 @@ namespace MobileTAv4.Tests.Jobs
         public void TransferIsCreatedAndTakesAnItemAndAnAttachment()
         {
             var screen = OpenList("Asset Transfer", () =>
-                Phone.Tap(After(Phone.Screen, "Transfer type transfer", "fas-times")));   // all transfer types
+            {
+                Phone.Tap(After(Phone.Screen, "Transfer type transfer", "fas-times"));   // all transfer types
+                Organization("Target organization", "ENG Engineering");
+            });
+            Assert.DoesNotContain("TF-2026-0001", screen.Text);   // its target is HR
+            screen = Filter(() => Phone.Tap(After(Phone.Screen, "Target organization", "fas-times")));
             Assert.Contains("TF-2026-0001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
@@ -106,13 +124,16 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains(List("AssetChangeForm/GetAssetTransferFormList"), f => (string)f["Reason"] == "Job test transfer" && (string)f["Status"] == "N");
 
             Phone.Tap("TF-2026-0001");
+            EditKeeps("SourceOfficerId", () => Detail("AssetChangeForm/GetAssetTransferFormDetail?Id=40"));
             ItemsAndAttachment("NB-0001", () => Detail("AssetChangeForm/GetAssetTransferFormDetail?Id=40"));
         }
 
         [Fact]
         public void ReturnIsCreatedAndTakesAnItemAndAnAttachment()
         {
-            var screen = OpenList("Asset Return");
+            var screen = OpenList("Asset Return", () => Organization("Minozo org", "HR Human Resources"));
+            Assert.DoesNotContain("RET-001", screen.Text);   // sent by ENG
+            screen = Filter(() => Phone.Tap("Clear"));
             Assert.Contains("RET-001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
@@ -124,13 +145,16 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains(List("AssetReturn/GetAssetReturnList"), f => (string)f["Subject"] == "Job test return" && (string)f["Status"] == "N");
 
             Phone.Tap("RET-001");
+            EditKeeps("SendOfficerId", () => Detail("AssetReturn/GetAssetReturnDetail?Id=50"));
             ItemsAndAttachment("NB-0001", () => Detail("AssetReturn/GetAssetReturnDetail?Id=50"));
         }
 
         [Fact]
         public void MaintenanceFormIsCreatedAndTakesAnItemAndAnAttachment()
         {
-            var screen = OpenList("Asset Maintenance");
+            var screen = OpenList("Asset Maintenance", () => Dates("Maintenance request date", "2026-12-08", "2026-12-31"));
+            Assert.DoesNotContain("MT-2026-0001", screen.Text);   // requested 07/12
+            screen = Filter(() => Phone.Tap("Clear"));
             Assert.Contains("MT-2026-0001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
@@ -142,13 +166,16 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains(List("AssetMaintenanceForm/GetAssetMaintenanceFormList"), f => (string)f["Subject"] == "Job test repair" && (string)f["Status"] == "N");
 
             Phone.Tap("MT-2026-0001");
+            EditKeeps("RequestOfficerId", () => Detail("AssetMaintenanceForm/GetAssetMaintenanceFormDetail?AssetMaintenanceFormId=60"));
             ItemsAndAttachment("NB-0001", () => Detail("AssetMaintenanceForm/GetAssetMaintenanceFormDetail?AssetMaintenanceFormId=60"));
         }
 
         [Fact]
         public void WriteOffIsCreatedAndItsGroupTakesAnItemAndItTakesAnAttachment()
         {
-            var screen = OpenList("Asset Write Off");
+            var screen = OpenList("Asset Write Off", () => Dates("Write off date", "2026-12-12", "2026-12-31"));
+            Assert.DoesNotContain("WO-2026-0001", screen.Text);   // dated 11/12
+            screen = Filter(() => Phone.Tap("Clear"));
             Assert.Contains("WO-2026-0001", screen.Text);
 
             screen = Phone.Tap("fas-plus");
@@ -161,6 +188,7 @@ namespace MobileTAv4.Tests.Jobs
 
             // the items of a write-off are in its groups
             Phone.Tap("WO-2026-0001");
+            EditKeeps("Type", () => Detail("Asset/GetAssetWriteOffDetail?Id=70"));
             Phone.Tap("Write off group");
             Phone.Tap("Old monitors");
             Phone.Tap("fas-list");
@@ -206,20 +234,59 @@ namespace MobileTAv4.Tests.Jobs
             var reply = Post("AssetRequisition/PostAssetRequisitionItem", new JObject { ["AssetRequisitionId"] = 12, ["AssetIds"] = new JArray(1) });
             Assert.Equal(1, (int)reply["Result"]);
             Assert.Single(Detail("AssetRequisition/GetAssetRequisitonDetail?AssetRequisitionId=12")["ItemDatas"]);
+
+            // carol's roles give her the borrow and return-form lists read-only: no Edit on a new form either
+            OpenList("Asset Borrow", user: "carol");
+            Assert.DoesNotContain("[ Edit ]", Phone.Tap("BR-2026-0001").Text);
+            OpenList("Asset Return Form", user: "carol");
+            Assert.DoesNotContain("[ Edit ]", Phone.Tap("RF-2026-0001").Text);
         }
 
         // ---- the path through the pages ---------------------------------------------------------
 
         /// <summary>Main page → Asset system → the entry → (filter) → Search: the list page.</summary>
-        static Screen OpenList(string menuEntry, Action filter = null)
+        static Screen OpenList(string menuEntry, Action filter = null, string user = "manager")
         {
-            AppSession.LogInAs("manager", "manager123");
+            AppSession.LogInAs(user, user + "123");
             Phone.Tap("Asset system");
             Phone.Tap(menuEntry);
             filter?.Invoke();
             var screen = Phone.Tap("Search");
             Assert.DoesNotContain("== <- Search", screen.Text);
             return screen;
+        }
+
+        /// <summary>From the list: its filter opened from the toolbar, changed, and searched again.</summary>
+        static Screen Filter(Action change)
+        {
+            Phone.Tap("fas-filter");
+            change();
+            return Phone.Tap("Search");
+        }
+
+        /// <summary>In the filter: the date range that follows the label.</summary>
+        static void Dates(string label, string from, string to)
+        {
+            var first = int.Parse(After(Phone.Screen, label, "[date:"));
+            Phone.Pick(first.ToString(), from);
+            Phone.Pick((first + 1).ToString(), to);
+        }
+
+        /// <summary>In the filter: the organization of the row that follows the label.</summary>
+        static void Organization(string label, string name)
+        {
+            Phone.Tap(After(Phone.Screen, label, "All"));
+            Phone.Tap(name);
+        }
+
+        /// <summary>From a form's detail page: Edit, then Save unchanged; the server's form keeps the field.</summary>
+        static void EditKeeps(string field, Func<JObject> form)
+        {
+            var before = (string)form()[field];
+            Phone.Tap("Edit");
+            Assert.Contains("successfully", Phone.Tap("Save").Text);
+            Phone.Answer("Close");
+            Assert.Equal(before, (string)form()[field]);
         }
 
         /// <summary>From a form's detail page: an item added and removed, then an attachment.</summary>

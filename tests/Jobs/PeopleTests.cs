@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using DeviceStandIn;
@@ -55,7 +56,7 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains("Notification | 7", screen.Text);
 
             screen = Phone.OpenNotice();
-            Assert.Contains("== <- Location ==", screen.Text);
+            Assert.Contains("== <- Clocking GPS ==", screen.Text);
             Assert.Contains("E001 : Somchai Jaidee", screen.Text);
         }
 
@@ -86,13 +87,15 @@ namespace MobileTAv4.Tests.Jobs
             Phone.Tap("Time attendance system");
             var screen = Phone.Tap("Calendar");
             Assert.Contains("== <- Calendar ==", screen.Text);
+            Assert.DoesNotContain("fas-chart-bar", screen.Text);   // statistics are for a member's calendar
 
             screen = OpenDay((DateTime)day["date"]);
+            Assert.Contains(((DateTime)day["date"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), screen.Text);
             Assert.Contains("| IN |", screen.Text);
             Assert.Contains("| OUT |", screen.Text);
 
             screen = TapRow(screen, "| IN |");
-            Assert.Contains("== <- Location ==", screen.Text);
+            Assert.Contains("== <- Clocking GPS ==", screen.Text);
             Assert.Contains("E001 : Somchai Jaidee", screen.Text);
         }
 
@@ -102,12 +105,15 @@ namespace MobileTAv4.Tests.Jobs
         public void ManagerApprovesAWaitingRequest()
         {
             var screen = OpenMemberRequest("Alice Smith", 201, "Annual Leave");
+            Assert.Contains("== <- Annual Leave ==", screen.Text);
+            Assert.Matches(@"Request for :\s*\n\s*Alice Smith", screen.Text);
             Assert.Contains("Requested", screen.Text);
             Assert.Contains("[ Reject ]", screen.Text);
             Assert.DoesNotContain("[ Cancel ]", screen.Text);
 
             Phone.Tap("Approve");
-            screen = TapLast(Phone.Screen, "Approve");
+            Assert.Contains("The request was approved.", TapLast(Phone.Screen, "Approve").Text);
+            Assert.Contains("== <- Calendar ==", Phone.Answer("Close").Text);
 
             var flow = Flow(201);
             Assert.Equal(2, (int)flow["Status"]);
@@ -126,7 +132,8 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Equal(1, (int)Flow(202)["Status"]);
 
             Phone.Type(Editor(Phone.Screen), "Please take it next week");
-            TapLast(Phone.Screen, "Denial");
+            Assert.Contains("The request was rejected.", TapLast(Phone.Screen, "Denial").Text);
+            Phone.Answer("Close");
 
             var flow = Flow(202);
             Assert.Equal(3, (int)flow["Status"]);
@@ -142,6 +149,7 @@ namespace MobileTAv4.Tests.Jobs
             var screen = OpenDay((DateTime)Flow(204)["FromDateTime"]);
             screen = TapRow(screen, "| LV |");
             Assert.Contains("Personal Leave", screen.Text);
+            Assert.Matches(@"Send to :\s*\n\s*Carol White \(1\)", screen.Text);
             Assert.Contains("[ Cancel ]", screen.Text);
             // The owner is not the approver of his own request.
             Assert.DoesNotContain("[ Approve ]", screen.Text);
@@ -149,10 +157,10 @@ namespace MobileTAv4.Tests.Jobs
 
             Phone.Tap("Cancel");
             Phone.Type(Editor(Phone.Screen), "Plans changed");
-            TapLast(Phone.Screen, "Cancel request");
+            Assert.Contains("The request was canceled.", TapLast(Phone.Screen, "Cancel request").Text);
             Assert.Equal(4, (int)Flow(204)["Status"]);
 
-            screen = Phone.Back();
+            screen = Phone.Answer("Close");
             screen = TapRow(screen, "| LV |");
             Assert.Contains("Cancelled", screen.Text);
             Assert.DoesNotContain("[ Cancel ]", screen.Text);
@@ -181,9 +189,11 @@ namespace MobileTAv4.Tests.Jobs
 
             screen = TapMember(screen, "Alice Smith");
             Assert.Contains("Alice Smith | Engineer", screen.Text);
+            Assert.Contains("Annual Leave", Phone.Tap("fas-chart-bar").Text);
+            Phone.Tap("fas-calendar-alt");
             screen = OpenDay((DateTime)day["date"]);
             screen = TapRow(screen, "| IN |");
-            Assert.Contains("== <- Location ==", screen.Text);
+            Assert.Contains("== <- Clocking GPS ==", screen.Text);
             Assert.Contains("E002 : Alice Smith", screen.Text);
         }
 
@@ -216,7 +226,7 @@ namespace MobileTAv4.Tests.Jobs
             return screen;
         }
 
-        /// <summary>On the calendar on screen: to the date's month, then the date.</summary>
+        /// <summary>On the calendar on screen: to the date's month, then the date and its clocking log.</summary>
         static Screen OpenDay(DateTime date)
         {
             var today = DateTime.Now.Date;
@@ -226,7 +236,8 @@ namespace MobileTAv4.Tests.Jobs
             for (; months < 0; months++)
                 Phone.Tap("fas-chevron-left");
             // A number names an element: the day is found by its text.
-            return Phone.Tap(Targets(Phone.Screen).First(t => t.Text.Trim() == date.Day.ToString()).Number.ToString());
+            Phone.Tap(Targets(Phone.Screen).First(t => t.Text.Trim() == date.Day.ToString()).Number.ToString());
+            return Phone.Tap("Clocking log");
         }
 
         static Screen TapRow(Screen screen, string text) =>

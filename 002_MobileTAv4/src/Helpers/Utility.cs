@@ -54,7 +54,7 @@ namespace MobileTAv4.Helpers
 
         #region Dates and times
 
-        public static string ToDateFormat(DateTime date, string format = null)
+        public static string ToDateFormat(this DateTime date, string format = null)
         {
             return date.ToString(string.IsNullOrEmpty(format) ? "dd/MM/yyyy" : format, En);
         }
@@ -72,7 +72,7 @@ namespace MobileTAv4.Helpers
         /// Empty format gives dd/MM/yyyy HH:mm; standard formats such as "g" follow the app
         /// language.
         /// </summary>
-        public static string ToDateTimeFormat(DateTime dateTime, string format = null)
+        public static string ToDateTimeFormat(this DateTime dateTime, string format = null)
         {
             if (string.IsNullOrEmpty(format))
                 return dateTime.ToString("dd/MM/yyyy HH:mm", En);
@@ -217,7 +217,7 @@ namespace MobileTAv4.Helpers
         }
 
         /// <summary>
-        /// A clocking type (number or name, e.g. "12", "GPS", "CLOCKING_GPS") as its display
+        /// A clocking type (number or name, e.g. "12", "GPS") as its display
         /// word; an unknown type is shown as it is.
         /// </summary>
         public static string GetDisplayDeviceClockingType(string clockingType)
@@ -370,7 +370,7 @@ namespace MobileTAv4.Helpers
         /// when none is named). The bytes are decoded once, so the image can be drawn again
         /// without decoding (cache has no other effect).
         /// </summary>
-        public static ImageSource ImageBase64toImageSource(string base64, string defaultImage = null, bool cache = true)
+        public static ImageSource ImageBase64toImageSource(this string base64, string defaultImage = null, bool cache = true)
         {
             if (!string.IsNullOrWhiteSpace(base64))
             {
@@ -389,7 +389,7 @@ namespace MobileTAv4.Helpers
         /// <summary>
         /// Picture bytes as an image; no bytes give the default image.
         /// </summary>
-        public static ImageSource ImageBase64toImageSource(byte[] picture, string defaultImage = null)
+        public static ImageSource ImageBase64toImageSource(this byte[] picture, string defaultImage = null)
         {
             if (picture != null && picture.Length > 0)
                 return ImageSource.FromStream(() => new MemoryStream(picture));

@@ -13,7 +13,7 @@ namespace MobileTAv4.Services
         {
             HttpClient client = new HttpClient
             {
-                BaseAddress = new System.Uri("https://api.ipify.org/")
+                BaseAddress = new System.Uri(System.Environment.GetEnvironmentVariable("IPIFY_API_BASE_URI") ?? "https://api.ipify.org/")
 
             };
 

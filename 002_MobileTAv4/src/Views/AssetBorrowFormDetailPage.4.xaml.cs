@@ -116,6 +116,8 @@ namespace MobileTAv4.Views
          editButton.SetBinding(Button.CommandProperty, "EditCommand");
 
          var bar = new StackLayout();
+         // The whole bar, including Add and Edit, is hidden while ReadOnly is true.
+         bar.SetBinding(VisualElement.IsVisibleProperty, "ReadOnly", converter: new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter());
          bar.Children.Add(savePanel);
          bar.Children.Add(addButton);
          bar.Children.Add(editButton);

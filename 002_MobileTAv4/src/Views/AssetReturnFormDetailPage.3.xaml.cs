@@ -21,11 +21,14 @@ namespace MobileTAv4.Views
             var editButton = new Button { Text = "Edit" };
             editButton.SetBinding(Button.CommandProperty, nameof(AssetReturnFormDetailPageViewModel.EditCommand));
 
-            return new StackLayout
+            var bar = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
                 Children = { addButton, editSwitch, editButton }
             };
+            // The whole bar, including Add and Edit, is hidden while ReadOnly is true.
+            bar.SetBinding(VisualElement.IsVisibleProperty, nameof(AssetReturnFormDetailPageViewModel.ReadOnly), converter: new Xamarin.CommunityToolkit.Converters.InvertedBoolConverter());
+            return bar;
         }
     }
 }

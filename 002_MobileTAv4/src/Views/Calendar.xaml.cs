@@ -95,7 +95,7 @@ namespace MobileTAv4.Views
             set
             {
                 _navigationDate = value;
-                NavigateDateText = Utility.ToDateFormat(value, "");
+                NavigateDateText = value.ToDateFormat("");
                 OnPropertyChanged(nameof(NavigateDate));
             }
         }

@@ -59,15 +59,15 @@ namespace MobileTAv4.Views
                         // part never matches and always takes the full format. For an overtime
                         // 18:00 to 02:00 listed on its start day, the start shows "18:00" and only
                         // the end goes through ToDateTimeFormat.
-                        var fromText = fromTime.Date == calendarDate ? fromTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : Utility.ToDateTimeFormat(fromTime.DateTime, "");
-                        var toText = toTime.Date == calendarDate ? toTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : Utility.ToDateTimeFormat(toTime.DateTime, "");
+                        var fromText = fromTime.Date == calendarDate ? fromTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : fromTime.DateTime.ToDateTimeFormat("");
+                        var toText = toTime.Date == calendarDate ? toTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : toTime.DateTime.ToDateTimeFormat("");
 
                         return string.Format("{0} ({1} - {2})", description, fromText, toText);
                     }
                     if (eventType == "OvertimeSubmitted" || eventType == "OvertimeApproved")
                     {
-                        var fromText = fromTime.Date == calendarDate ? fromTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : Utility.ToDateTimeFormat(fromTime.DateTime, "");
-                        var toText = toTime.Date == calendarDate ? toTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : Utility.ToDateTimeFormat(toTime.DateTime, "");
+                        var fromText = fromTime.Date == calendarDate ? fromTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : fromTime.DateTime.ToDateTimeFormat("");
+                        var toText = toTime.Date == calendarDate ? toTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture) : toTime.DateTime.ToDateTimeFormat("");
                         // Only overtime drops the brackets when there is no description. Onsite
                         // always uses the bracketed form.
                         if (string.IsNullOrEmpty(description))
@@ -116,7 +116,7 @@ namespace MobileTAv4.Views
                 get
                 {
                     if (fromTime.Date != calendarDate)
-                        return Utility.ToDateTimeFormat(fromTime.DateTime, "g");
+                        return fromTime.DateTime.ToDateTimeFormat("g");
                     return fromTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture);
                 }
             }
@@ -126,7 +126,7 @@ namespace MobileTAv4.Views
                 get
                 {
                     if (toTime.Date != calendarDate)
-                        return Utility.ToDateTimeFormat(toTime.DateTime, "g");
+                        return toTime.DateTime.ToDateTimeFormat("g");
                     return toTime.DateTime.ToString("HH:mm", CultureInfo.InvariantCulture);
                 }
             }

@@ -428,12 +428,12 @@ namespace MobileTAv4.Views
                         ReaderName = clockingResult.deviceName;
                         // inoutMode is compared with the enum names as strings; any other value,
                         // including null, gives gray and "Unassign".
-                        ClockingBackColor = (clockingResult.inoutMode == InOutModes.In.ToString())
+                        ClockingBackColor = (clockingResult.inoutMode == InOutModes.IN.ToString())
                             ? (Color)Application.Current.Resources["pixelGreen"]
-                            : (clockingResult.inoutMode == InOutModes.Out.ToString()) ? (Color)Application.Current.Resources["pixelRed"] : (Color)Application.Current.Resources["pixelGray"];
-                        ClockingText = (clockingResult.inoutMode == InOutModes.In.ToString())
+                            : (clockingResult.inoutMode == InOutModes.OUT.ToString()) ? (Color)Application.Current.Resources["pixelRed"] : (Color)Application.Current.Resources["pixelGray"];
+                        ClockingText = (clockingResult.inoutMode == InOutModes.IN.ToString())
                             ? AppResource.ClockIn
-                            : (clockingResult.inoutMode == InOutModes.Out.ToString()) ? AppResource.ClockOut : "Unassign";
+                            : (clockingResult.inoutMode == InOutModes.OUT.ToString()) ? AppResource.ClockOut : "Unassign";
 
                         // Kept even when null, so ViewImageCommand does nothing for a clocking
                         // without a photo.

@@ -320,7 +320,7 @@ namespace MobileTAv4.Views {
 
                     // The clockingType text is compared case-insensitively with the enum name; any
                     // other type gets the Location title.
-                    PageTitle = clockingViewDTO.clockingType.Equals(ClockingTypes.CLOCKING_GPS.ToString(), 
+                    PageTitle = clockingViewDTO.clockingType.Equals(ClockingTypes.GPS.ToString(), 
                         StringComparison.InvariantCultureIgnoreCase) ? 
                         AppResource.ClockingGPS : AppResource.Location;
 
@@ -360,9 +360,9 @@ namespace MobileTAv4.Views {
                         // Green for clock-in, red for clock-out, gray for any other mode; the
                         // three colour keys must exist in the application resources.
                         var backgroundColorHex =
-                            clockingViewDTO.inoutMode.Equals(InOutModes.CLOCK_IN.ToString(), StringComparison.InvariantCultureIgnoreCase) ?
+                            clockingViewDTO.inoutMode.Equals(InOutModes.IN.ToString(), StringComparison.InvariantCultureIgnoreCase) ?
                             (Color)Application.Current.Resources["pixelGreen"] :
-                            clockingViewDTO.inoutMode.Equals(InOutModes.CLOCK_OUT.ToString(), StringComparison.InvariantCultureIgnoreCase) ?
+                            clockingViewDTO.inoutMode.Equals(InOutModes.OUT.ToString(), StringComparison.InvariantCultureIgnoreCase) ?
                             (Color)Application.Current.Resources["pixelRed"] : (Color)Application.Current.Resources["pixelGray"];
 
                         // A missing picture is passed as an empty string.

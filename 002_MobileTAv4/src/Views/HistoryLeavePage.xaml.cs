@@ -70,9 +70,10 @@ namespace MobileTAv4.Views
             Navigation?.PushModalAsync(e);
         }
 
-        void _vm_Successed(object sender, FlowUpdateArgs args)
+        async void _vm_Successed(object sender, FlowUpdateArgs args)
         {
-
+            await DisplayAlert(AppResource.DailogTitle, args.Message, AppResource.Close);
+            await Navigation.PopAsync();
         }
 
         void _vm_Errored(object sender, string msg)

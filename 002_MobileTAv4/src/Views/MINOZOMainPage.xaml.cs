@@ -285,6 +285,7 @@ namespace MobileTAv4.Views
             absLayout.RaiseChild(loading_layout); // Bring to Front
 
             BindingContext = this;
+            App.RootPage = this;
 
             // The page starts as a guest before the checks run. The constructor cannot await, so
             // the version check runs without waiting.
@@ -513,7 +514,7 @@ namespace MobileTAv4.Views
         {
             FullName = !String.IsNullOrWhiteSpace(App.UserProfile?.displayFullname) ? App.UserProfile?.displayFullname : App.UserProfile?.fullname;
             Description = App.UserProfile?.position;
-            ProfileImage = Utility.ImageBase64toImageSource(App.UserProfile?.picture, "profile_generic.png"); 
+            ProfileImage = (App.UserProfile?.picture).ImageBase64toImageSource("profile_generic.png"); 
         }
 
         public async void LoadProfilePictureAsync(string employeeId)
@@ -535,14 +536,14 @@ namespace MobileTAv4.Views
                 App.UserProfile.lastPictureUpdateTime = lastPictureUpdate.UpdateTime;
                 await App.SavePropertierDataAsync(AppLocalDataType.ProfileData, App.UserProfile);
 
-                ProfileImage = Utility.ImageBase64toImageSource(App.UserProfile.picture, "profile_generic.png");
+                ProfileImage = App.UserProfile.picture.ImageBase64toImageSource("profile_generic.png");
             }
         }
 
         private void ClearUserData()
         {
             Authenticated = false;
-            ProfileImage = Utility.ImageBase64toImageSource(string.Empty, "profile_generic.png");
+            ProfileImage = string.Empty.ImageBase64toImageSource("profile_generic.png");
             FullName = "Guest User";
             Description = AppResource.TapToSignIn;
         }
@@ -632,7 +633,7 @@ namespace MobileTAv4.Views
                                     new DeviceClockingDetailPage(fCM.sourceId, FlowAccessMode.Owner, false)
                                 );
                             break;
-                        case ClockingTypes.GPSCheckInOut:
+                        case ClockingTypes.GPS:
                             Navigation?.PushAsync(
                                     new GPSClockingDetailPage(fCM.sourceId, FlowAccessMode.Owner, false)
                                 );

@@ -158,15 +158,12 @@ namespace MobileTAv4.Views
         {
             base.OnPropertyChanged(propertyName);
 
+            // A picked date is copied into NullableDate. Date defaults to today, so picking today
+            // raises no Date change: when the picker is left showing today, it is copied too.
             if (propertyName == DateProperty.PropertyName
-                     || (propertyName == IsFocusedProperty.PropertyName && !IsFocused))
+                     || (propertyName == IsFocusedProperty.PropertyName && !IsFocused && Date.ToString("d") == DateTime.Now.ToString("d")))
             {
-                // Date defaults to today, so picking today raises no Date change. When the picker
-                // is left showing today, that value is copied into NullableDate here.
-                if (Date.ToString("d") == DateTime.Now.ToString("d"))
-                {
-                    AssignValue();
-                }
+                AssignValue();
             }
 
             if (propertyName == NullableDateProperty.PropertyName)

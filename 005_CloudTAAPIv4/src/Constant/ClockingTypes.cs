@@ -47,6 +47,6 @@ namespace CloudTAAPIv4.Constant
         CheckInTemp = 38,
         TempChecking = 39,
         EmpTempReading = 40,
-        WIFI = Wifi, CLOCKING_GPS = GPS, GPSCheckInOut = GPS
+        WIFI = Wifi
     }
 }

@@ -7,7 +7,6 @@ namespace CloudTAAPIv4.Constant
     {
         UNASSIGNED = 0,
         IN = 1,
-        OUT = 2,
-        In = IN, Out = OUT, CLOCK_IN = IN, CLOCK_OUT = OUT
+        OUT = 2
     }
 }

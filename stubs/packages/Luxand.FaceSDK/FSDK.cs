@@ -1,6 +1,6 @@
 // Stand-in for the Luxand FaceSDK binding (class Luxand.FSDK), which is licensed and not available here.
 // The licence check stays in force: ActivateLibrary always refuses, and every other call answers that the
-// library is not activated, so face clocking takes the app's own "initial failed" path.
+// library is not activated, so the app gets no face template (README: what face clocking then shows).
 namespace Luxand
 {
     public static class FSDK

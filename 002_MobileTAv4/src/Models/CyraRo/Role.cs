@@ -6,11 +6,11 @@ namespace MobileTAv4.Models.CyraRo
     public enum Role
     {
         ERPAdmin = 1,
-        EquipmentUnitAdmin = 2,
-        AssetPerson = 3,
-        DivisionDirector = 4,
-        OrganizationDirector = 5,
-        GeneralDirector = 6,
-        UpdateCounter = 7
+        EquipmentUnitAdmin = 5,
+        AssetPerson = 8,
+        DivisionDirector = 9,
+        OrganizationDirector = 10,
+        GeneralDirector = 100,
+        UpdateCounter = 20
     }
 }

@@ -186,6 +186,8 @@ namespace Server
         {
             var kind = req["kind"];
             var orgId = req.QInt("OrgId");
+            // A division's id (the requisition's receiver directors) lists its organization's people.
+            orgId = (int?)E["organizations"].FirstOrDefault(o => (o["Divisions"] ?? new JArray()).Any(d => (int)d["Id"] == orgId))?["Id"] ?? orgId;
             if (kind == "Division")
                 return Ok(E["organizations"].SelectMany(o => o["Divisions"] ?? new JArray())
                     .Select(d => new { Id = (int)d["Id"], Value = (string)d["Value"], Name = (string)d["Name"] }).ToList());

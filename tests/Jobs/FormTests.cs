@@ -35,11 +35,16 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Pick(After(screen, "Document date", "[date:"), "2026-12-01");
             screen = Phone.Tap(After(screen, "Organization", "fas-chevron-down"));
             screen = Phone.Tap("ENG Engineering");
+            Assert.DoesNotMatch("(?i)division", screen.Text);   // only organization 5 (สก.) has divisions
+            Phone.Tap(After(screen, "Organization", ">"));
+            screen = Division(After(Phone.Tap("ADM Administration"), "Division", ">"), "Finance");
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset reuisition successfully", screen.Text);
             screen = Phone.Answer("Close");
             Assert.Contains("DOC-901", screen.Text);
-            Assert.Contains(List("AssetRequisition/GetAssetRequisitonList"), f => (string)f["DocumentCode"] == "DOC-901" && (string)f["Status"] == "N");
+            Assert.Contains(List("AssetRequisition/GetAssetRequisitonList"), f => (string)f["DocumentCode"] == "DOC-901" && (string)f["Status"] == "N" && (int?)f["ReceiveDivisionId"] == 52);
+            Assert.Contains("Finance", Phone.Tap("DOC-901").Text);
+            Phone.Back();
 
             Phone.Tap("DOC-001");
             ItemsAndAttachment("NB-0001", () => Detail("AssetRequisition/GetAssetRequisitonDetail?AssetRequisitionId=10"));
@@ -62,16 +67,21 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Tap("HR Human Resources");
             screen = Phone.Tap(Line(screen, "fas-chevron-down"));
             screen = Phone.Tap(After(screen, "Carol White", "Carol White", 1));
+            Assert.DoesNotMatch("(?i)division", screen.Text);   // source ENG, target HR
+            Phone.Tap(After(screen, "ENG - Engineering", ">"));   // the source
+            screen = Division(After(Phone.Tap("ADM Administration"), "Division", ">"), "General Affairs");
             screen = Phone.Type(Line(screen, "(multi-line)"), "Job test borrow");
             var from = int.Parse(Line(screen, "(multi-line)")) + 1;
             screen = Phone.Pick(from.ToString(), "2026-12-02");
             screen = Phone.Pick((from + 1).ToString(), "2026-12-09");
-            screen = Phone.Tap((from + 2).ToString());          // the director
-            screen = Phone.Tap(After(screen, "Somchai Jaidee", "Somchai Jaidee", 1));
+            screen = Phone.Tap((from + 2).ToString());          // the source's director
+            screen = Phone.Tap(After(screen, "Dao Srisuk", "Dao Srisuk", 1));
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset borrow form successfully", screen.Text);
             Phone.Answer("Close");
-            Assert.Contains(List("AssetChangeForm/GetAssetBorrowFormList"), f => (string)f["Reason"] == "Job test borrow" && (string)f["Status"] == "N" && (int)f["TargetOrganizationId"] == 2 && (int)f["SourceOfficerId"] == 104);
+            Assert.Contains(List("AssetChangeForm/GetAssetBorrowFormList"), f => (string)f["Reason"] == "Job test borrow" && (string)f["Status"] == "N" && (int)f["TargetOrganizationId"] == 2 && (int)f["SourceOfficerId"] == 104 && (int?)f["SourceDivisionId"] == 51);
+            Assert.Contains("General Affairs", Phone.Tap(Line(Phone.Screen, "-0002")).Text);
+            Phone.Back();
 
             Phone.Tap("BR-2026-0001");
             EditKeeps("SourceOfficerId", () => Detail("AssetChangeForm/GetAssetBorrowFormDetail?Id=20"));
@@ -88,12 +98,17 @@ namespace MobileTAv4.Tests.Jobs
 
             screen = Phone.Tap("fas-plus");
             screen = Phone.Pick(After(screen, "Transfer date", "[date:"), "2026-12-02");
+            Assert.DoesNotMatch("(?i)division", screen.Text);   // ENG
+            Phone.Tap(After(screen, "ENG - Engineering", ">"));
+            screen = Division(After(Phone.Tap("ADM Administration"), "Division", ">"), "Finance");
             screen = Phone.Type(After(screen, "Reason", "(multi-line)"), "Job test return form");
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset return form successfully", screen.Text);
             screen = Phone.Answer("Close");
             Assert.Contains("RF-2026-0001", screen.Text);
-            Assert.Contains(List("AssetChangeForm/GetAssetReturnFormList"), f => (string)f["Reason"] == "Job test return form" && (string)f["Status"] == "N");
+            Assert.Contains(List("AssetChangeForm/GetAssetReturnFormList"), f => (string)f["Reason"] == "Job test return form" && (string)f["Status"] == "N" && (string)f["SourceDivisionName"] == "Finance");
+            Assert.Contains("Finance", Phone.Tap(Line(Phone.Screen, "-0002")).Text);
+            Phone.Back();
 
             Phone.Tap("RF-2026-0001");
             ItemsAndAttachment("CH-0001", () => Detail("AssetChangeForm/GetAssetReturnFormDetail?Id=30"));
@@ -116,12 +131,17 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Type(After(screen, "Reason", "(multi-line)"), "Job test transfer");
             screen = Phone.Tap(After(screen, "Source organization", "fas-chevron-down"));
             screen = Phone.Tap("ENG Engineering");
+            Assert.DoesNotMatch("(?i)division", screen.Text);   // source and target ENG
+            Phone.Tap(After(screen, "Source organization", ">"));
+            screen = Division(After(Phone.Tap("ADM Administration"), "Source division", ">"), "General Affairs");
             screen = Phone.Tap(After(screen, "Source director", ">"));
-            screen = Phone.Tap(After(screen, "Somchai Jaidee", "Somchai Jaidee", 1));
+            screen = Phone.Tap(After(screen, "Dao Srisuk", "Dao Srisuk", 1));
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset transfer form successfully", screen.Text);
             Phone.Answer("Close");
-            Assert.Contains(List("AssetChangeForm/GetAssetTransferFormList"), f => (string)f["Reason"] == "Job test transfer" && (string)f["Status"] == "N");
+            Assert.Contains(List("AssetChangeForm/GetAssetTransferFormList"), f => (string)f["Reason"] == "Job test transfer" && (string)f["Status"] == "N" && (int?)f["SourceDivisionId"] == 51);
+            Assert.Contains("General Affairs", Phone.Tap(Line(Phone.Screen, "-0002")).Text);
+            Phone.Back();
 
             Phone.Tap("TF-2026-0001");
             EditKeeps("SourceOfficerId", () => Detail("AssetChangeForm/GetAssetTransferFormDetail?Id=40"));
@@ -139,10 +159,15 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Tap("fas-plus");
             screen = Phone.Pick(After(screen, "Document date", "[date:"), "2026-12-06");
             screen = Phone.Type(After(screen, "Subject", "[:"), "Job test return");
+            Assert.DoesNotContain("fas-chevron-down", screen.Text.Split("Document date")[0]);   // ENG: no division row
+            Phone.Tap(After(screen, "ENG - Engineering", ">"));
+            screen = Division(After(Phone.Tap("ADM Administration"), "สก. - Administration", "fas-chevron-down"), "Finance");
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset return successfully", screen.Text);
-            Phone.Answer("Close");
-            Assert.Contains(List("AssetReturn/GetAssetReturnList"), f => (string)f["Subject"] == "Job test return" && (string)f["Status"] == "N");
+            screen = Phone.Answer("Close");
+            Assert.Contains(List("AssetReturn/GetAssetReturnList"), f => (string)f["Subject"] == "Job test return" && (string)f["Status"] == "N" && (int?)f["SendDivisionId"] == 52);
+            Assert.Contains("Finance", Phone.Tap(After(screen, "| สก. |", ">")).Text);
+            Phone.Back();
 
             Phone.Tap("RET-001");
             EditKeeps("SendOfficerId", () => Detail("AssetReturn/GetAssetReturnDetail?Id=50"));
@@ -160,10 +185,15 @@ namespace MobileTAv4.Tests.Jobs
             screen = Phone.Tap("fas-plus");
             screen = Phone.Pick(After(screen, "Request date", "[date:"), "2026-12-04");
             screen = Phone.Type(After(screen, "Subject", "[:"), "Job test repair");
+            Assert.DoesNotMatch("(?i)division", screen.Text);   // ENG
+            Phone.Tap(After(screen, "ENG - Engineering", ">"));
+            screen = Division(After(Phone.Tap("ADM Administration"), "Division", ">"), "General Affairs");
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset maintenance form successfully", screen.Text);
             Phone.Answer("Close");
-            Assert.Contains(List("AssetMaintenanceForm/GetAssetMaintenanceFormList"), f => (string)f["Subject"] == "Job test repair" && (string)f["Status"] == "N");
+            Assert.Contains(List("AssetMaintenanceForm/GetAssetMaintenanceFormList"), f => (string)f["Subject"] == "Job test repair" && (string)f["Status"] == "N" && (int?)f["RequestDivisionId"] == 51);
+            Assert.Contains("General Affairs", Phone.Tap(Line(Phone.Screen, "-0002")).Text);
+            Phone.Back();
 
             Phone.Tap("MT-2026-0001");
             EditKeeps("RequestOfficerId", () => Detail("AssetMaintenanceForm/GetAssetMaintenanceFormDetail?AssetMaintenanceFormId=60"));
@@ -277,6 +307,13 @@ namespace MobileTAv4.Tests.Jobs
         {
             Phone.Tap(After(Phone.Screen, label, "All"));
             Phone.Tap(name);
+        }
+
+        /// <summary>On a new form: the division row tapped and the division picked from its list.</summary>
+        static Screen Division(string row, string name)
+        {
+            var screen = Phone.Tap(row);
+            return Phone.Tap(After(screen, name, name, 1));
         }
 
         /// <summary>From a form's detail page: Edit, then Save unchanged; the server's form keeps the field.</summary>

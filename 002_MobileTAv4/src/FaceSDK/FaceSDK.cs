@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Luxand;
 
@@ -14,6 +15,8 @@ namespace FaceSDK
         // call to get face template
         internal static LuxandGetFaceTemplateResult GetFaceTemplate(string path)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             // Steps run in order load, detect, template; the first non-OK code returns at once, so
             // later timings stay at their default of zero on failure.
             try
@@ -21,10 +24,10 @@ namespace FaceSDK
                 // DateTime.Now is wall-clock time, so each measured step can be skewed if the
                 // device clock changes mid-call.
                 DateTime timeStart = DateTime.Now;
-                int iImage = 0;
                 // iImage receives the FSDK handle for the loaded image; every later call in this
                 // method refers to the image only through this handle.
                 int r = FSDK.LoadImageFromFile(ref iImage, path);
+                imageLoaded = r == FSDK.FSDKE_OK;
                 if (r != FSDK.FSDKE_OK)
                 {
                     return new LuxandGetFaceTemplateResult()
@@ -86,18 +89,24 @@ namespace FaceSDK
                     Message = string.Format("Exception : {0}", ex.Message)
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
         // call to get face template width detail
         internal static LuxandGetFaceTemplateResultWidthDetail GetFaceTemplateWidthDetail(string path)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             // Same pipeline as GetFaceTemplate from a path, plus the image size and face position
             // needed for the framing ratios in FaceTemplateDetail.
             try
             {
                 DateTime timeStart = DateTime.Now;
-                int iImage = 0;
                 int r = FSDK.LoadImageFromFile(ref iImage, path);
+                imageLoaded = r == FSDK.FSDKE_OK;
                 if (r != FSDK.FSDKE_OK)
                 {
                     return new LuxandGetFaceTemplateResultWidthDetail()
@@ -189,20 +198,26 @@ namespace FaceSDK
                     Message = string.Format("Exception : {0}", ex.Message)
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
         // call to get face template
         internal static LuxandGetFaceTemplateResult GetFaceTemplate(byte[] data,int width,int height)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             // Buffer variant: data must hold width*height pixels at 4 bytes each in 32-bit colour
             // mode.
             try
             {
                 DateTime timeStart = DateTime.Now;
-                int iImage = 0;
                 // The stride is width*4 with no row padding; a 640x480 frame needs a data array of
                 // 640*480*4 = 1,228,800 bytes.
                 int r = FSDK.LoadImageFromBuffer(ref iImage, data, width, height, width * 4, FSDK.FSDK_IMAGEMODE.FSDK_IMAGE_COLOR_32BIT);
+                imageLoaded = r == FSDK.FSDKE_OK;
                 if (r != FSDK.FSDKE_OK)
                 {
                     return new LuxandGetFaceTemplateResult()
@@ -258,6 +273,10 @@ namespace FaceSDK
                     Message = string.Format("Exception : {0}", ex.Message)
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
         /// <summary>
@@ -308,13 +327,15 @@ namespace FaceSDK
         /// </summary>
         internal static async Task<LuxandGetFaceTemplateResult> GetFaceTemplateAsync(string path)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             try
             {
                 DateTime temp = DateTime.Now;
 
-                int iImage = 0;
                 //do work for load image
                 int r = await Task.Run(() => FSDK.LoadImageFromFile(ref iImage, path));
+                imageLoaded = r == FSDK.FSDKE_OK;
 
                 if (r != FSDK.FSDKE_OK)
                 {
@@ -384,6 +405,10 @@ namespace FaceSDK
                     Success = false,
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
         /// <summary>
@@ -392,13 +417,15 @@ namespace FaceSDK
         /// </summary>
         internal static async Task<LuxandGetFaceTemplateResult> GetFaceTemplateAsync(byte[] data, int width, int height)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             try
             {
                 DateTime temp = DateTime.Now;
 
-                int iImage = 0;
                 //do work for load image
                 int r = await Task.Run(() => FSDK.LoadImageFromBuffer(ref iImage, data, width, height, width * 4, FSDK.FSDK_IMAGEMODE.FSDK_IMAGE_COLOR_32BIT));
+                imageLoaded = r == FSDK.FSDKE_OK;
 
                 if (r != FSDK.FSDKE_OK)
                 {
@@ -464,6 +491,10 @@ namespace FaceSDK
                     Success = false,
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
 
@@ -513,6 +544,8 @@ namespace FaceSDK
         //Get face liveness
         internal static LuxandLivenessResult GetLiveness(string path)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             // Liveness pipeline: load, find facial features, then read the "Liveness" attribute
             // computed from those features.
             try
@@ -520,8 +553,8 @@ namespace FaceSDK
                 //load image
                 DateTime timeStart = DateTime.Now;
 
-                int iImage = 0;
                 int r = FSDK.LoadImageFromFile(ref iImage, path);
+                imageLoaded = r == FSDK.FSDKE_OK;
 
                 if (r != FSDK.FSDKE_OK)
                 {
@@ -573,9 +606,9 @@ namespace FaceSDK
 
                 float livenessResult;
                 // The attribute string is expected to be name=value; if there is no '=', index [1]
-                // throws and the catch returns Success false. float.TryParse uses the current
-                // culture, so the decimal separator must match.
-                if (float.TryParse(resultValue.Split('=')[1], out livenessResult))
+                // throws and the catch returns Success false. The value is parsed with the
+                // invariant culture, so a dot is the decimal separator.
+                if (float.TryParse(resultValue.Split('=')[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out livenessResult))
                 {
                     return new LuxandLivenessResult()
                     {
@@ -605,19 +638,25 @@ namespace FaceSDK
                     Message = string.Format("Exception : {0}", ex.Message)
                 };
             }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
+            }
         }
 
         //Get face liveness Async
         internal static async Task<LuxandLivenessResult> GetLivenessAsync(string path)
         {
+            int iImage = 0;
+            bool imageLoaded = false;
             // Async twin of GetLiveness; each FSDK call runs through Task.Run one step at a time.
             try
             {
                 //load image
                 DateTime timeStart = DateTime.Now;
 
-                int iImage = 0;
                 int r = await Task.Run(() => FSDK.LoadImageFromFile(ref iImage, path));
+                imageLoaded = r == FSDK.FSDKE_OK;
 
                 if (r != FSDK.FSDKE_OK)
                 {
@@ -669,7 +708,7 @@ namespace FaceSDK
                 TimeSpan getLivenessAttributeTime = DateTime.Now - timeStart;
 
                 float livenessResult;
-                if (float.TryParse(resultValue.Split('=')[1], out livenessResult))
+                if (float.TryParse(resultValue.Split('=')[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out livenessResult))
                 {
                     return new LuxandLivenessResult()
                     {
@@ -698,6 +737,10 @@ namespace FaceSDK
                     Success = false,
                     Message = string.Format("Exception : {0}", ex.Message)
                 };
+            }
+            finally
+            {
+                if (imageLoaded) FSDK.FreeImage(iImage);
             }
         }
 

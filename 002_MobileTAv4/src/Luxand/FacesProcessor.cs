@@ -5,6 +5,7 @@ using MobileTAv4.CustomCamera;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -133,7 +134,7 @@ namespace Luxand
                         float value;
                         // Only the text between the first and second '=' is parsed;
                         // "Liveness=0.83" gives 0.83. A missing '=' or unparsable text gives 0.
-                        if (Single.TryParse(LivenessAttribute.Split('=')[1], out value))
+                        if (Single.TryParse(LivenessAttribute.Split('=')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                         {
                             Liveness = value;
                         }

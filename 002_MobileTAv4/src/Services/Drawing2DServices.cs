@@ -474,9 +474,12 @@ namespace MobileTAv4.Services
                     canvasSurface.DrawBitmap(org, pivotX, pivotY);
                     if (flip)
                     {
+                        canvasSurface.ResetMatrix();
+                        canvasSurface.Clear();
                         canvasSurface.Translate(imgWide, 0);
                         canvasSurface.Scale(-1, 1, 0, 0);
-                        canvasSurface.DrawBitmap(org, 0, 0);
+                        canvasSurface.RotateDegrees(rotation, pivotX, pivotY);
+                        canvasSurface.DrawBitmap(org, pivotX, pivotY);
                     }
                     canvasSurface.Restore();
 

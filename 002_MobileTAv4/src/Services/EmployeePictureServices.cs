@@ -105,7 +105,7 @@ namespace MobileTAv4.Services
             {
                 // NotFound that still carries data is treated as success with no picture, and a
                 // local entry is removed.
-                Application.Current.Properties.Remove(String.Format("{0}_{1}", AppLocalDataType.CacheEmployeePicture, employee));
+                Application.Current.Properties.Remove(String.Format("{0}_{1}", AppLocalDataType.CacheEmployeePicture, employeeId));
 
                 return new LastUpdatedResult()
                 {
@@ -190,7 +190,7 @@ namespace MobileTAv4.Services
             else if (employeePictureResult.HttpStatusCode == HttpStatusCode.NotFound && employeePictureResult.ResultData != null)
             {
                 // NotFound with data returns no pictures but keeps IsSuccess true.
-                Application.Current.Properties.Remove(String.Format("{0}_{1}", AppLocalDataType.CacheEmployeePicture, employee));
+                Application.Current.Properties.Remove(String.Format("{0}_{1}", AppLocalDataType.CacheEmployeePicture, employeeId));
 
                 return new LastUpdatedResult()
                 {

@@ -540,7 +540,7 @@ namespace MobileTAv4.Services
         public static async Task<ErpApiResult<object>> AddAssetMaintenanceFormAsync(int? RequestOrganizationId, DateTime? RequestDate
             , string Subject, string Detail, int? RequestOfficerId, string RequestOfficerName, int? ReceiveOfficerId, string ReceiveOfficerName, DateTime? ReceiveDate, int? RequestDivisionId)
         {
-            int? CreateBy = User.UserId;
+            int? CreateBy;
             // DateTime.Now is the device's local clock and time zone, so the stored creation time
             // depends on the phone's settings.
             DateTime CreateOn = DateTime.Now;
@@ -548,6 +548,7 @@ namespace MobileTAv4.Services
             try
             {
                 await CheckTokenAndUserIdAsync();
+                CreateBy = User.UserId;
 
                 // Sent as a POST with the form fields in the body.
                 var Result = await CoreRequestAsync(
@@ -607,13 +608,14 @@ namespace MobileTAv4.Services
         public static async Task<ErpApiResult<object>> UpdateAssetMaintenanceFormAsync(int? Id, int? RequestOrganizationId, DateTime? RequestDate
             , string Subject, string Detail, int? RequestOfficerId, string RequestOfficerName, int? ReceiveOfficerId, string ReceiveOfficerName, DateTime? ReceiveDate, int? RequestDivisionId)
         {
-            int? UpdateBy = User.UserId;
+            int? UpdateBy;
             // The device's local time is used here, as for CreateOn.
             DateTime UpdateOn = DateTime.Now;
 
             try
             {
                 await CheckTokenAndUserIdAsync();
+                UpdateBy = User.UserId;
 
                 // The update goes out as a POST, whatever the endpoint name suggests. The method
                 // is set by the first argument, not by the path.
@@ -676,13 +678,14 @@ namespace MobileTAv4.Services
             // Status is fixed to "N" here, not taken from the caller as AddAssetBorrowFormAsync
             // does.
             string Status = "N";
-            int? CreateBy = User.UserId;
+            int? CreateBy;
             // This uses device-local time, as in the other create and update calls.
             DateTime CreateOn = DateTime.Now;
 
             try
             {
                 await CheckTokenAndUserIdAsync();
+                CreateBy = User.UserId;
 
                 // The payload carries every approver id passed in, null or not, so the server
                 // receives all four keys on each call.
@@ -747,12 +750,13 @@ namespace MobileTAv4.Services
             // An update also sends "N", so saving a return form always submits that status
             // whatever it held before.
             string Status = "N";
-            int? UpdateBy = User.UserId;
+            int? UpdateBy;
             DateTime UpdateOn = DateTime.Now;
 
             try
             {
                 await CheckTokenAndUserIdAsync();
+                UpdateBy = User.UserId;
 
                 // As with the maintenance update, this is a POST to a Put-named endpoint.
                 var Result = await CoreRequestAsync(
@@ -822,12 +826,13 @@ namespace MobileTAv4.Services
             string Subject = TransferType == "I" ? "การเคลื่อนย้ายครุภัณฑ์ภายในสำนัก" : "การเคลื่อนย้ายครุภัณฑ์ภายนอกสำนัก";
             // CreateBy is declared as a plain int here, while the other create and update calls
             // use int?.
-            int CreateBy = User.UserId;
+            int CreateBy;
             DateTime CreateOn = DateTime.Now;
 
             try
             {
                 await CheckTokenAndUserIdAsync();
+                CreateBy = User.UserId;
 
                 // The field order in this object has no effect on the request. Only the property
                 // names and values matter to the server.

@@ -157,7 +157,7 @@ namespace MobileTAv4.Services
                     }
 
                 }
-                return locator.IsListening;
+                return locator.IsListening || isFuseWatching;
 
             }
             catch (Exception)

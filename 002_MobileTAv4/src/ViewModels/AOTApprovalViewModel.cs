@@ -174,9 +174,12 @@ namespace MobileTAv4.ViewModels
             }
             else
             {
-                listApproval = teamApprovalForShows;
-                IsLoading = false;
-                IsRefreshing = false;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    listApproval = teamApprovalForShows;
+                    IsLoading = false;
+                    IsRefreshing = false;
+                });
             }
 
 

@@ -310,11 +310,12 @@ namespace MobileTAv4.ViewModels
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        // A response with no data clears the loading flag but leaves IsRefreshing
-                        // and the list as they were.
+                        // A response with no data clears the loading and refreshing flags but
+                        // leaves the list as it was.
                         if (responseTeamMember.Data == null)
                         {
                             this.IsLoading = false;
+                            IsRefreshing = false;
                             return;
                         }
                         CheckCount = ((List<ApprovalData>)responseTeamMember.Data).Count;
@@ -366,7 +367,7 @@ namespace MobileTAv4.ViewModels
                             {
                                 getIcon = "fa-id-card-o";
                             }
-                            else if (item.TypeLowercase == "overTime")
+                            else if (item.TypeLowercase == "overtime")
                             {
                                 getIcon = "fa-clock-o";
                             }

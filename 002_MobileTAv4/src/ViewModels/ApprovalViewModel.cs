@@ -561,6 +561,7 @@ namespace MobileTAv4.ViewModels
                     if ((List<ApprovalData>)responseTeamMember.Data == null)
                     {
                         IsLoading = false;
+                        IsRefreshing = false;
                         return;
                     }
                     // ~2~ build lst data for filter

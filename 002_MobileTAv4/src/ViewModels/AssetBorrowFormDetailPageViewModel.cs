@@ -644,7 +644,7 @@ namespace MobileTAv4.ViewModels
 
             // The list is reloaded when the target organisation has changed since it was last
             // fetched.
-            if (!this._targetOrganizationLoadedSourceOfficerId.HasValue || this._targetOrganizationLoadedSourceOfficerId.Value != this._selectedTargetOrganization.Id)
+            if (this._selectedTargetOrganization != null && (!this._targetOrganizationLoadedSourceOfficerId.HasValue || this._targetOrganizationLoadedSourceOfficerId.Value != this._selectedTargetOrganization.Id))
             {
                 IsLoading = true;
                 var result = await Services.ErpApiServices.GetAssetBorrowFormSourceOfficerListAsync(SelectedTargetOrganization?.Id);
@@ -1433,7 +1433,7 @@ namespace MobileTAv4.ViewModels
             if (!this._divisionNameLoaded)
             {
                 IsLoading = true;
-                var result = await Services.ErpApiServices.GetAssetRequisitionReceiveDivisionList();
+                var result = await Services.ErpApiServices.GetAssetBorrowFormDivisionListAsync();
                 IsLoading = false;
 
                 if (result != null)

@@ -404,6 +404,7 @@ namespace MobileTAv4.ViewModels
         {
             TaskCompletionSource<TrackingModel> tcs = new TaskCompletionSource<TrackingModel>();
             var page = new AssetTrackingListPage(tcs) { IsReport = _reportMode };
+            await Navigation.PushAsync(page);
             // Waits until the list page completes the source; the loading overlay stays up until
             // then.
             _filter.Tracking = await tcs.Task;
@@ -431,6 +432,7 @@ namespace MobileTAv4.ViewModels
 
             TaskCompletionSource<CloudTAAPIv4.Model.Organization> tcs = new TaskCompletionSource<CloudTAAPIv4.Model.Organization>();
             var page = new OrganizationListPage(tcs) { IsReport = _reportMode };
+            await Navigation.PushAsync(page);
             _filter.Organization = await tcs.Task;
             RaisePropertyChanged(nameof(OrganizationValue));
 
@@ -459,6 +461,7 @@ namespace MobileTAv4.ViewModels
         {
             TaskCompletionSource<CloudTAAPIv4.Model.MinozoRoom> tcs = new TaskCompletionSource<CloudTAAPIv4.Model.MinozoRoom>();
             var page = new RoomListPage(tcs, _filter.Organization.OrgId) { IsReport = _reportMode };
+            await Navigation.PushAsync(page);
             _filter.MinozoRoom = await tcs.Task;
             RaisePropertyChanged(nameof(RoomValue));
         }

@@ -325,7 +325,7 @@ namespace MobileTAv4.ViewModels
                     item.IsImageLoading = true;
             }
 
-            foreach (var image in this.AssetImageId)
+            foreach (var image in this.AssetImageId.ToList())
             {
                 if (image.ImageData != null)
                 {

@@ -489,9 +489,9 @@ namespace MobileTAv4.ViewModels
             // a reload triggered from a detail page can overlap a running search.
             IsLoading = false;
 
-            // A non-zero Result or null Data replaces the list with an empty one, so rows from an
+            // A null response, non-zero Result or null Data replaces the list with an empty one, so rows from an
             // earlier search are not left on screen.
-            if (r.Result == 0 && r.Data != null)
+            if (r != null && r.Result == 0 && r.Data != null)
             {
                 // When seeAll is false, only rows created by the current ERP user or rows with no
                 // creator are kept. If App.ERPUser is null, only rows whose CreateBy is null

@@ -1844,8 +1844,6 @@ namespace MobileTAv4.ViewModels
                 }
             }
 
-            SelectedReceiver = _requisition == null ? null : _receivers?.FirstOrDefault(x => x.Id == _requisition.ReceiveOfficerId);
-
             // The division list is fetched during the edit load only for organization Id 5.
             // Otherwise the previous list, or an empty one, is used.
             if (_selectedOrganization != null && _selectedOrganization.Id == 5)
@@ -1860,10 +1858,11 @@ namespace MobileTAv4.ViewModels
                     }
                 }
             }
-            // The SelectedOrganizationDivision setter clears the receiver director when the
-            // division Id changes. That is why the receiver director is applied only at the end of
-            // this sequence.
+            // The SelectedOrganizationDivision setter clears the receiver and the receiver director
+            // when the division Id changes. That is why the receiver is applied after it and the
+            // receiver director only at the end of this sequence.
             SelectedOrganizationDivision = _requisition == null || !_requisition.ReceiveDivisionId.HasValue ? null : _eRPOrganizationDivisions?.FirstOrDefault(x => x.Id == _requisition.ReceiveDivisionId.Value);
+            SelectedReceiver = _requisition == null ? null : _receivers?.FirstOrDefault(x => x.Id == _requisition.ReceiveOfficerId);
 
             if (!_senderLoaded)
             {
@@ -1898,18 +1897,19 @@ namespace MobileTAv4.ViewModels
             }
             SelectedGeneralAdminDirector = _requisition == null || !_requisition.GeneralAdminDirectorId.HasValue ? null : _generalAdminDirectors?.FirstOrDefault(x => x.Id == _requisition.GeneralAdminDirectorId.Value);
 
-            // Here the receiver director list is keyed by the organization Id. The picker keys it
-            // by the division Id when a division is selected. Both paths share
+            // Here, as in the picker, the receiver director list is keyed by the division Id when a
+            // division is selected, otherwise by the organization Id. Both paths share
             // _receiverDirectorOrgId and _ReceiverDirectors, so whichever ran last decides whether
             // the other reloads.
             if (_selectedOrganization != null)
             {
-                if (!_receiverDirectorOrgId.HasValue || _receiverDirectorOrgId != _selectedOrganization.Id)
+                int directorLoadId = _selectedOrganizationDivision != null ? _selectedOrganizationDivision.Id : _selectedOrganization.Id;
+                if (!_receiverDirectorOrgId.HasValue || _receiverDirectorOrgId != directorLoadId)
                 {
-                    var r10 = await ErpApiServices.GetAssetRequisitionReceiveDirectorList(_selectedOrganization.Id);
+                    var r10 = await ErpApiServices.GetAssetRequisitionReceiveDirectorList(directorLoadId);
                     if (r10 != null && r10.Result == 0)
                     {
-                        _receiverDirectorOrgId = _selectedOrganization.Id;
+                        _receiverDirectorOrgId = directorLoadId;
                         _ReceiverDirectors = r10.Data;
                     }
                 }

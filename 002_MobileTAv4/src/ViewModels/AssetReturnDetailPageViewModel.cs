@@ -260,11 +260,11 @@ namespace MobileTAv4.ViewModels
                 UpdateOrganizationIcon();
 
                 // The division row shows only when the organization reports HasDivision. Hiding it
-                // blanks the division text, but SelectedDivision keeps its value.
+                // clears SelectedDivision, which also blanks the division text.
                 DivisionDisplay = value?.HasDivision == true;
                 if (_divisionDisplay == false)
                 {
-                    DivisionText = null;
+                    SelectedDivision = null;
                 }
                 // The send officer and director lists are fetched per organization, so picks made
                 // under the previous organization are dropped. Assigning a value that compares

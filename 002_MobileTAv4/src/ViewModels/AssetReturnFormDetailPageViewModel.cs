@@ -604,6 +604,21 @@ namespace MobileTAv4.ViewModels
             var initialOrganizationId = _returnForm != null ? _returnForm.SourceOrganizationId : ErpApiServices.User?.OrganizationId;
             SelectedOrganization = initialOrganizationId != null ? _eRPOrganizations.FirstOrDefault(x => x.Id == initialOrganizationId.Value) : null;
             #endregion
+            #region SourceDivisionName
+            if (_returnForm != null && IsSourceOrganizationDivisionDisplay && !string.IsNullOrEmpty(_returnForm.SourceDivisionName))
+            {
+                if (!_sourceDivisionNameLoaded)
+                {
+                    var result = await ErpApiServices.GetAssetRequisitionReceiveDivisionList();
+                    if (result != null && result.Result == 0)
+                    {
+                        _sourceDivisionNameLoaded = true;
+                        _eRPSourceDivisionNames = result.Data;
+                    }
+                }
+                SelectedSourceDivisionName = _eRPSourceDivisionNames?.FirstOrDefault(x => x.Name == _returnForm.SourceDivisionName);
+            }
+            #endregion
             #region SourceOfficerFullName
             if (!_sourceOfficerLoaded)
             {
@@ -637,7 +652,7 @@ namespace MobileTAv4.ViewModels
                     }
                 }
             }
-            var initialDirector = _returnForm != null ? _returnForm?.DirectorId : ErpApiServices.User?.OrganizationId;
+            var initialDirector = _returnForm?.DirectorId;
             SelectedDirector = initialDirector != null ? _directors?.FirstOrDefault(x => x.Id == initialDirector.Value) : null;
             #endregion
 

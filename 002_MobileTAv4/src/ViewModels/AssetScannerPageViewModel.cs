@@ -401,7 +401,7 @@ namespace MobileTAv4.ViewModels
             {
                 if (result.Result == 0)
                 {
-                    if (result.Data != null)
+                    if (result.Data != null && _scannedItem != null)
                     {
                         // Only the track status and usable flag are copied onto the item already
                         // shown. Assigning it back through ScannedItem re-runs the setter, which

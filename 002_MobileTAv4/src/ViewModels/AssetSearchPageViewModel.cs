@@ -6,6 +6,7 @@ using MobileTAv4.ViewModels;
 using MobileTAv4.Views;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
@@ -333,11 +334,11 @@ namespace MobileTAv4.ViewModels
         {
             // A date field that still shows the All placeholder, or is empty, fails to parse and
             // yields null, so that end of the range is not checked.
-            DateTime? ApproveStartDateValue = DateTime.TryParse(ApproveStartDate, out var _ApproveStartDate) ? _ApproveStartDate : null;
-            DateTime? ApproveEndDateValue = DateTime.TryParse(ApproveEndDate, out var _ApproveEndDate) ? _ApproveEndDate : null;
+            DateTime? ApproveStartDateValue = DateTime.TryParseExact(ApproveStartDate, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out var _ApproveStartDate) ? _ApproveStartDate : null;
+            DateTime? ApproveEndDateValue = DateTime.TryParseExact(ApproveEndDate, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out var _ApproveEndDate) ? _ApproveEndDate : null;
 
-            DateTime? AssetWarrantyStartDateValue = DateTime.TryParse(AssetWarrantyStartDate, out var _AssetWarrantyStartDate) ? _AssetWarrantyStartDate : null;
-            DateTime? AssetWarrantyEndDateValue = DateTime.TryParse(AssetWarrantyEndDate, out var _AssetWarrantyEndDate) ? _AssetWarrantyEndDate : null;
+            DateTime? AssetWarrantyStartDateValue = DateTime.TryParseExact(AssetWarrantyStartDate, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out var _AssetWarrantyStartDate) ? _AssetWarrantyStartDate : null;
+            DateTime? AssetWarrantyEndDateValue = DateTime.TryParseExact(AssetWarrantyEndDate, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out var _AssetWarrantyEndDate) ? _AssetWarrantyEndDate : null;
 
             // A range is rejected only when both ends are set and the start is later than the end;
             // equal dates pass. The alert is not awaited and the command simply returns.

@@ -413,7 +413,7 @@ namespace MobileTAv4.ViewModels
 
         public ICommand TargetOrganizationSelectCommand => new Command(() =>
         {
-            if (!IsEdit)
+            if (!IsEdit || !App.IsERPAdmin)
             {
                 return;
             }
@@ -423,7 +423,7 @@ namespace MobileTAv4.ViewModels
 
         public ICommand TargetOrganizationToggleCommand => new Command(() =>
         {
-            if (!IsEdit)
+            if (!IsEdit || !App.IsERPAdmin)
             {
                 return;
             }

@@ -84,6 +84,7 @@ namespace MobileTAv4.ViewModels
         public List<ERPStatus> _transferTypeList = new List<ERPStatus>()
         {
             new ERPStatus(){ Name= AppResource.TransferTypeIn, Value = "I"},
+            new ERPStatus(){ Name= AppResource.TransferTypeOut, Value = "O"},
           };
          
       

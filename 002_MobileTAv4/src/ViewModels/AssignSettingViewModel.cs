@@ -320,6 +320,7 @@ namespace MobileTAv4.ViewModels
 
                 Device.BeginInvokeOnMainThread(() => { IsLoading = true; });
                 var response = await APIv4.GetEmployeeSettingFiltersAsync(filter);
+                if (!response.IsSuccess) Device.BeginInvokeOnMainThread(() => { IsLoading = false; });
 
                 if (response.IsSuccess)
                 {
@@ -384,6 +385,7 @@ namespace MobileTAv4.ViewModels
                                 else
                                 {
                                     SettingTypeEntry = true;
+                                    ListSelection = new List<SelectionDTO>();
                                 }
                             });
                         }

@@ -464,6 +464,8 @@ namespace MobileTAv4.ViewModels
                 if (!CrossBeaconManager.Current.IsRanging && BeaconList != null && BeaconList.Count > 0)
                 {
                     //start ranging
+                    CrossBeaconManager.Current.DidRangeBeacons -= Current_DidRangeBeacons;
+                    CrossBeaconManager.Current.DidRangeBeacons += Current_DidRangeBeacons;
                     foreach (var itm in BeaconList)
                     {
                         ushort major, minor;
@@ -498,9 +500,8 @@ namespace MobileTAv4.ViewModels
             {
                 CrossBeaconManager.Current.StopRanging();
             }
-            // This removes the ranging handler, and StartRangeBeacons does not add it back. After
-            // OnDisAppear or Bluetooth Off, found beacons no longer open the clocking page until
-            // the view model is built again.
+            // This removes the ranging handler; StartRangeBeacons adds it back when ranging
+            // starts again after OnDisAppear or Bluetooth Off.
             CrossBeaconManager.Current.DidRangeBeacons -= Current_DidRangeBeacons;
             _isTimerOn = false;
         }

@@ -252,10 +252,10 @@ namespace MobileTAv4.ViewModels
 
             // When the day is already in flight, only that request's loading flag is reflected
             // here. Its result will arrive through the original call.
-            if (loadingDateDictionary.ContainsKey(selectedDateFormat))
+            if (ContainsLoadingDate(selectedDateFormat))
             {
                 bool displayLoadingStatus;
-                if (loadingDateDictionary.TryGetValue(selectedDateFormat, out displayLoadingStatus))
+                if (TryGetLoadingStatus(selectedDateFormat, out displayLoadingStatus))
                 {
                     this.IsLoading = displayLoadingStatus;
                 }
@@ -282,7 +282,10 @@ namespace MobileTAv4.ViewModels
                     var attendanceList = await taskAtt;
                     // The key is removed as soon as the call returns, so a later selection of the
                     // same day can fetch again. This includes a failed call, which returns null.
-                    loadingDateDictionary.Remove(selectedDateFormat);
+                    lock (loadingDateDictionary)
+                    {
+                        loadingDateDictionary.Remove(selectedDateFormat);
+                    }
 
                     // A null result means one of the API calls failed. The in-memory and stored
                     // lists for that day are then left untouched.
@@ -295,14 +298,17 @@ namespace MobileTAv4.ViewModels
                         // The device cache is keyed by employee and day, and GetCacheAttendance
                         // reads it back.
                         await App.SavePropertierData<List<AttendanceDataContext>>($"APP_PROP_ATTENDANCES_DATA_LIST_{EmployeeId}_{selectedDateFormat}", attendanceList); ;
-                        if (this.AttendanceDictionary.Keys.Any(k => k == selectedDate.Ticks))
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            this.AttendanceDictionary[selectedDate.Ticks] = attendanceList;
-                        }
-                        else
-                        {
-                            this.AttendanceDictionary.Add(selectedDate.Ticks, attendanceList);
-                        }
+                            if (this.AttendanceDictionary.Keys.Any(k => k == selectedDate.Ticks))
+                            {
+                                this.AttendanceDictionary[selectedDate.Ticks] = attendanceList;
+                            }
+                            else
+                            {
+                                this.AttendanceDictionary.Add(selectedDate.Ticks, attendanceList);
+                            }
+                        });
                     }
 
                     await Task.WhenAll(taskAtt);
@@ -321,7 +327,7 @@ namespace MobileTAv4.ViewModels
                         {
                             if (this.SelectedDate.Ticks == selectedDate.Ticks)
                             {
-                                this.AttendanceList = attendanceList;
+                                this.AttendanceList = attendanceList ?? this.AttendanceList;
                                 // A shift is shown only when the API marks the day as not a
                                 // weekend ("no").
                                 this.IsShiftVisible = shiftTime != null && shiftTime.weekend == "no";
@@ -330,6 +336,22 @@ namespace MobileTAv4.ViewModels
                         }
                     });
                 }
+            }
+        }
+
+        private bool ContainsLoadingDate(string dateFormat)
+        {
+            lock (loadingDateDictionary)
+            {
+                return loadingDateDictionary.ContainsKey(dateFormat);
+            }
+        }
+
+        private bool TryGetLoadingStatus(string dateFormat, out bool status)
+        {
+            lock (loadingDateDictionary)
+            {
+                return loadingDateDictionary.TryGetValue(dateFormat, out status);
             }
         }
 
@@ -959,6 +981,11 @@ namespace MobileTAv4.ViewModels
                         await RefreshCalendar(SelectedDate);
                         IsLoading = false;
 
+                        RefreshComplete?.Invoke(this, new EventArgs());
+                    }
+                    else
+                    {
+                        IsRefreshing = false;
                         RefreshComplete?.Invoke(this, new EventArgs());
                     }
                 });

@@ -864,10 +864,11 @@ namespace MobileTAv4.ViewModels
                     // If the default time zone id is not found in the selection, the offset is 0,
                     // so lock times are sent as UTC.
                     _empTzOffset = empTz?.TotalOffset ?? 0;
-                    // _allRoles is assigned only inside this branch. Without it the role list
-                    // stays as it was, which is empty on first load.
-                    _allRoles = empResult.ResultData.RoleSelection != null && empResult.ResultData.RoleSelection.Count > 0 ? empResult.ResultData.RoleSelection.ToList() : new List<string>();
                 }
+                // _allRoles is assigned whenever settings data is present. Without it the role list
+                // stays as it was, which is empty on first load.
+                if (empResult.ResultData != null)
+                    _allRoles = empResult.ResultData.RoleSelection != null && empResult.ResultData.RoleSelection.Count > 0 ? empResult.ResultData.RoleSelection.ToList() : new List<string>();
             }
 
             // All bound values are assigned in one batch on the main thread after the awaits.

@@ -304,8 +304,8 @@ namespace MobileTAv4.ViewModels
                 filterIcon = "DataFilledFiltericon.png";
                 GetStartDate = "";
                 GetEndDate = "";
-                // Preset areas and projects are fetched only on this unfiltered first load;
-                // filtered searches and refreshes reuse the lists already held.
+                // Preset areas and projects are fetched on the first load; later searches and
+                // refreshes reuse the lists already held.
                 bool getPreset = App.ProfileData.favoriteGPS;
                 bool getProject = App.ProfileData.useClockingProject;
                 GetCheckInOutHistory(false, "", "", getPreset, getProject);
@@ -324,7 +324,7 @@ namespace MobileTAv4.ViewModels
             {
                 IsFilter = true;
                 CheckInOutList = new List<CheckInOutDataItem>();
-                GetCheckInOutHistory(false, App.HistoryCheckInOutStartDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), App.HistoryCheckInOutEndDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), false, false);
+                GetCheckInOutHistory(false, App.HistoryCheckInOutStartDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), App.HistoryCheckInOutEndDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), PresetAreaDatas == null && App.ProfileData.favoriteGPS, ProjectDatas == null && App.ProfileData.useClockingProject);
                 ShowFilter = false;
             }
         }
@@ -463,11 +463,11 @@ namespace MobileTAv4.ViewModels
                                 setCheckInOutType = "Out";
                             }
 
-                            // Only empty coordinates are skipped. double.Parse uses the current
+                            // Only empty coordinates are skipped. double.Parse uses the invariant
                             // culture and throws on text it cannot read.
                             if ((en.gpsLat != "") && (en.gpsLong != ""))
                             {
-                                getPosition = new Position(double.Parse(en.gpsLat), double.Parse(en.gpsLong));
+                                getPosition = new Position(double.Parse(en.gpsLat, CultureInfo.InvariantCulture), double.Parse(en.gpsLong, CultureInfo.InvariantCulture));
                             }
 
                             if (en.datetime != "")

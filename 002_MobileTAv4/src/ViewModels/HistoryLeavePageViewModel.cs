@@ -902,7 +902,7 @@ namespace MobileTAv4.ViewModels
                         ActorName = Utility.FormatAndLocalizeEmployeeName(x.employeeName, x.EmployeeLocalName, App.GetLang()),
                         ActionRemark = x.remark,
                         MaxApproveLevel = en.MaxApproveLevel
-                    }));
+                    }) ?? Enumerable.Empty<FlowActionItem>());
 
                 // Action codes are compared with the enum's GetHashCode(). That equals the numeric
                 // code only while the enum's underlying type is int. The same holds for every

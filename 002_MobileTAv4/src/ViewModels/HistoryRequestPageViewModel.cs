@@ -300,9 +300,10 @@ namespace MobileTAv4.ViewModels
                     {
                         if (responseTeamMember.Data == null)
                         {
-                            // With no data, only IsLoading is cleared, and the current list is
-                            // left as it is.
+                            // With no data, only IsLoading and IsRefreshing are cleared, and the
+                            // current list is left as it is.
                             IsLoading = false;
+                            IsRefreshing = false;
                         }
                         else
                         {

@@ -350,8 +350,8 @@ namespace MobileTAv4.ViewModels
             }
             set
             {
-                // A date change starts a reload unless one is already running. In that case only
-                // the stored date changes.
+                // A date change starts a reload unless one is already running. In that case the
+                // running load starts another one for the new date when it finishes.
                 _selectedDate = value;
                 // The constructors set SelectedDate, so this is also what triggers the first load.
                 if (!IsLoading)
@@ -365,6 +365,7 @@ namespace MobileTAv4.ViewModels
             // IsLoading is bound to the UI, so it is set on the main thread. The flag is raised
             // when that queued call runs, not right away.
             Device.BeginInvokeOnMainThread(() => IsLoading = true);
+            DateTime loadDate = SelectedDate.Date;
 
             if (_newMode)
             {
@@ -380,6 +381,11 @@ namespace MobileTAv4.ViewModels
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsLoading = false;
+                    if (SelectedDate.Date != loadDate)
+                    {
+                        LoadDataAsync();
+                        return;
+                    }
                     if (teamAttendanceResult.IsSuccess)
                     {
                         // Every later shift or filter change is worked out locally from this
@@ -444,6 +450,11 @@ namespace MobileTAv4.ViewModels
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsLoading = false;
+                    if (SelectedDate.Date != loadDate)
+                    {
+                        LoadDataAsync();
+                        return;
+                    }
 
                     if (statsResult.IsSuccess)
                     {

@@ -404,7 +404,7 @@ namespace MobileTAv4.Views
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");
             ApprovalView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             screen.Children.Add(ApprovalView);
-            absLayout.Children.Add(screen);
+            absLayout.Children.Insert(0, screen);
             #endregion
 
             #region Loading

@@ -336,7 +336,7 @@ namespace MobileTAv4.Views
                             if (data.canSelectLeavePay == false)
                             {
                                 CanSelectedLeavePay = false;
-                                IsPayText = data.isPay == true ? App.ProfileData.language == "th-TH" ? "ไม่มีสิทธิ์เบิกได้" : "Request Paidvacation" :
+                                IsPayText = data.isPay == true ? App.ProfileData.language == "th-TH" ? "มีสิทธิ์เบิกได้" : "Request Paidvacation" :
                                     App.ProfileData.language == "th-TH" ? "ไม่มีสิทธิ์เบิกได้" : "No Paidvacation";
                                 IsPay = data.isPay == null ? false : data.isPay.Value;
                             }
@@ -485,9 +485,9 @@ namespace MobileTAv4.Views
                         }
                         else if (leaveTypeData.leaveCheckUnit == "time")
                         {
-                            // The summaries are requested for the signed-in profile's employee id,
-                            // not the employeeId argument.
-                            var leaveSummariesDataEn = MobileTA_API_Service.getLeaveSummariesDataEn(App.ProfileData.employeeId, checkDate, checkDate2, leaveId);
+                            // The summaries are requested for the employeeId argument, which is
+                            // the requester.
+                            var leaveSummariesDataEn = MobileTA_API_Service.getLeaveSummariesDataEn(employeeId, checkDate, checkDate2, leaveId);
 
                             if (leaveSummariesDataEn.Count == 0)
                             {

@@ -112,7 +112,7 @@ namespace MobileTAv4.ViewModels
                     }
 
                     Views.AssetMaintenanceFormDetailPage assetMaintenanceFormDetailPage = new Views.AssetMaintenanceFormDetailPage();
-                    assetMaintenanceFormDetailPage.OnMaintenanceFormUpdated += DetailPage_OnMaintenanceFormUpdated;
+                    assetMaintenanceFormDetailPage.OnMaintenanceFormAdded += DetailPage_OnMaintenanceFormUpdated;
                     OnPushPage?.Invoke(this, assetMaintenanceFormDetailPage);
                 });
             }

@@ -39,7 +39,7 @@ namespace MobileTAv4.Views
         private void _vm_OnMaintenanceFormAdded(object sender, EventArgs e)
         {
             // Notify the caller before popping, while this page is still on the stack.
-            OnMaintenanceFormUpdated?.Invoke(sender, e);
+            OnMaintenanceFormAdded?.Invoke(sender, e);
             Navigation.PopAsync();
         }
 

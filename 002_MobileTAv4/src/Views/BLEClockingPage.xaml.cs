@@ -149,6 +149,7 @@ namespace MobileTAv4.Views
         private TimeSpan _timerSpanCount = TimeSpan.FromSeconds(0);
         private object _lockLocation = new object();
         private bool _isTimerRunning;
+        private bool _isStarting;
 
         /// <summary>
         /// Preset beacons whose region was entered but whose GPS area has not been reached yet.
@@ -175,6 +176,11 @@ namespace MobileTAv4.Views
 
         private async void StartAsync()
         {
+            if (_isStarting)
+                return;
+            _isStarting = true;
+            try
+            {
             // On Android the Bluetooth scan permission is requested before location. Either
             // refusal stops start-up with a red tap-to-retry message.
             if (Device.RuntimePlatform == "Android")
@@ -279,6 +285,11 @@ namespace MobileTAv4.Views
             StartScan2();
 
             StartTimer();
+            }
+            finally
+            {
+                _isStarting = false;
+            }
         }
 
         private async void StopAsync()
@@ -480,7 +491,7 @@ namespace MobileTAv4.Views
         {
             // Returning early here when already finding avoids attaching the region handlers a
             // second time. A second attachment would fire every enter and leave event twice.
-            if (IsFinding || CrossBeaconManager.Current.IsRanging)
+            if (IsFinding || CrossBeaconManager.Current.IsMonitoring)
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -479,19 +479,22 @@ namespace MobileTAv4.Views
                     var prev = currentIndex.PrevMonthFirstDateLoop();
                     var next = currentIndex.NextMonthFirstDateLoop();
 
-                    CalendarMonths = new List<CalendarMonth>
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        new CalendarMonth(prev),
-                        new CalendarMonth(currentIndex),
-                        new CalendarMonth(next),
-                    };
+                        CalendarMonths = new List<CalendarMonth>
+                        {
+                            new CalendarMonth(prev),
+                            new CalendarMonth(currentIndex),
+                            new CalendarMonth(next),
+                        };
+                    });
                     await Task.Delay(300);
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         cView.SelectedIndex = 1;
+                        CurrentMonth = CalendarMonths.FirstOrDefault(x => x._MonthIndex == currentIndex);
                     });
-                    CurrentMonth = CalendarMonths.FirstOrDefault(x => x._MonthIndex == currentIndex);
 
                     await Task.Delay(300);
 
@@ -552,21 +555,24 @@ namespace MobileTAv4.Views
                     var next1 = currentIndex.NextMonthFirstDateLoop();
                     var next2 = currentIndex.NextMonthFirstDateLoop().NextMonthFirstDateLoop();
 
-                    CalendarMonths = new List<CalendarMonth>
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        new CalendarMonth(prev2),
-                        new CalendarMonth(prev1),
-                        new CalendarMonth(currentIndex),
-                        new CalendarMonth(next1),
-                        new CalendarMonth(next2),
-                    };
+                        CalendarMonths = new List<CalendarMonth>
+                        {
+                            new CalendarMonth(prev2),
+                            new CalendarMonth(prev1),
+                            new CalendarMonth(currentIndex),
+                            new CalendarMonth(next1),
+                            new CalendarMonth(next2),
+                        };
+                    });
                     await Task.Delay(500).ConfigureAwait(false);
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         cView.SelectedIndex = 2;
+                        CurrentMonth = CalendarMonths.FirstOrDefault(x => x._MonthIndex == currentIndex);
                     });
-                    CurrentMonth = CalendarMonths.FirstOrDefault(x => x._MonthIndex == currentIndex);
 
                     await Task.Delay(300);
 

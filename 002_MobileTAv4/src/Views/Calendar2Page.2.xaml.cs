@@ -91,6 +91,7 @@ namespace MobileTAv4.Views
             catch(Exception ex)
             {
                 ShowError = true;
+                RemoveLoadingDate(dateTime);
                 if (SelectedDate == dateTime) IsEventLoading = false;
                 else IsEventLoading = _loadingDate.Contains(SelectedDate.Value);
             }

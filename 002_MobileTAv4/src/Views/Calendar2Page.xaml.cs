@@ -593,6 +593,8 @@ namespace MobileTAv4.Views
             {
                 var z = exxxx.ToString();
                 ShowError = true;
+                RemoveLoadingTask(dateTime);
+                CheckAndExecuteWaitingTask();
                 if (displayLoading)
                     IsLoading = false;
             }

@@ -1633,7 +1633,7 @@ namespace MobileTAv4.Views
 
         private void StopTimerWaitForLocation()
         {
-            _expireTimerIndex++;
+            _expireTimerIndex = _currentTimerIndex;
             if (_timerWaitLocation)
             {
                 _timerWaitLocation = false;
@@ -1654,7 +1654,7 @@ namespace MobileTAv4.Views
             else
             {
                 // Each start of the wait timer increments _currentTimerIndex, and each stop
-                // increments _expireTimerIndex. A callback from a timer that has already been
+                // sets _expireTimerIndex to it. A callback from a timer that has already been
                 // stopped finds the indexes equal and exits without showing the warning.
                 if (_currentTimerIndex <= _expireTimerIndex)
                 {

@@ -448,7 +448,7 @@ namespace MobileTAv4.Views
             btn_layout.Children.Add(submitButton);
             mainGrid.Children.Add(btn_layout);
 
-            absLayout.Children.Add(mainGrid);
+            absLayout.Children.Insert(0, mainGrid);
 
             Content = absLayout;
         }

@@ -29,7 +29,8 @@ namespace MobileTAv4.Views.CustomEntry
         }
 
         public static readonly BindableProperty IsPasswordProperty =
-            BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(PasswordEntry), true, defaultBindingMode: BindingMode.OneWay);
+            BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(PasswordEntry), true, defaultBindingMode: BindingMode.OneWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((PasswordEntry)bindable).UpdateIsPassword((bool)newValue));
 
         public bool IsPassword
         {
@@ -37,8 +38,8 @@ namespace MobileTAv4.Views.CustomEntry
             set 
             {
                 SetValue(IsPasswordProperty, value);
-                // The eye glyph has no binding and changes only through this setter, so it follows
-                // IsPassword for values assigned here, as the tap handler does.
+                // The eye glyph has no binding; it follows IsPassword through this setter and the
+                // property's change callback, so markup and bindings update it as well.
                 UpdateIsPassword(value);
             } 
         }

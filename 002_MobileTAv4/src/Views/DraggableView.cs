@@ -488,7 +488,8 @@ namespace MobileTAv4.Views
             if (_viewContent != null)
             {
                 _viewContent.Content = (_content != null) ? _content : null;
-                _viewContent.Content.InputTransparent = (_content == null) ? true : false;
+                if (_viewContent.Content != null)
+                    _viewContent.Content.InputTransparent = (_content == null) ? true : false;
             }
         }
 
@@ -680,6 +681,7 @@ namespace MobileTAv4.Views
                     Dragging?.Invoke(sender, new DragEventArgs(totalX, totalY, _totalX, _totalY, CalculateRatio(totalY)));
                     break;
                 case GestureStatus.Completed:
+                case GestureStatus.Canceled:
                     IsDragging = false;
                     _xOffset = _dragContainer.TranslationX;
                     // The offset is taken from the clamped card translation, not from the raw pan

@@ -181,6 +181,7 @@ namespace MobileTAv4.Views
             Device.BeginInvokeOnMainThread(() =>
             {
                 _gpsSetting = initData.ResultData;
+                if (initData.ResultData == null) return;
 
                 _presetAreas = initData.ResultData.PresetLocations.Select(x => x.presetLocation).ToList();
                 ProjectInputVisible = initData.ResultData.UseProject;

@@ -40,6 +40,11 @@ namespace MobileTAv4.Views
             // current position. For example, an offset of 28800 s (+08:00) turns a server time of
             // 01:30 UTC into 09:30+08:00. The DateTime is made Unspecified because DateTimeOffset
             // rejects a Utc-kind value with a non-zero offset.
+            if (ServerUtcTime == null)
+            {
+                Clocking(mode);
+                return;
+            }
             var localTime = TimeSpan.FromSeconds(_currentPosition.timezoneOffset);
             var date = ServerUtcTime.Value;
             var dateTimeUnspec = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second, date.Millisecond, DateTimeKind.Unspecified) + localTime;
@@ -66,6 +71,10 @@ namespace MobileTAv4.Views
         }
         async void CheckAgreementAndContinueClocking(string mode)
         {
+            if (IsLoading)
+            {
+                return;
+            }
             IsLoading = true;
             // If the call fails or returns no data, clocking goes ahead without asking for
             // agreements.

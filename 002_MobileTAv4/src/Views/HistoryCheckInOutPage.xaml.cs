@@ -25,6 +25,7 @@ namespace MobileTAv4.Views
         public HistoryCheckInOutPage()
         {
             InitializeComponent();
+            BindingContext = _vm = new HistoryCheckInOutPageViewModel();
         }
         private void TapCloseStartDate_Tapped(object sender, EventArgs e)
         {
@@ -136,7 +137,7 @@ namespace MobileTAv4.Views
                 {
                     // Format with a fixed en-US culture so the date string sent does not depend on
                     // the device's locale.
-                    _vm.GetCheckInOutHistory(true, _vm.StartDate.ToString("yyyyMMddhhmmss", new CultureInfo("en-US")), _vm.EndDate.ToString("yyyyMMddhhmmss", new CultureInfo("en-US")), false, false);
+                    _vm.GetCheckInOutHistory(true, _vm.StartDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), _vm.EndDate.ToString("yyyyMMddHHmmss", new CultureInfo("en-US")), false, false);
                     return;
                 }
                 _vm.GetCheckInOutHistory(true, "", "", false, false);

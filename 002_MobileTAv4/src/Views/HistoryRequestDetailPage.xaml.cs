@@ -203,6 +203,7 @@ namespace MobileTAv4.Views
                 // Only summaries whose display name equals leaveType are kept. Example: with
                 // leaveType "Sick (Half)", a HALF summary named "Sick" survives but a full-day
                 // "Sick" does not.
+                var allLeaveSummariesDataEn = leaveSummariesDataEn;
                 leaveSummariesDataEn = leaveSummariesDataEn.Where(x => x.LeaveTypeName == leaveType).ToList();
 
                 if (leaveSummariesDataEn.Count != 0)
@@ -325,7 +326,7 @@ namespace MobileTAv4.Views
                                 statLeave_Data.Children.Add(lineFirst);
 
 
-                                foreach (var en in leaveSummariesDataEn.Where(x => x.LeaveTypeName != leaveType).ToList())
+                                foreach (var en in allLeaveSummariesDataEn.Where(x => x.LeaveTypeName != leaveType).ToList())
                                 {
                                     Label laLeave = new Label();
                                     StackLayout lineIn = new StackLayout();

@@ -144,18 +144,26 @@ namespace MobileTAv4.Views
             // the event twice.
             if (!_OnOpenCamera)
             {
-                await Task.Delay(500);
+                _OnOpenCamera = true;
+                try
+                {
+                    await Task.Delay(500);
 
-                if (OpenCameraEvent != null)
-                {
-                    _OnOpenCamera = true;
-                    var opened = await OpenCameraEvent(Camera);
-                    _OnOpenCamera = false;
-                    return opened;
+                    if (OpenCameraEvent != null)
+                    {
+                        _OnOpenCamera = true;
+                        var opened = await OpenCameraEvent(Camera);
+                        _OnOpenCamera = false;
+                        return opened;
+                    }
+                    else
+                    {
+                        return false;
+                    }
                 }
-                else
+                finally
                 {
-                    return false;
+                    _OnOpenCamera = false;
                 }
             }
             else

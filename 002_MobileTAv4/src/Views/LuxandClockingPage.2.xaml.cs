@@ -422,6 +422,10 @@ namespace MobileTAv4.Views
                     });
                 }
             }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
             finally
             {
                 // Cleared in finally so a thrown service call cannot leave comparison blocked for

@@ -523,7 +523,7 @@ namespace MobileTAv4.Views
             // The picture changes only when the service returns one, and the cropped image wins
             // over the full one. The profile is saved again so the next start reuses it through
             // the copy in CheckAuthenDataAsync.
-            if (lastPictureUpdate.IsSuccess && lastPictureUpdate.Picture != null)
+            if (lastPictureUpdate.IsSuccess && (lastPictureUpdate.Picture != null || lastPictureUpdate.Cropped != null))
             {
                 if (lastPictureUpdate.Cropped != null)
                 {

@@ -132,10 +132,10 @@ namespace MobileTAv4.Views
             // DisplayAlert returns true for the first button, which is the see-detail choice.
             if (await Application.Current.MainPage.DisplayAlert(LocaleResource.Notification, fcmData.subject, LocaleResource.msgSeeDetail, LocaleResource.msgClose))
             {
-                // This cast assumes the main page is still a MainPage when the user answers the
-                // alert.
-                var masterdetailPage = ((MainPage)Application.Current.MainPage);
-                var detailPage = masterdetailPage.Detail;
+                // Nothing is pushed if the main page is no longer a MainPage when the user answers
+                // the alert.
+                var masterdetailPage = Application.Current.MainPage as MainPage;
+                var detailPage = masterdetailPage?.Detail;
                 if (detailPage != null && detailPage is NavigationPage)
                 {
                     NavigationPage navigation = detailPage as NavigationPage;

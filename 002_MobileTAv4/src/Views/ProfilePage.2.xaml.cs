@@ -69,7 +69,7 @@ namespace MobileTAv4.Views
             gauge.SetBinding(C1Gauge.MinProperty, "GuageMin");
             gauge.SetBinding(C1Gauge.PointerColorProperty, "PointerColor");
             gauge.SetValue(C1Gauge.ThicknessProperty, 0.5);
-            gauge.SetValue(C1LinearGauge.DirectionProperty, LinearGaugeDirection.Up);
+            gauge.SetValue(C1LinearGauge.DirectionProperty, LinearGaugeDirection.Right);
             gauge.SetValue(C1Gauge.ShowRangesProperty, true);
             gauge.HorizontalOptions = LayoutOptions.FillAndExpand;
             gauge.HeightRequest = 10;

@@ -274,8 +274,8 @@ namespace MobileTAv4.Views
             {
                 return new Command(() =>
                 {
-                    NewProfileImg = string.Empty;
                     newCrop = null;
+                    NewProfileImg = string.Empty;
                     slideMenu.CloseMenu(false);
                 });
             }
@@ -551,7 +551,7 @@ namespace MobileTAv4.Views
                 IsCurrentUserProfile = true;
                 // Photo changing is allowed only when the settings request succeeded and the
                 // setting permits it.
-                CanTakePhoto = settings.IsSuccess ? settings.ResultData.AllowPictureChanging : false;
+                CanTakePhoto = settings.IsSuccess && settings.ResultData != null ? settings.ResultData.AllowPictureChanging : false;
 
                 EmployeeId = App.UserProfile.employeeId;
                 // The display name is preferred when it is not blank, otherwise the full name is

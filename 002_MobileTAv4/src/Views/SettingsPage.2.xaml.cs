@@ -93,6 +93,7 @@ namespace MobileTAv4.Views
             pkLang.Items.Clear();
             pkLang.Items.Add(Translate.TH_NameLang);
             pkLang.Items.Add(Translate.EN_NameLang);
+            pkLang.SelectedIndexChanged -= pkLang_SelectedIndexChanged;
             // A missing or unrecognised "lang" value falls back to index 0, the Thai entry. The
             // indices follow the order the items are added above.
             if (Services.UserDialogs.GetStringValue("lang") == "th")
@@ -101,6 +102,7 @@ namespace MobileTAv4.Views
                 pkLang.SelectedIndex = 1;
             else
                 pkLang.SelectedIndex = 0;
+            pkLang.SelectedIndexChanged += pkLang_SelectedIndexChanged;
         }
 
         private void pkAppLang_SelectedIndexChanged(object sender, EventArgs e)

@@ -71,8 +71,8 @@ namespace MobileTAv4.Views
         }
         protected void OnTapped(object sender, EventArgs args)
         {
-            // Set by both SetEnable and SetVisible, so whichever of them ran last decides whether
-            // taps are ignored.
+            // Set by both SetEnable and SetVisible; showing an entry again keeps a disabled entry's
+            // taps ignored.
             if (disableTap) { return; }
 
             // Without a CommandParameter the command gets the tap event args.
@@ -127,7 +127,7 @@ namespace MobileTAv4.Views
         public void SetVisible(bool visible)
         {
             _label.IsVisible = visible;
-            disableTap = !visible;
+            disableTap = !visible || !IsMenuEnabled;
             MenuPropertyChange?.Invoke(this, EventArgs.Empty);
         }
     }
@@ -143,6 +143,7 @@ namespace MobileTAv4.Views
                     // collection no longer rebuild this menu.
                     if (oldvalue != null) { ((SlideMenuCollection)oldvalue).ItemPropertyChanged -= ((SlideMenu)bindable).OnMenusChanged; }
                     if (newvalue != null) { ((SlideMenuCollection)newvalue).ItemPropertyChanged += ((SlideMenu)bindable).OnMenusChanged; }
+                    if (newvalue != null) { ((SlideMenu)bindable).OnMenusChanged(bindable, EventArgs.Empty); }
                 },
                 validateValue: (bindable, value) => value != null,
                 defaultValueCreator: (bindable) =>

@@ -17,6 +17,7 @@ namespace MobileTAv4.Views
         private int sumButton = 0;
         private bool isScrollX = false;
         private int index = 0;
+        private double panStartTop = 0;
         private StackLayout ListLayout = new StackLayout();
         private StackLayout Screen = new StackLayout();
         public EventHandler tapEvent
@@ -278,7 +279,7 @@ namespace MobileTAv4.Views
                                 // This is the lowest padding that still shows the last row. For
                                 // example, h 700 and max 1220 give -(1220 - 640) = -580.
                                 var min = (max - (h - 60)) * -1 ;
-                                Screen.Padding = new Thickness(0, Screen.Padding.Top + TotalY, 0, 0);
+                                Screen.Padding = new Thickness(0, panStartTop + TotalY, 0, 0);
 
                                 if (Screen.Padding.Top < min)
                                 {
@@ -287,7 +288,7 @@ namespace MobileTAv4.Views
                             }
                             else
                             {
-                                Screen.Padding = new Thickness(0, Screen.Padding.Top + TotalY, 0, 0);
+                                Screen.Padding = new Thickness(0, panStartTop + TotalY, 0, 0);
                                 // Padding never rises above 0, so the first row cannot be pulled
                                 // down from the top.
                                 if (Screen.Padding.Top > 0)
@@ -383,6 +384,7 @@ namespace MobileTAv4.Views
                     isScrollX = false;
                     break;
                 case GestureStatus.Started:
+                    panStartTop = Screen.Padding.Top;
                     break;
                 case GestureStatus.Canceled:
                     break;

@@ -83,7 +83,7 @@ namespace MobileTAv4.Views
             var refreshItem = new IconToolbarItem();
             refreshItem.SetValue(IconToolbarItem.ToolbarIconProperty, "fa-rotate-left");
             refreshItem.SetValue(IconToolbarItem.IconColorProperty, Color.White);
-            refreshItem.SetBinding(MenuItem.CommandProperty, "Refresh_Click");
+            refreshItem.Clicked += (s, e) => Refresh_Click();
             ToolbarItems.Add(refreshItem);
 
             absLayout = new AbsoluteLayout
@@ -466,13 +466,13 @@ namespace MobileTAv4.Views
             btn_layout.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
             btnClockIn = new Button { Text = Translate("btnClockIn") };
-            btnClockIn.SetBinding(Button.CommandProperty, "btnClockIn_Clicked");
+            btnClockIn.Clicked += btnClockIn_Clicked;
             btnClockIn.SetBinding(VisualElement.IsEnabledProperty, "HaveNoApproverbtn");
             btnClockIn.Style = (Style)Application.Current.Resources["btnGreen"];
             btn_layout.Children.Add(btnClockIn, 0, 0);
 
             btnClockOut = new Button { Text = Translate("btnClockOut") };
-            btnClockOut.SetBinding(Button.CommandProperty, "btnClockOut_Clicked");
+            btnClockOut.Clicked += btnClockOut_Clicked;
             btnClockOut.SetBinding(VisualElement.IsEnabledProperty, "HaveNoApproverbtn");
             btnClockOut.Style = (Style)Application.Current.Resources["btnRed"];
             btn_layout.Children.Add(btnClockOut, 1, 0);
@@ -942,6 +942,12 @@ namespace MobileTAv4.Views
         #endregion
 
         #region == Function ==
+        private string SelectedProjectName()
+        {
+            var entry = lbProject_Panel.Children.OfType<Entry>().FirstOrDefault();
+            return entry?.Text;
+        }
+
         private async void setClockIn()
         {
             var check_date_sp = dpDate.Date.ToString(Constants.formatFullDateTimeShort, new CultureInfo("en-US"));
@@ -975,24 +981,24 @@ namespace MobileTAv4.Views
                     project_type = "1";
                 }
 
-                // When the project label has no text, the server receives "-1".
+                // When no project is selected, the server receives "-1".
                 string project = "";
-                if (lbProject.Text == null || lbProject.Text == "")
+                string projectName = SelectedProjectName();
+                if (projectName == null || projectName == "")
                 {
                     project = "-1";
                 }
                 else
                 {
-                    project = lbProject.Text;
+                    project = projectName;
                 }
 
-                // Values are concatenated into the query string without URL encoding. A reason
-                // containing '&', '=' or '#' changes the request. entryType is the picker
-                // position, not an id from the item.
+                // The reason and project are URL encoded before they are added to the query
+                // string. entryType is the picker position, not an id from the item.
                 var url = Constants.API_URL + Constants.API_TIMEENTRY_PROCESS + "?compId="
                     + Settings.UserID + "&employeeIdCard=" + Settings.UserCardID + "&entryDate=" +
                     check_date_sp + "&entryTime=" + time_sp + "&positionId=" +
-                    Settings.PositionID + "&entryReason=" + edi_data + "&key=IN" + "&checkDate=" + date_sp + "&checkStatus=N" + "&entryType=" + pEntryTypes.SelectedIndex + "&projectDetail=" + project + "&projectType=" + project_type;
+                    Settings.PositionID + "&entryReason=" + Uri.EscapeDataString(edi_data) + "&key=IN" + "&checkDate=" + date_sp + "&checkStatus=N" + "&entryType=" + pEntryTypes.SelectedIndex + "&projectDetail=" + Uri.EscapeDataString(project) + "&projectType=" + project_type;
 
                 var result = await vModel.SetProcess(url);
                 if (result != null)
@@ -1130,21 +1136,22 @@ namespace MobileTAv4.Views
                 }
 
                 string project = "";
-                if (lbProject.Text == null || lbProject.Text == "")
+                string projectName = SelectedProjectName();
+                if (projectName == null || projectName == "")
                 {
                     project = "-1";
                 }
                 else
                 {
-                    project = lbProject.Text;
+                    project = projectName;
                 }
 
                 // The checkStatus parameter is the value derived in GetCheckStatus: "Checkin",
-                // "Checkout" or "None". The values are not URL encoded.
+                // "Checkout" or "None". The reason and project are URL encoded.
                 var url = Constants.API_URL + Constants.API_TIMEENTRY_PROCESS + "?compId="
                     + Settings.UserID + "&employeeIdCard=" + Settings.UserCardID + "&entryDate=" +
                     check_date_sp + "&entryTime=" + time_sp + "&positionId=" +
-                    Settings.PositionID + "&entryReason=" + edi_data + "&key=OUT" + "&checkDate=" + date_sp + "&checkStatus=" + checkin_state + "&entryType=" + pEntryTypes.SelectedIndex + "&projectDetail=" + project + "&projectType=" + project_type;
+                    Settings.PositionID + "&entryReason=" + Uri.EscapeDataString(edi_data) + "&key=OUT" + "&checkDate=" + date_sp + "&checkStatus=" + checkin_state + "&entryType=" + pEntryTypes.SelectedIndex + "&projectDetail=" + Uri.EscapeDataString(project) + "&projectType=" + project_type;
 
                 var result = await vModel.SetProcess(url);
 
@@ -1298,15 +1305,15 @@ namespace MobileTAv4.Views
                                 decimal new_min = (decimal)Math.Round((myde2.Minutes + decimal.Parse(divide_str[1])) * 4m, 1) / 4m;
                                 string splite_min_newhour = new_hour.ToString();
 
-                                // Only the picker minutes are divided by 60 here, and the elapsed
-                                // minutes are added as they are. With 30 and 15 this gives 30.25,
-                                // which splits into "30" and "25". Index 0 is the whole-number
+                                // The elapsed and picker minutes are added and then divided by
+                                // 60. With 30 and 15 this gives 0.75,
+                                // which splits into "0" and "75". Index 0 is the whole-number
                                 // part. The split on '.' assumes the current culture prints a dot
                                 // as the decimal separator.
-                                string[] splite_min_item = (myde2.Minutes + decimal.Parse(divide_str[1]) / 60).ToString().Split('.');
-                                // The hours plus the whole minutes are divided by 24 to get days.
-                                // With 2 + 8 + 30 = 40, this gives 40 / 24 = 1.666..., kept as a
-                                // string so the fraction can be split off below.
+                                string[] splite_min_item = ((myde2.Minutes + decimal.Parse(divide_str[1])) / 60).ToString().Split('.');
+                                // The hours plus the whole hours from the minutes are divided by
+                                // 24 to get days. With 2 + 8 + 0 = 10, this gives 10 / 24 =
+                                // 0.41666..., kept as a string so the fraction can be split off below.
                                 string day_temp_hour = decimal.Divide((myde2.Hours + decimal.Parse(divide_str[0]) + decimal.Parse(splite_min_item[0])), 24m).ToString();
 
                                 // Only an exact zero result prints as "0". Any other value,
@@ -1338,17 +1345,17 @@ namespace MobileTAv4.Views
                                 // This joins the two rounded parts as text, not as a decimal sum.
                                 // With 10 and 45 the result is "10.45".
                                 data.OTHour = new_hour.ToString() + "." + new_min.ToString();
-                                // This parses the joined text back as a decimal, so 10.45 * 60
-                                // gives 627. That is not 10 h 45 min in minutes.
-                                data.OTMin = (60m * Decimal.Parse(data.OTHour)).ToString();
+                                // This counts the rounded hours and minutes as whole minutes, so
+                                // 10 h 45 min gives 645.
+                                data.OTMin = (60m * new_hour + new_min).ToString();
 
                                 // Whole days and leftover hours are joined as text. With the
-                                // figures above this gives "1.16.0".
-                                data.OTDay = day_temp_hour + "." + splite_min_newhour;
-                                // This sums hours, days, minutes and leftover hours as decimals
-                                // and drops the fraction. With the figures above, 10 + 1.666... +
-                                // 45 + 16.0 = 72.67, which truncates to 72.
-                                data.OTHourRound = decimal.Truncate(new_hour + decimal.Parse(day_temp_hour) + new_min + decimal.Parse(splite_min_newhour)).ToString();
+                                // figures above this gives "0.10.0".
+                                data.OTDay = day_temp_hour.Split('.')[0] + "." + splite_min_newhour;
+                                // This adds the minutes to the hours as a fraction of an hour
+                                // and drops the fraction. With the figures above, 10 + 45 / 60 =
+                                // 10.75, which truncates to 10.
+                                data.OTHourRound = decimal.Truncate(new_hour + new_min / 60m).ToString();
 
                                 data.ReasonWork = "‚óè" + "  " + data.OTStart + "  -  " + data.OTEnd + "  :  " + data.OTHour + " " +
                                 " (" + TranslateExtension.LocalizedStrings.LeaveDay + " " + data.OTDay + ")  " +

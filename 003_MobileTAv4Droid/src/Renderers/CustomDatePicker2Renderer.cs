@@ -90,7 +90,7 @@ namespace MobileTAv4.Droid.Renderers
 
         protected override void Dispose(bool disposing)
         {
-
+            base.Dispose(disposing);
         }
 
         /// <summary>

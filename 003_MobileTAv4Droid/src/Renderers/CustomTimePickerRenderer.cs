@@ -50,7 +50,7 @@ namespace MobileTAv4.Droid.Renderers
 
         protected override void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
         {
-            // Focus requests and focus changes both click the control, which opens the time
+            // Focus requests and gaining focus both click the control, which opens the time
             // dialog.
             Control.PerformClick();
             base.OnFocusChangeRequested(sender, e);
@@ -58,7 +58,8 @@ namespace MobileTAv4.Droid.Renderers
 
         protected override void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Rect previouslyFocusedRect)
         {
-            Control.PerformClick();
+            if (gainFocus)
+                Control.PerformClick();
             base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
         }
 

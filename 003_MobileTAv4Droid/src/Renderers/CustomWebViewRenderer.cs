@@ -39,6 +39,7 @@ namespace MobileTAv4.Droid.Renderers
                 webview.Settings.JavaScriptCanOpenWindowsAutomatically = true;
                 webview.Settings.LoadWithOverviewMode = true;
                 webview.Settings.DomStorageEnabled = true;
+                webview.SetWebViewClient(new MyWebViewClient());
 
                 SetNativeControl(webview);
 

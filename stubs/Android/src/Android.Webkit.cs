@@ -1,5 +1,5 @@
 // Stands in for Android.Webkit of Mono.Android as 003 calls it: WebView (keeps what it was told to
-// load; nothing is rendered), its settings, WebViewClient's callbacks and the download listener.
+// load and the client it was handed; nothing is rendered), its settings, WebViewClient's callbacks and the download listener.
 using Android.Content;
 using Android.Net.Http;
 using Android.Views;
@@ -25,6 +25,10 @@ namespace Android.Webkit
         public string Url { get; private set; }
 
         public string Data { get; private set; }
+
+        public WebViewClient WebViewClient { get; private set; }
+
+        public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
 
         public void LoadUrl(string url) => Url = url;
 

@@ -88,17 +88,17 @@ namespace MobileTAv4.Droid.Renderers
                                 {
                                     // The items at both positions are captured before any removal
                                     // shifts the list. For example, with sourceIndex 2 and
-                                    // destIndex 4, object1 is destList[1] and object2 is
+                                    // destIndex 4, object1 is sourceList[1] and object2 is
                                     // destList[3].
-                                    var object1 = destList[sourceIndex - 1];
+                                    var object1 = sourceList[sourceIndex - 1];
                                     var object2 = destList[destIndex - 1];
                                     sourceList.Remove(v1object);  // remove this item from source list
-                                    destList.Insert(destIndex, v1object);  // Add this object at specific location  in the destination list
+                                    destList.Insert(destIndex - 1, v1object);  // Add this object at specific location  in the destination list
                                     destList.Remove(object1);
                                     destList.Insert(destIndex - 1, object1);
 
                                     destList.Remove(object2);
-                                    destList.Insert(sourceIndex - 1, object2);  // Add this object at specific location  in the destination list
+                                    sourceList.Insert(sourceIndex - 1, object2);  // Add this object at specific location  in the source list
                                     // Setting ItemsSource to null first forces Forms to rebind
                                     // even though the same list instance is assigned again.
                                     DragAndDropViewCellRenderer.element.ItemsSource = null;

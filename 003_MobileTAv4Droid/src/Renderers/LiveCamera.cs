@@ -202,10 +202,9 @@ namespace MobileTAv4.Droid.Renderers
                 Camera.CameraInfo cameraInfo = new Camera.CameraInfo();
                 Camera.GetCameraInfo((int)CurrentCamera, cameraInfo);
 
-                // Rotation is an enum of 0 to 3, not degrees, so this yields 0 for each value. For
-                // example, Rotation90 (1): (1+45)/90*90 = 0. The JPEG rotation therefore equals
-                // the sensor orientation.
-                var degrees = (((int)windowManager.DefaultDisplay.Rotation + 45) / 90) * 90;
+                // Rotation is an enum of 0 to 3, not degrees, so it is scaled by 90. For
+                // example, Rotation90 (1) gives 90 degrees.
+                var degrees = (int)windowManager.DefaultDisplay.Rotation * 90;
                 var result = 0;
                 if (cameraInfo.Facing == CameraFacing.Front)
                 {
@@ -390,8 +389,7 @@ namespace MobileTAv4.Droid.Renderers
         }
 
         /// <summary>
-        /// Returns the JPEG as Base64. The completion source completes only once, so a second
-        /// capture on the same LiveCamera returns the first photo again.
+        /// Returns the JPEG as Base64. A new completion source is used for each capture.
         /// </summary>
         public async System.Threading.Tasks.Task<string> GetLiveSteamingData()
         {
@@ -399,13 +397,14 @@ namespace MobileTAv4.Droid.Renderers
             {
                 // The JPEG callback alone is registered; the shutter, raw and postview callbacks
                 // are null.
+                completionSource = new System.Threading.Tasks.TaskCompletionSource<string>();
                 Preview.TakePicture(null, null, null, this);
                 return await PictureTakenTask;
             }
             return string.Empty;
         }
 
-        private readonly System.Threading.Tasks.TaskCompletionSource<string> completionSource = new System.Threading.Tasks.TaskCompletionSource<string>();
+        private System.Threading.Tasks.TaskCompletionSource<string> completionSource = new System.Threading.Tasks.TaskCompletionSource<string>();
         public System.Threading.Tasks.Task<string> PictureTakenTask { get { return completionSource.Task; } }
 
         public void OnPictureTaken(byte[] data, Android.Hardware.Camera camera)
@@ -416,9 +415,10 @@ namespace MobileTAv4.Droid.Renderers
                 base64String = Convert.ToBase64String(data);
             }
 
-            // Preview stays stopped after capture but IsPreviewing stays true, so zoom still runs;
-            // reopening the camera resumes the preview.
+            // Preview stays stopped after capture and IsPreviewing is cleared, so zoom and capture
+            // stop; reopening the camera resumes the preview.
             Preview.StopPreview();
+            IsPreviewing = false;
             if (IsFaceDetecting)
             {
                 Preview.StopFaceDetection();
@@ -497,9 +497,8 @@ namespace MobileTAv4.Droid.Renderers
                     {
                         currentZoom--;
                     }
-                    // Steps by one zoom level; a step that would reach 0 or go past MaxZoom is
-                    // ignored, so zoom out never returns to level 0.
-                    if (currentZoom > 0 && currentZoom <= maxZoom)
+                    // Steps by one zoom level; a step below 0 or past MaxZoom is ignored.
+                    if (currentZoom >= 0 && currentZoom <= maxZoom)
                     {
                         parameters.Zoom = currentZoom;
                         camera.SetParameters(parameters);
@@ -533,7 +532,7 @@ namespace MobileTAv4.Droid.Renderers
                         currentZoom = currentZoom - diff;
                     }
                     // An out-of-range step is dropped entirely, not clamped to the limit.
-                    if (currentZoom > 0 && currentZoom <= maxZoom)
+                    if (currentZoom >= 0 && currentZoom <= maxZoom)
                     {
                         parameters.Zoom = Convert.ToInt32(currentZoom);
                         camera.SetParameters(parameters);

@@ -81,7 +81,7 @@ namespace MobileTAv4.Droid.Renderers
                     // Close camera if control 
                     if (liveCamera != null)
                     {
-                        if (liveCamera.Preview != null && liveCamera.IsPreviewing)
+                        if (liveCamera.Preview != null)
                         {
                             liveCamera.Preview.StopPreview();
                             if (liveCamera.IsFaceDetecting)
@@ -152,7 +152,7 @@ namespace MobileTAv4.Droid.Renderers
 
                 // The old camera must be released before a new Camera.Open, because the legacy API
                 // allows only one open client per camera.
-                if (liveCamera.Preview != null && liveCamera.IsPreviewing)
+                if (liveCamera.Preview != null)
                 {
                     liveCamera.Preview.StopPreview();
                     if (liveCamera.IsFaceDetecting)
@@ -187,7 +187,7 @@ namespace MobileTAv4.Droid.Renderers
             if (await Utility.CheckAndRequestPermissionAsync(new StorageWrite()) != PermissionStatus.Granted)
                 return;
 
-            if (liveCamera.Preview != null && liveCamera.IsPreviewing)
+            if (liveCamera.Preview != null)
             {
                 liveCamera.Preview.StopPreview();
                 if (liveCamera.IsFaceDetecting)
@@ -210,8 +210,8 @@ namespace MobileTAv4.Droid.Renderers
         }
 
         /// <summary>
-        /// Unlike the open paths, this stops the preview without checking IsPreviewing, and it
-        /// leaves IsPreviewing unchanged.
+        /// Like the open paths, this releases any camera held, whether or not it is previewing,
+        /// and it leaves IsPreviewing unchanged.
         /// </summary>
         void CloseCamera()
         {
@@ -253,9 +253,9 @@ namespace MobileTAv4.Droid.Renderers
 
         void SwitchCamera()
         {
-            // With no active preview, the default of Rear makes the switch open the Front camera.
+            // With no camera held, the default of Rear makes the switch open the Front camera.
             CameraOptions cam = CameraOptions.Rear;
-            if (liveCamera.Preview != null && liveCamera.IsPreviewing)
+            if (liveCamera.Preview != null)
             {
                 liveCamera.Preview.StopPreview();
                 if (liveCamera.IsFaceDetecting)

@@ -35,9 +35,10 @@ namespace MobileTAv4.Droid.Renderers
                 case MotionEventActions.Up:
                 case MotionEventActions.Cancel:
                     {
-                        // Shared touch state is cleared here only after a horizontal gesture. The
+                        // Shared touch state is cleared here unless the list took the gesture
+                        // (Vertical), whose Up reaches OnTouchEvent and clears it there. The
                         // direction is always reset for the next gesture.
-                        if (_motionState == MotionDirection.Horizontal)
+                        if (_motionState != MotionDirection.Vertical)
                         {
                             TouchDispatcher.TouchingView = null;
                             TouchDispatcher.StartingBiasX = 0;

@@ -35,7 +35,7 @@ namespace MobileTAv4.Droid.Services
                     CrossBadge.Current.SetBadge(badgeNumber);
 
                     var intent = new Intent(context, typeof(SplashScreen));
-                    PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
                     // Minimum priority and Secret visibility keep this out of sight on a secure
                     // lock screen. SetNumber passes the count to launchers that read badges from

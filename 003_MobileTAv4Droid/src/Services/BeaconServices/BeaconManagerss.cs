@@ -206,7 +206,7 @@ namespace MobileTAv4.Droid.Services.BeaconServices
             // little-endian device. Example: bytes 0x01 0x02 give 258.
             ushort major = BitConverter.ToUInt16(data.Skip(20).Take(2).Reverse().ToArray(), 0);
             ushort minor = BitConverter.ToUInt16(data.Skip(22).Take(2).Reverse().ToArray(), 0);
-            byte power = data[24];
+            sbyte power = (sbyte)data[24];
             double distance = CalculateAccuracy((int)power, rssi);
 
             // Guid.ToString gives lowercase hyphenated text, and region matching applies ToLower
@@ -328,13 +328,13 @@ namespace MobileTAv4.Droid.Services.BeaconServices
                 var removedRegions = enteredRegions?.Where(x => (nowTime - x.LastPing).TotalSeconds > _requirePingInterval);
                 if (removedRegions != null)
                 {
-                    foreach (var regionCach in removedRegions)
-                    {
-                        RegionLeft?.Invoke(this, new MonitoredRegionEventArgs(regionCach.Region));
-                    }
-                    // Removal uses the same nowTime and threshold as the report above.
                     lock (enteredRegions)
                     {
+                        foreach (var regionCach in removedRegions)
+                        {
+                            RegionLeft?.Invoke(this, new MonitoredRegionEventArgs(regionCach.Region));
+                        }
+                        // Removal uses the same nowTime and threshold as the report above.
                         enteredRegions.RemoveAll(x => (nowTime - x.LastPing).TotalSeconds > _requirePingInterval);
                     }
                 }
@@ -392,6 +392,7 @@ namespace MobileTAv4.Droid.Services.BeaconServices
                 ragingRegions = new List<XRegion>();
             }
             ragingRegions.Add(region);
+            adapter.DeviceDiscovered -= Adapter_DeviceDiscovered;
             adapter.DeviceDiscovered += Adapter_DeviceDiscovered;
             if (!adapter.IsScanning)
                 adapter.StartScanningForDevicesAsync();
@@ -408,6 +409,7 @@ namespace MobileTAv4.Droid.Services.BeaconServices
             {
                 ragingRegions.Add(item);
             }
+            adapter.DeviceDiscovered -= Adapter_DeviceDiscovered;
             adapter.DeviceDiscovered += Adapter_DeviceDiscovered;
             if (!adapter.IsScanning)
                 adapter.StartScanningForDevicesAsync();

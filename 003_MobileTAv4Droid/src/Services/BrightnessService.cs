@@ -11,9 +11,9 @@ namespace MobileTAv4.Droid.Services
         [Obsolete]
         public float GetBrightness()
         {
-            // Returns the raw integer system setting, usually 0–255. This is not the 0–1 window
+            // Reads the raw integer system setting, usually 0–255, and scales it to the 0–1 window
             // value that SetBrightness writes.
-            return Settings.System.GetInt(MainActivity.thisMainActivity.ContentResolver, "screen_brightness");
+            return Settings.System.GetInt(MainActivity.thisMainActivity.ContentResolver, "screen_brightness") / 255f;
         }
 
         [Obsolete]

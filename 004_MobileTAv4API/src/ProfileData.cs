@@ -63,10 +63,18 @@ namespace MobileTAv4.API
         public string picture { get; set; }
 
         /// <summary>
-        /// The server sample sends "1" and "0" as strings; Json.NET converts those to bool, while
-        /// any other string fails to deserialize.
+        /// The server sample sends "1" and "0" as strings; they are read through
+        /// isSelfServicedValue, which also accepts true/false.
         /// </summary>
+        [JsonIgnore]
         public bool isSelfServiced { get; set; }
+
+        [JsonProperty("isSelfServiced")]
+        private object isSelfServicedValue
+        {
+            get { return isSelfServiced; }
+            set { isSelfServiced = value is bool ? (bool)value : value != null && (value.ToString() == "1" || value.ToString().Equals("true", StringComparison.OrdinalIgnoreCase)); }
+        }
 
         public string operationNotAllowRequest { get; set; }
 
@@ -144,18 +152,19 @@ namespace MobileTAv4.API
         public string gisEngine { get; set; }
 
         /// <summary>
-        /// Throws NullReferenceException when language is null. Only "en-us" gives the English
-        /// name; "EN" from the sample, "th-th" and any other value all give the Thai name.
+        /// A null language gives the Thai name. "en-us" and "EN" from the sample give the English
+        /// name; "th-th" and any other value give the Thai name.
         /// </summary>
         public string fullName
         {
             get
             {
-                switch (language.ToLower())
+                switch ((language ?? string.Empty).ToLower())
                 {
                     case "th-th":
                         return firstNameTh + " " + lastNameTh;
                     case "en-us":
+                    case "en":
                         return firstName + " " + lastName;
                     default:
                         return firstNameTh + " " + lastNameTh;

@@ -582,9 +582,9 @@ namespace CloudTAAPIv4
 
             string parameter = string.Join("&", parameters);
 
-            // The search text is a path segment, not a query value, so characters such as '/' or
-            // '?' in it change the path that is requested.
-            var path = $"GeoLocations/textSearch/{text}?{parameter}";
+            // The search text is a path segment, not a query value, so it is escaped to keep
+            // characters such as '/' or '?' part of the text.
+            var path = $"GeoLocations/textSearch/{Uri.EscapeDataString(text ?? string.Empty)}?{parameter}";
 
             return await CoreSingleResultListHttpRequestAsync<GoogleTextSearchAutoCompleteGeocodeResult>(HttpRequestMethod.Get,path, null);
         }

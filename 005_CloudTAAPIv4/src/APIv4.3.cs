@@ -801,9 +801,9 @@ namespace CloudTAAPIv4
         /// <returns></returns>
         public static async Task<SingleResultDTO<TimeZoneInfoViewDTO>> GetAllTimeZonesByLatLng(TimeZoneLocationDTO en)
         {
-            // lat and lon are formatted with the current culture. Under a culture that uses a
-            // decimal comma, 40.5 would be written as "40,5".
-            var url = string.Format("TimeZones/Location?lat={0}&lon={1}", en.lat, en.lon);
+            // lat and lon are formatted with the invariant culture, so 40.5 is always written as
+            // "40.5" whatever the machine's locale.
+            var url = string.Format(System.Globalization.CultureInfo.InvariantCulture, "TimeZones/Location?lat={0}&lon={1}", en.lat, en.lon);
             SingleResultDTO<TimeZoneInfoViewDTO> result =
                             await CoreSingleResultHttpRequestAsync<TimeZoneInfoViewDTO>(HttpRequestMethod.Get, url);
             return result;

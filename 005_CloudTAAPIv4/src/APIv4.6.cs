@@ -304,11 +304,11 @@ namespace CloudTAAPIv4
                 wherelst.Add($"organizationId={organizationId.Value}");
             }
 
-            // filterText is appended without URL encoding, so characters such as '&', '=' or
-            // spaces change the query the server sees.
+            // filterText is URL encoded, so characters such as '&', '=' or spaces stay part of
+            // the filter value the server sees.
             if (!String.IsNullOrEmpty(filterText))
             {
-                wherelst.Add($"filterText={filterText}");
+                wherelst.Add($"filterText={Uri.EscapeDataString(filterText)}");
             }
 
             // Paging is sent only when both size and index are given; if either is missing the

@@ -62,7 +62,7 @@ namespace MobileTAv4.Models.CyraRo
                     }
                     else if (Status.ToLower() == "s")
                     {
-                        return Resources.AppResource.TransferTypeInF;
+                        return Resources.AppResource.TransferTypeInS;
                     }
                     else if (Status.ToLower() == "1")
                     {

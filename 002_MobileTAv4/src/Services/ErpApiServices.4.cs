@@ -24,13 +24,13 @@ namespace MobileTAv4.Services
             // Only the exact string "I" selects the first subject. Any other value, including
             // null, lowercase "i" or an empty string, selects the second.
             string Subject = TransferType == "I"? "การเคลื่อนย้ายครุภัณฑ์ภายในสำนัก": "การเคลื่อนย้ายครุภัณฑ์ภายนอกสำนัก";
-            // UpdateBy is read from User as it stands on entry, before the token check below runs.
-            int? UpdateBy = User.UserId;
+            int? UpdateBy;
             // This is local device time, not UTC, so the server receives the phone's clock.
             DateTime UpdateOn = DateTime.Now;
             try
             {
                 await CheckTokenAndUserIdAsync();
+                UpdateBy = User.UserId;
 
                 // The anonymous object's property names become the JSON keys. Renaming any
                 // parameter of this method silently renames the field the server receives.

@@ -166,10 +166,13 @@ namespace MobileTAv4.ViewModels
             else
             {
                 // Every face came from the cache, so the list can be published at once without a
-                // fetch.
-                listApproval = teamApprovalForShows;
-                IsLoading = false;
-                IsRefreshing = false;
+                // fetch, on the main thread as in UpdateImage.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    listApproval = teamApprovalForShows;
+                    IsLoading = false;
+                    IsRefreshing = false;
+                });
             }
         }
         public MobileTAv4.API.TeamMemberData selectedEmp

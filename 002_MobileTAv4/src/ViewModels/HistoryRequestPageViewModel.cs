@@ -349,7 +349,7 @@ namespace MobileTAv4.ViewModels
                                     case "entry":
                                         getIcon = "fa-id-card-o";
                                         break;
-                                    case "overTime":
+                                    case "overtime":
                                         getIcon = "fa-clock-o";
                                         break;
                                 }

@@ -141,9 +141,9 @@ namespace MobileTAv4.ViewModels
         });
 
         /// <summary>
-        /// IsLoading is cleared as soon as the call returns, before the result is checked. A
-        /// non-zero Result or null Data replaces the list with an empty one rather than keeping the
-        /// previous results.
+        /// IsLoading is cleared as soon as the call returns, before the result is checked. A null
+        /// response, non-zero Result or null Data replaces the list with an empty one rather than
+        /// keeping the previous results.
         /// </summary>
         private async void LoadAssetBorrowFormAsync()
         {
@@ -159,7 +159,7 @@ namespace MobileTAv4.ViewModels
                                                                           SelectedStatusValue);
             IsLoading = false;
 
-            if (result.Result == 0 && result.Data != null)
+            if (result != null && result.Result == 0 && result.Data != null)
             {
                 AssetBorrowFormLists = new ObservableCollection<ERPAssetBorrowForm>(result.Data);
             }

@@ -531,9 +531,9 @@ namespace MobileTAv4.ViewModels {
             // IsLoading is cleared before the result is checked, so a new search can start as soon
             // as the call returns.
             IsLoading = false;
-            // A non-zero Result or null Data replaces the list with an empty one rather than
-            // keeping the previous results.
-            if (result.Result == 0 && result.Data != null) {
+            // A null response, non-zero Result or null Data replaces the list with an empty one
+            // rather than keeping the previous results.
+            if (result != null && result.Result == 0 && result.Data != null) {
                 AssetReturnFormLists = new ObservableCollection<ERPAssetReturnForm>(result.Data);
             } else {
                 AssetReturnFormLists = new ObservableCollection<ERPAssetReturnForm>();

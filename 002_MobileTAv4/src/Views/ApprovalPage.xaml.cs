@@ -226,7 +226,7 @@ namespace MobileTAv4.Views
             ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");
             screen.Children.Add(ApprovalView);
-            absLayout.Children.Add(screen);
+            absLayout.Children.Insert(0, screen);
 
             // Loading overlay
             loading_layout = new ContentView { BackgroundColor = Color.Black, Opacity = 0.5 };

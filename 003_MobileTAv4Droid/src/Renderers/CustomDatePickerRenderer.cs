@@ -69,13 +69,14 @@ namespace MobileTAv4.Droid.Renderers
 
         protected override void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Rect previouslyFocusedRect)
         {
-            Control.PerformClick();
+            if (gainFocus)
+                Control.PerformClick();
             base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
         }
 
         protected override void Dispose(bool disposing)
         {
-
+            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -84,7 +84,8 @@ namespace MobileTAv4.Droid.Renderers
 
         protected override void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Rect previouslyFocusedRect)
         {
-            Control.PerformClick();
+            if (gainFocus)
+                Control.PerformClick();
             base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
         }
 

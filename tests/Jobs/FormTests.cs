@@ -38,12 +38,16 @@ namespace MobileTAv4.Tests.Jobs
             Assert.DoesNotMatch("(?i)division", screen.Text);   // only organization 5 (สก.) has divisions
             Phone.Tap(After(screen, "Organization", ">"));
             screen = Division(After(Phone.Tap("ADM Administration"), "Division", ">"), "Finance");
+            screen = Phone.Tap(After(screen, "(multi-line)", "fas-chevron-down"));   // the receiver
+            screen = Phone.Tap(After(screen, "Dao Srisuk", "Dao Srisuk", 1));
             screen = Phone.Tap("Add");
             Assert.Contains("Add asset reuisition successfully", screen.Text);
             screen = Phone.Answer("Close");
             Assert.Contains("DOC-901", screen.Text);
-            Assert.Contains(List("AssetRequisition/GetAssetRequisitonList"), f => (string)f["DocumentCode"] == "DOC-901" && (string)f["Status"] == "N" && (int?)f["ReceiveDivisionId"] == 52);
+            var created = List("AssetRequisition/GetAssetRequisitonList").Single(f => (string)f["DocumentCode"] == "DOC-901");
+            Assert.Equal(("N", 52, 106), ((string)created["Status"], (int?)created["ReceiveDivisionId"], (int?)created["ReceiveOfficerId"]));
             Assert.Contains("Finance", Phone.Tap("DOC-901").Text);
+            EditKeeps("ReceiveOfficerId", () => Detail("AssetRequisition/GetAssetRequisitonDetail?AssetRequisitionId=" + created["Id"]));   // the division set on edit keeps the receiver
             Phone.Back();
 
             Phone.Tap("DOC-001");
@@ -106,8 +110,10 @@ namespace MobileTAv4.Tests.Jobs
             Assert.Contains("Add asset return form successfully", screen.Text);
             screen = Phone.Answer("Close");
             Assert.Contains("RF-2026-0001", screen.Text);
-            Assert.Contains(List("AssetChangeForm/GetAssetReturnFormList"), f => (string)f["Reason"] == "Job test return form" && (string)f["Status"] == "N" && (string)f["SourceDivisionName"] == "Finance");
+            var created = List("AssetChangeForm/GetAssetReturnFormList").Single(f => (string)f["Reason"] == "Job test return form");
+            Assert.Equal(("N", "Finance"), ((string)created["Status"], (string)created["SourceDivisionName"]));
             Assert.Contains("Finance", Phone.Tap(Line(Phone.Screen, "-0002")).Text);
+            EditKeeps("SourceDivisionName", () => Detail("AssetChangeForm/GetAssetReturnFormDetail?Id=" + created["Id"]));   // saved without picking it again
             Phone.Back();
 
             Phone.Tap("RF-2026-0001");

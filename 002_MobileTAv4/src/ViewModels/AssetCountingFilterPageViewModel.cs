@@ -1,493 +1,530 @@
-using CloudTAAPIv4;
-using CloudTAAPIv4.Model;
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using MobileTAv4.Models.CyraRo;
 using MobileTAv4.Resources;
 using MobileTAv4.Services;
-using MobileTAv4.Services.Navigation;
-using MobileTAv4.Services.ScanTemperature;
 using MobileTAv4.Views;
-using Newtonsoft.Json;
-using Plugin.DeviceInfo;
-using Plugin.Geolocator;
-using System;
-using System.ComponentModel;
-using System.Net.Http;
-using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
-namespace MobileTAv4.ViewModels
-{
-    public class AssetCountingFilterPageViewModel : INotifyPropertyChanged
-    {
-        bool _reportMode;
-        public event EventHandler<Page> OnPushPage;
+namespace MobileTAv4.ViewModels {
+    /// <summary>
+    /// Backs the filter screen. The staff pick a counting batch and a department, and a room unless
+    /// in report mode, then push AssetCountingPage. The three pickers share one pattern: a tap
+    /// opens a list page, and a tap while something is selected clears it.
+    /// </summary>
+    public class AssetCountingFilterPageViewModel : BaseViewModel {
+        private string _assetCountingValue = AppResource.PleaseSelect;
+        private Color _countingTextColor = Color.Gray;
+        private string _statusValue = " "; //สถานะ
 
-        AssetCountingFilterModel _filter = new AssetCountingFilterModel();
+        // ข้อมูล รหัส
+        private List<ERPTracking> _trackingLists;
+        private ERPTracking selectedPickerAssetCountingValue;
 
-        bool _isLoading = false;
-        public bool IsLoading
-        {
-            get { return _isLoading; }
-            set
-            {
-                _isLoading = value;
-                RaisePropertyChanged();
-            }
-        }
+        //ข้อมูล สำนัก
+        private string _trackingSelectedIcon = "fas-chevron-down";
+        private Color _trackingSelectedColor = Color.Gray;
+        private string _organizationValue = AppResource.PleaseSelect;
+        private Color _organizationTextColor = Color.Gray;
+        private List<ERPOrganization> _Organizations;
+        private ERPOrganization selectedPickerOrganizationValue;
 
-        public AssetCountingFilterPageViewModel(bool reportMode)
-        {
+        //ข้อมูล ห้อง
+        private string _trackingOrganizationSelectedIcon = "fas-chevron-down";
+        private Color _trackingOrganizationSelectedColor = Color.Gray;
+        private string _roomValue = AppResource.PleaseSelect;
+        private Color _roomTextColor = Color.Gray;
+        private List<ERPRoom> _rooms;
+        private ERPRoom selectedPickerRoomValue;
+        private string _trackingRoomSelectedIcon = "fas-chevron-down";
+        private Color _trackingRoomSelectedColor = Color.Gray;
+
+        private bool _isLoading;
+        private bool _disableSelectRoomAndOrg;
+        private bool _roomPickerVisible;
+        private string _buttonText;
+        private string _pageTitle;
+        private bool _reportMode;
+
+        /// <summary>
+        /// Report mode hides the room picker and switches the button text and title. The choice is
+        /// fixed for the life of this instance.
+        /// </summary>
+        public AssetCountingFilterPageViewModel(bool reportMode = false) {
             _reportMode = reportMode;
-            StartCountingCommand = new Command(StartCounting);
-            PushTrackingListPageCommand = new Command(OnTrackingList);
-            TrackingToggleCommand = new Command(OnTrackingListToggle);
-            TrackingOrgnizationToggleCommand = new Command(OnOrganizationListToggle);
-            TrackingRoomToggleCommand = new Command(OnRoomListToggle);
+            ButtonText = _reportMode ? "ดูรายงาน" : "เริ่มนับ";
+            RoomPickerVisible = !reportMode;
+            PageTitle = reportMode ? AppResource.AssetCountingReport : AppResource.AssetCounting;
 
-            PushOrganizationListPageCommand = new Command(OnOrganizationList);
-            PushRoomListPageCommand = new Command(OnRoomList);
+            LoadData();
         }
 
         /// <summary>
-        /// Report mode is fixed in the constructor, so title and button text never raise change
-        /// notifications.
+        /// Checks run in a fixed order (batch, then department, then room) and stop at the first
+        /// missing one. The room is required only when counting; in report mode the room passed on
+        /// may be null.
         /// </summary>
-        public string PageTitle => (_reportMode) ? AppResources.AssetMovementReport : AppResources.ScanTemperature;
-        public string ButtonText => (_reportMode) ? AppResources.CheckingReport : AppResources.StartScanTemperature;
-
-        public string AssetCountingValue
-        {
-            get { return _filter.Tracking.TrackingNo; }
-        }
-
-        public string StatusValue
-        {
-            get { return _filter.Tracking.StatusNo; }
-        }
-        public string OrganizationValue
-        {
-            get { return _filter.Organization.OrgCode; }
-        }
-        public string RoomValue
-        {
-            // Null-conditional because the room is cleared on every organization change; the other
-            // values dereference without a check.
-            get { return _filter.MinozoRoom?.RoomCode; }
-        }
-
-        public string TrackingSelectedIcon
-        {
-            get
-            {
-                if(_isTrackingSelect)
-                {
-                    return IconFont.ChevronUp.ToString();
-                }
-                else
-                {
-                    return IconFont.ChevronDown.ToString();
-                }
-            }
-        }
-
-        /// <summary>
-        /// The same colour is returned whatever the toggle state; only the icon changes.
-        /// </summary>
-        public Color TrackingSelectedColor
-        {
-            get
-            {
-                return Color.FromHex(AppSettings.PrimaryColorActive);
-            }
-        }
-
-        bool _isTrackingSelect = false;
-        public void OnTrackingListToggle(object obj)
-        {
-            // One assignment flips the flag and the list visibility together. The icon is computed
-            // from the flag, so its change is raised separately.
-            IsTrackingListVisible = _isTrackingSelect = !_isTrackingSelect;
-            RaisePropertyChanged(nameof(TrackingSelectedIcon));
-        }
-
-        public string TrackingOrganizationSelectedIcon
-        {
-            get
-            {
-                if (_isOrganizationSelect)
-                {
-                    return IconFont.ChevronUp.ToString();
-                }
-                else
-                {
-                    return IconFont.ChevronDown.ToString();
-                }
-            }
-        }
-
-        public Color TrackingOrganizationSelectedColor
-        {
-            get
-            {
-                return Color.FromHex(AppSettings.PrimaryColorActive);
-            }
-        }
-        bool _isOrganizationSelect = false;
-        public void OnOrganizationListToggle(object obj)
-        {
-            IsOrganizationListVisible = _isOrganizationSelect = !_isOrganizationSelect;
-            RaisePropertyChanged(nameof(TrackingOrganizationSelectedIcon));
-        }
-
-        public string TrackingRoomSelectedIcon
-        {
-            get
-            {
-                if (_isRoomSelect)
-                {
-                    return IconFont.ChevronUp.ToString();
-                }
-                else
-                {
-                    return IconFont.ChevronDown.ToString();
-                }
-            }
-        }
-
-        public Color TrackingRoomSelectedColor
-        {
-            get
-            {
-                return Color.FromHex(AppSettings.PrimaryColorActive);
-            }
-        }
-
-        bool _isRoomSelect = false;
-        public void OnRoomListToggle(object obj)
-        {
-            IsRoomListVisible = _isRoomSelect = !_isRoomSelect;
-            RaisePropertyChanged(nameof(TrackingRoomSelectedIcon));
-        }
-
-        bool _organizationPickerVisible;
-        public bool OrganizationPickerVisible
-        {
-            get { return _organizationPickerVisible; }
-            set
-            {
-                _organizationPickerVisible = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        bool _isTrackingListVisible;
-        public bool IsTrackingListVisible
-        {
-            get { return _isTrackingListVisible; }
-            set
-            {
-                _isTrackingListVisible = value;
-                RaisePropertyChanged();
-            }
-        }
-        bool _isOrganizationListVisible;
-        public bool IsOrganizationListVisible
-        {
-            get { return _isOrganizationListVisible; }
-            set
-            {
-                _isOrganizationListVisible = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        bool _isRoomListVisible;
-        public bool IsRoomListVisible
-        {
-            get { return _isRoomListVisible; }
-            set
-            {
-                _isRoomListVisible = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        bool _roomPickerVisible;
-        public bool RoomPickerVisible
-        {
-            get { return _roomPickerVisible; }
-            set
-            {
-                _roomPickerVisible = value;
-                RaisePropertyChanged();
-            }
-        }
-
-
-
-
-        public Command StartCountingCommand { get; }
-        public Command PushTrackingListPageCommand { get; }
-        public Command TrackingToggleCommand { get; }
-        public Command TrackingOrgnizationToggleCommand { get; }
-        public Command TrackingRoomToggleCommand { get; }
-        public Command PushOrganizationListPageCommand { get; }
-        public Command PushRoomListPageCommand { get; }
-
-        public Asset _asset = null;
-
-        /// <summary>
-        /// Only a null or empty TrackingNo is rejected here, so no API call is made until a
-        /// tracking record has been chosen.
-        /// </summary>
-        async void StartCounting(object obj)
-        {
-            if (string.IsNullOrEmpty(_filter.Tracking.TrackingNo))
-            {
-                await App.Instance.MainPage.DisplayAlert(AppResources.Fail, AppResources.FailTrackingAssetSelect, "OK");
+        public ICommand StartCountingCommand => new Command(() => {
+            if (selectedPickerAssetCountingValue == null) {
+                Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, "กรุณาเลือกเลขที่ตรวจนับ", AppResource.Close);
                 return;
             }
 
-            // Show loading
-            IsLoading = true;
+            if (selectedPickerOrganizationValue == null) {
+                Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, "กรุณาเลือกสำนัก", AppResource.Close);
+                return;
+            }
 
-            // Awaiting a short delay yields the UI thread so the bound loading overlay can draw
-            // before the API calls start.
-            await Task.Delay(50);
+            if (!_reportMode && (selectedPickerRoomValue == null)) {
+                Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, "กรุณาเลือกห้อง", AppResource.Close);
+                return;
+            }
 
-            await StartAsset();
+            OnPushPage?.Invoke(this, new AssetCountingPage(selectedPickerAssetCountingValue, selectedPickerOrganizationValue, selectedPickerRoomValue, _reportMode));
+        });
 
-            // Hide loading
-            IsLoading = false;
-        }
+        // List of Page to Appear
+        public event EventHandler<Page> OnPushPage;
 
         /// <summary>
-        /// Runs in a fixed order: fetch asset, start tracking, submit detail, save filter, open
-        /// counting page. Any failed step shows its ErrorMessage and nothing after it runs.
+        /// Runs from the constructor without being awaited, so TrackingLists and Organizations stay
+        /// null until it finishes. The two requests run one after the other. A null response shows
+        /// no alert. A non-zero Result shows the server's Message, with the department alert before
+        /// the batch alert.
         /// </summary>
-        async Task StartAsset()
-        {
-            var resultAset = await APIService.AssetBL.GetItem(_filter.Tracking.TrackingNo);
-            if(resultAset.IsSuccess)
-            {
-                _asset = resultAset.Data;
+        async void LoadData() {
+            IsLoading = true;
 
-                // Both branches set the result at once and both use Tracking.RefId, so the await
-                // below never waits on user input.
-                TaskCompletionSource<int> tcsId = new TaskCompletionSource<int>();
+            var responseAssetTrackOrganization = await ErpApiServices.GetAssetTrackOrganizationAsync();
+            var responseAssetTrackingList = await ErpApiServices.GetAssetTrackingListAsync();
+            // Cleared before the results are checked, so the spinner is gone while an error alert
+            // is up.
+            IsLoading = false;
 
-                if (_reportMode)
-                {
-                    TaskCompletionSource<int?> completion = new TaskCompletionSource<int?>();
-
-                    var page = new AssetMovementReportPage(completion);
-
-                    page.ViewModel.PercentRoomValue = _filter.MinozoRoom?.RoomCode;
-                    page.ViewModel.PercentOrganizationValue = _filter.Organization.OrgCode;
-                    page.ViewModel.ResultAsset = _asset;
-
-                    // In report mode the movement report page is pushed before tracking starts;
-                    // the completion source handed to it is not awaited here.
-                    await Navigation.PushAsync(page);
-
-                    tcsId.SetResult(_filter.Tracking.RefId);
-                }
-                else
-                {
-                    tcsId.SetResult(_filter.Tracking.RefId);
-                }
-
-                // Get tracking is start => , exist
-                // Insert audit counting info => detail
-                // Gen filter model
-                // Push to QR-Scan
-                int trackingId = await tcsId.Task;
-
-                // StartTracking takes the record's RefId, while the asset lookup above uses its
-                // TrackingNo.
-                var resultCounting = await APIService.TrackingBL.StartTracking(trackingId);
-                if (resultCounting.IsSuccess)
-                {
-
-                    var countingId = resultCounting.Data.TrackingDetailId;
-
-                    // Submitted takes the TrackingDetailId returned by StartTracking, so this call
-                    // must stay after it.
-                    var resultAuditCounting = await APIService.TrackingDetailBL.Submitted(countingId);
-                    if (resultAuditCounting.IsSuccess)
-                    {
-
-                        var auditCounting = resultAuditCounting.Data;
-
-                        string organizationNo = _filter.Organization.OrgCode;
-                        string roomNo = _filter.MinozoRoom?.RoomCode;
-                        // The temperature type comes from the asset fetched at the start and is
-                        // passed on to the counting page.
-                        var type = _asset.temperature_type;
-
-
-                        //Save Filter
-                        var setting = new ScanTemperatureFilterModal()
-                        {
-                            Countings = _filter.Tracking.TrackingNo,
-                            Organizations = organizationNo,
-                            Rooms = roomNo,
-                        };
-
-                        // Fired before the stored setting is read, so listeners get it whether or
-                        // not GetLastSetting succeeds.
-                        App.Instance.FireEvent(nameof(EventKeys.CountingFilterSaved), new { });
-                        var logSettingResult = await APIService.UserBL.GetLastSetting("laststcountfilter");
-
-                        // With no stored setting a new one is built with Id 0; otherwise only
-                        // Value is replaced and the existing Id is kept. The key must match the
-                        // one used in the lookup and the message.
-                        if (!logSettingResult.IsSuccess)
-                        {
-                            logSettingResult.Data = new UserSetting()
-                            {
-                                Id = 0,
-                                Key = "laststcountfilter",
-                                Value = JsonConvert.SerializeObject(setting)
-                            };
-                        }
-                        else
-                        {
-                            logSettingResult.Data.Value = JsonConvert.SerializeObject(setting);
-                        }
-                        
-                        // Only subscribers registered for sender type AssetMovementViewModel and
-                        // this message name receive it. The new instance serves only as the
-                        // sender.
-                        MessagingCenter.Send<AssetMovementViewModel, UserSetting>(new AssetMovementViewModel(), "laststcountfilter", logSettingResult.Data);
-                        
-
-                        var push = new ProductCountingPage(auditCounting.TrackingDetailId, type) { IsReport = _reportMode };
-                        // The view model does not navigate itself; if no handler is attached, the
-                        // counting page is never shown.
-                        OnPushPage?.Invoke(this, push);
-                    }
-                    else
-                    {
-                        await App.Instance.MainPage.DisplayAlert(AppResources.Fail, resultAuditCounting.ErrorMessage, "OK");
-                    }
-                }
-                else
-                {
-                    await App.Instance.MainPage.DisplayAlert(AppResources.Fail, resultCounting.ErrorMessage, "OK");
-                }
+            if ((responseAssetTrackOrganization != null) && (responseAssetTrackOrganization.Result == 0)) {
+                Organizations = responseAssetTrackOrganization.Data;
+            } else if (responseAssetTrackOrganization != null) {
+                await Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, responseAssetTrackOrganization.Message, AppResource.Close);
             }
-            else
-            {
-                await App.Instance.MainPage.DisplayAlert(AppResources.Fail, resultAset.ErrorMessage, "OK");
+
+            if ((responseAssetTrackingList != null) && (responseAssetTrackingList.Result == 0)) {
+                TrackingLists = responseAssetTrackingList.Data;
+            } else if (responseAssetTrackingList != null) {
+                await Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, responseAssetTrackingList.Message, AppResource.Close);
             }
         }
 
-        async void OnTrackingList(object obj)
-        {
-            // A tap on the value opens the list only while the chevron toggle is up.
-            if (!_isTrackingSelect) return;
+        #region รหัสนับครุภัณฑ์
 
-            // Show loading
-            IsLoading = true;
-
-            await Task.Delay(50);
-
-            await ShowTrackingListPage();
-
-            // Hide loading
-            IsLoading = false;
-        }
-
-        async Task ShowTrackingListPage()
-        {
-            TaskCompletionSource<TrackingModel> tcs = new TaskCompletionSource<TrackingModel>();
-            var page = new AssetTrackingListPage(tcs) { IsReport = _reportMode };
-            await Navigation.PushAsync(page);
-            // Waits until the list page completes the source; the loading overlay stays up until
-            // then.
-            _filter.Tracking = await tcs.Task;
-            RaisePropertyChanged(nameof(AssetCountingValue));
-        }
-
-
-        async void OnOrganizationList(object obj)
-        {
-            if (!_isOrganizationSelect) return;
-
-            // Show loading
-            IsLoading = true;
-
-            await Task.Delay(50);
-
-            await ShowOrganizationPickerPage();
-
-            // Hide loading
-            IsLoading = false;
-        }
-
-        async Task ShowOrganizationPickerPage()
-        {
-
-            TaskCompletionSource<CloudTAAPIv4.Model.Organization> tcs = new TaskCompletionSource<CloudTAAPIv4.Model.Organization>();
-            var page = new OrganizationListPage(tcs) { IsReport = _reportMode };
-            await Navigation.PushAsync(page);
-            _filter.Organization = await tcs.Task;
-            RaisePropertyChanged(nameof(OrganizationValue));
-
-            // Update Room
-            _filter.MinozoRoom = null;
-            RaisePropertyChanged(nameof(RoomValue));
-        }
-
-        async void OnRoomList(object obj)
-        {
-            // The room list needs an organization because its OrgId scopes the rooms.
-            if (_filter.Organization == null || !_isRoomSelect) return;
-
-            // Show loading
-            IsLoading = true;
-
-            await Task.Delay(50);
-
-            await ShowRoomPickerPage();
-
-            // Hide loading
-            IsLoading = false;
-        }
-
-        async Task ShowRoomPickerPage()
-        {
-            TaskCompletionSource<CloudTAAPIv4.Model.MinozoRoom> tcs = new TaskCompletionSource<CloudTAAPIv4.Model.MinozoRoom>();
-            var page = new RoomListPage(tcs, _filter.Organization.OrgId) { IsReport = _reportMode };
-            await Navigation.PushAsync(page);
-            _filter.MinozoRoom = await tcs.Task;
-            RaisePropertyChanged(nameof(RoomValue));
-        }
-
-
-        #region IconImage
-
-        public String AddIcon
-        {
-            get { return IconFont.Plus.ToString(); }
-        }
-
-        #endregion
-
-        #region INotifyPropertyChanged
-        public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
-        /// CallerMemberName supplies the calling setter's name, so setters call this without
-        /// arguments.
+        /// Does nothing while the list is null or empty, as during loading or after a failed load.
         /// </summary>
-        void RaisePropertyChanged([CallerMemberName] String propertyName = "")
-        {
-            if (PropertyChanged != null)
-                PropertyChanged.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        public ICommand PushTrackingListPageCommand => new Command(() => {
+            if ((_trackingLists != null) && (_trackingLists.Count > 0)) {
+                PushTrackingListPage();
+            }
+        });
+
+        /// <summary>
+        /// With a batch selected this clears it, and with none it opens the list. The list opens
+        /// only when it is loaded and non-empty.
+        /// </summary>
+        public ICommand TrackingToggleCommand => new Command(() => {
+            if (SelectedPickerAssetCountingValue != null) {
+                SelectedPickerAssetCountingValue = null;
+            } else {
+                PushTrackingListPage();
+            }
+        });
+
+        /// <summary>
+        /// The same guard is repeated here because the toggle command calls this method directly.
+        /// Each call builds a new list page and subscribes to its event.
+        /// </summary>
+        void PushTrackingListPage() {
+            if ((_trackingLists != null) && (_trackingLists.Count > 0)) {
+                var trackingListPage = new AssetTrackingListPage(_trackingLists);
+                trackingListPage.TrackingSelected += TrackingListPage_TrackingSelected;
+                OnPushPage?.Invoke(this, trackingListPage);
+            }
+        }
+
+        void TrackingListPage_TrackingSelected(object sender, ERPTracking e) {
+            SelectedPickerAssetCountingValue = e;
+        }
+
+        public List<ERPTracking> TrackingLists {
+            get => _trackingLists;
+            set {
+                _trackingLists = value;
+                OnPropertyChanged("TrackingLists");
+            }
+        }
+
+        /// <summary>
+        /// The display fields change only when the value actually changes, so setting the same
+        /// batch twice sends no notifications.
+        /// </summary>
+        public ERPTracking SelectedPickerAssetCountingValue {
+            get => selectedPickerAssetCountingValue;
+            set {
+                if (selectedPickerAssetCountingValue != value) {
+                    selectedPickerAssetCountingValue = value;
+                    OnPropertyChanged("SelectedPickerAssetCountingValue");
+                    if (selectedPickerAssetCountingValue == null) {
+                        AssetCountingValue = AppResource.PleaseSelect;
+                        TrackingSelectedIcon = "fas-chevron-down";
+                        CountingTextColor = Color.Gray;
+                        TrackingSelectedColor = Color.Gray;
+                    } else {
+                        AssetCountingValue = value.Code;
+                        CountingTextColor = Color.Black;
+                        // Status "N" maps to new and "W" to working. Any other value, including
+                        // null, is shown as closed.
+                        if (value.Status == "N") {
+                            StatusValue = AppResource.StatusNew;
+                        } else if (value.Status == "W") {
+                            StatusValue = AppResource.StatusWorking;
+                        } else {
+                            StatusValue = AppResource.StatusClosed;
+                        }
+
+                        // A red cross tells the user that the next tap on the toggle clears the
+                        // batch instead of opening the list.
+                        TrackingSelectedIcon = "fas-times";
+                        TrackingSelectedColor = Color.Red;
+                    }
+                }
+            }
+        }
+
+        public string AssetCountingValue {
+            get => _assetCountingValue;
+            set {
+                _assetCountingValue = value;
+                OnPropertyChanged("AssetCountingValue");
+            }
+        }
+
+        ///<summary>
+        /// ใช้สำหรับการเปลี่ยนสีตัวอักษรของ AssetCountingValue ค่่าดีฟอลนี่ะ จะเป็น Gray เทาๆ แต่ถ้าเลือกรหัสนับครุภัณฑ์แล้วก้สีดำ
+        ///</summary>
+        public Color CountingTextColor {
+            get => _countingTextColor;
+            set {
+                _countingTextColor = value;
+                OnPropertyChanged("CountingTextColor");
+            }
+        }
+
+        public string StatusValue {
+            get => _statusValue;
+            set {
+                _statusValue = value;
+                OnPropertyChanged("StatusValue");
+            }
+        }
+
+        public string TrackingSelectedIcon {
+            get => _trackingSelectedIcon;
+            set {
+                _trackingSelectedIcon = value;
+                OnPropertyChanged("TrackingSelectedIcon");
+            }
+        }
+
+        public Color TrackingSelectedColor {
+            get => _trackingSelectedColor;
+            set {
+                _trackingSelectedColor = value;
+                OnPropertyChanged("TrackingSelectedColor");
+            }
         }
         #endregion
 
+        #region สำนัก
+
+        public ICommand PushOrganizationListPageCommand => new Command(() => {
+            if ((_Organizations != null) && (_Organizations.Count > 0)) {
+                PushTrackingOrganizationListPage();
+            }
+        });
+
+        /// <summary>
+        /// Same toggle rule as the batch. Clearing the department also clears the room through the
+        /// department setter.
+        /// </summary>
+        public ICommand TrackingOrgnizationToggleCommand => new Command(() => {
+            if (SelectedPickerOrganizationValue != null) {
+                SelectedPickerOrganizationValue = null;
+            } else {
+                PushTrackingOrganizationListPage();
+            }
+        });
+
+        void PushTrackingOrganizationListPage() {
+            if ((_Organizations != null) && (_Organizations.Count > 0)) {
+                var trackingListPage = new AssetTrackingOrganizationListPage(_Organizations);
+                trackingListPage.OrganizationSelected += TrackingListPage_OrganizationSelected;
+                OnPushPage?.Invoke(this, trackingListPage);
+            }
+        }
+
+        void TrackingListPage_OrganizationSelected(object sender, ERPOrganization e) {
+            SelectedPickerOrganizationValue = e;
+        }
+
+        public List<ERPOrganization> Organizations {
+            get => _Organizations;
+            set {
+                _Organizations = value;
+                OnPropertyChanged("Organizations");
+            }
+        }
+
+        /// <summary>
+        /// There is no equality check, so picking the same department again reloads its rooms and
+        /// drops the chosen room. Clearing it also empties Rooms, so the room picker has nothing to
+        /// open.
+        /// </summary>
+        public ERPOrganization SelectedPickerOrganizationValue {
+            get => selectedPickerOrganizationValue;
+            set {
+                selectedPickerOrganizationValue = value;
+                OnPropertyChanged("SelectedPickerOrganizationValue");
+                if (selectedPickerOrganizationValue == null) {
+                    OrganizationValue = AppResource.PleaseSelect;
+                    // An empty list rather than null, so the room commands see Count 0 and open
+                    // nothing.
+                    Rooms = new List<ERPRoom>();
+                    SelectedPickerRoomValue = null;
+                    TrackingOrganizationSelectedIcon = "fas-chevron-down";
+                    TrackingOrganizationSelectedColor = Color.Gray;
+                    OrganizationTextColor = Color.Gray;
+                } else {
+                    OrganizationValue = value.OrganizationNameWithAbbv;
+                    OrganizationTextColor = Color.Black;
+                    // This call is not awaited, so the icon and colour change before the rooms
+                    // arrive, and Rooms changes later.
+                    LoadRoomAsync(value.Id); //เมื่อเลืดอกidของสำนัก ให้โหลดห้อง
+                    TrackingOrganizationSelectedIcon = "fas-times";
+                    TrackingOrganizationSelectedColor = Color.Red;
+                }
+            }
+        }
+
+        public string OrganizationValue {
+            get => _organizationValue;
+            set {
+                _organizationValue = value;
+                OnPropertyChanged("OrganizationValue");
+            }
+        }
+
+        ///<summary>
+        /// ใช้สำหรับการเปลี่ยนสีตัวอักษรของ OrganizationValue ค่่าดีฟอลนี่ะ จะเป็น Gray เทาๆ แต่ถ้าเลือกสำนักแล้วก้สีดำ
+        ///</summary>
+        public Color OrganizationTextColor {
+            get => _organizationTextColor;
+            set {
+                _organizationTextColor = value;
+                OnPropertyChanged("OrganizationTextColor");
+            }
+        }
+
+        public string TrackingOrganizationSelectedIcon {
+            get => _trackingOrganizationSelectedIcon;
+            set {
+                _trackingOrganizationSelectedIcon = value;
+                OnPropertyChanged("TrackingOrganizationSelectedIcon");
+            }
+        }
+
+        public Color TrackingOrganizationSelectedColor {
+            get => _trackingOrganizationSelectedColor;
+            set {
+                _trackingOrganizationSelectedColor = value;
+                OnPropertyChanged("TrackingOrganizationSelectedColor");
+            }
+        }
+        #endregion
+
+        #region ห้อง
+
+        public ICommand PushRoomListPageCommand => new Command(() => {
+            if ((_rooms != null) && (_rooms.Count > 0)) {
+                PushTrackingRoomListPage();
+            }
+        });
+
+        /// <summary>
+        /// Same toggle rule. Rooms exist only after a department is chosen and its rooms have
+        /// loaded.
+        /// </summary>
+        public ICommand TrackingRoomToggleCommand => new Command(() => {
+            if (SelectedPickerRoomValue != null) {
+                SelectedPickerRoomValue = null;
+            } else {
+                PushTrackingRoomListPage();
+            }
+        });
+
+        void PushTrackingRoomListPage() {
+            if ((_rooms != null) && (_rooms.Count > 0)) {
+                var trackingListPage = new AssetTrackingRoomListPage(_rooms);
+                trackingListPage.RoomSelected += TrackingListPage_RoomSelected;
+                OnPushPage?.Invoke(this, trackingListPage);
+            }
+        }
+
+        void TrackingListPage_RoomSelected(object sender, ERPRoom e) {
+            SelectedPickerRoomValue = e;
+        }
+
+        public List<ERPRoom> Rooms {
+            get => _rooms;
+            set {
+                _rooms = value;
+                OnPropertyChanged("Rooms");
+            }
+        }
+
+        public ERPRoom SelectedPickerRoomValue {
+            get => selectedPickerRoomValue;
+            set {
+                //check ID สำนัก กับ roomValues ของ orgnId ตรงกันหรือไม่ ถ้าไม่เคลียค่า
+                if ((selectedPickerOrganizationValue != null) && (value != null)) {
+                    if (value.OrganizationId != selectedPickerOrganizationValue.Id) {
+                        selectedPickerRoomValue = null;
+                        OnPropertyChanged("SelectedPickerRoomValue");
+                        RoomValue = AppResource.PleaseSelect;
+                        RoomTextColor = Color.Gray;
+                        TrackingRoomSelectedIcon = "fas-chevron-down";
+                        TrackingRoomSelectedColor = Color.Gray;
+                        return;
+                    }
+                }
+
+                // Only a real change updates the display, so re-selecting the same room does
+                // nothing.
+                if (selectedPickerRoomValue != value) {
+                    selectedPickerRoomValue = value;
+                    OnPropertyChanged("SelectedPickerRoomValue");
+                    if (selectedPickerRoomValue == null) {
+                        RoomValue = AppResource.PleaseSelect;
+                        RoomTextColor = Color.Gray;
+                        TrackingRoomSelectedIcon = "fas-chevron-down";
+                        TrackingRoomSelectedColor = Color.Gray;
+                    } else {
+                        RoomValue = value.ShowRoomDisplay;
+                        RoomTextColor = Color.Black;
+                        TrackingRoomSelectedIcon = "fas-times";
+                        TrackingRoomSelectedColor = Color.Red;
+                    }
+                }
+            }
+        }
+
+        public string RoomValue {
+            get => _roomValue;
+            set {
+                _roomValue = value;
+                OnPropertyChanged("RoomValue");
+            }
+        }
+
+        ///<summary>
+        /// ใช้สำหรับการเปลี่ยนสีตัวอักษรของ RoomValue ค่่าดีฟอลนี่ะ จะเป็น Gray เทาๆ แต่ถ้าเลือกห้องแล้วก้สีดำ
+        ///</summary>
+        public Color RoomTextColor {
+            get => _roomTextColor;
+            set {
+                _roomTextColor = value;
+                OnPropertyChanged("RoomTextColor");
+            }
+        }
+
+        public string TrackingRoomSelectedIcon {
+            get => _trackingRoomSelectedIcon;
+            set {
+                _trackingRoomSelectedIcon = value;
+                OnPropertyChanged("TrackingRoomSelectedIcon");
+            }
+        }
+
+        public Color TrackingRoomSelectedColor {
+            get => _trackingRoomSelectedColor;
+            set {
+                _trackingRoomSelectedColor = value;
+                OnPropertyChanged("TrackingRoomSelectedColor");
+            }
+        }
+        #endregion ห้อง
+
+        public bool IsLoading {
+            get { return _isLoading; }
+            set {
+                _isLoading = value;
+                OnPropertyChanged("IsLoading");
+            }
+        }
+
+        /// <summary>
+        /// Bound to disable the department and room pickers while LoadRoomAsync is waiting.
+        /// </summary>
+        public bool DisableSelectRoomAndOrg {
+            get { return _disableSelectRoomAndOrg; }
+            set {
+                _disableSelectRoomAndOrg = value;
+                OnPropertyChanged("DisableSelectRoomAndOrg");
+            }
+        }
+
+        /// <summary>
+        /// Clears the room before the request so a room from the old department never stays
+        /// selected. The pickers are disabled until the response returns. On a null or failed
+        /// response Rooms keeps whatever list it had.
+        /// </summary>
+        public async void LoadRoomAsync(int orgId) {
+            IsLoading = true;
+            DisableSelectRoomAndOrg = true; // ปิดไม่ให้เลือก เมื่อกำลังโหลดข้อมูล
+            SelectedPickerRoomValue = null; // เมื่อมีการ เลือกสำนักใหม่ ให้เคลียค่า roomvalue ใหม่ด้วย
+            var responseRooms = await ErpApiServices.GetRoomAsync(orgId);
+            IsLoading = false;
+            DisableSelectRoomAndOrg = false; // เปิดให้เลือกได้
+            if ((responseRooms != null) && (responseRooms.Result == 0)) {
+                Rooms = responseRooms.Data;
+            } else if (responseRooms != null) {
+                await Application.Current.MainPage.DisplayAlert(AppResource.DailogTitle, responseRooms.Message, AppResource.Close);
+            }
+        }
+
+        /// <summary>
+        /// False in report mode, where no room is chosen.
+        /// </summary>
+        public bool RoomPickerVisible {
+            get { return _roomPickerVisible; }
+            set {
+                _roomPickerVisible = value;
+                OnPropertyChanged("RoomPickerVisible");
+            }
+        }
+
+        public string ButtonText {
+            get { return _buttonText; }
+            set {
+                _buttonText = value;
+                OnPropertyChanged("ButtonText");
+            }
+        }
+
+        public string PageTitle {
+            get { return _pageTitle; }
+            set {
+                _pageTitle = value;
+                OnPropertyChanged("PageTitle");
+            }
+        }
     }
 }

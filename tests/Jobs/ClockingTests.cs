@@ -170,7 +170,7 @@ namespace MobileTAv4.Tests.Jobs
             Phone.Answer("OK");
         }
 
-        // ---- the checks of the GPS clocking page (GPSClockingPage.3 Clocking, .2 UpdateAddress) ----
+        // ---- the checks of the GPS clocking page (Clocking in GPSClockingPage.Clocking.cs, UpdateAddress in GPSClockingPage.Location.cs) ----
 
         [Fact]
         public void MockLocation_IsRefused()

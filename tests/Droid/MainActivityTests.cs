@@ -34,7 +34,7 @@ namespace MobileTAv4.Tests.Droid
                 [typeof(IAnimation)] = typeof(AnimationServices),
                 [typeof(IApplication)] = typeof(ApplicationServices),
                 [typeof(IBadge)] = typeof(BadgeServices),
-                [typeof(IBeaconManager)] = typeof(BeaconManagerss),
+                [typeof(IBeaconManager)] = typeof(BeaconManager),
                 [typeof(IBLEPermission)] = typeof(BLEPermissionServices),
                 [typeof(IBrightnessService)] = typeof(BrightnessService),
                 [typeof(ICheckWifiService)] = typeof(CheckWifiService),

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using MobileTAv4.Droid.Services.BeaconServices;
 
-[assembly: Dependency(typeof(BeaconManagerss))]
+[assembly: Dependency(typeof(BeaconManager))]
 namespace MobileTAv4.Droid.Services.BeaconServices
 {
     /// <summary>
@@ -17,7 +17,7 @@ namespace MobileTAv4.Droid.Services.BeaconServices
     /// DidRangeBeacons. Monitoring raises RegionEntered once per region and RegionLeft after the
     /// region goes quiet. Regions match on case-insensitive UUID plus Major and Minor.
     /// </summary>
-    public class BeaconManagerss : IBeaconManager
+    public class BeaconManager : IBeaconManager
     {
         public bool IsBluetoothEnabled { get; private set; }
         public bool IsRanging { get; internal set; }
@@ -44,7 +44,7 @@ namespace MobileTAv4.Droid.Services.BeaconServices
         object IBeaconManagerLock = new object();
 
         readonly IAdapter adapter;
-        public BeaconManagerss()
+        public BeaconManager()
         {
             _ble = CrossBluetoothLE.Current;
             adapter = CrossBluetoothLE.Current.Adapter;

@@ -25,8 +25,8 @@ namespace MobileTAv4.Droid.Renderers
         }
 
         /// <summary>
-        /// Returning true takes the gesture from the rows so the list scrolls. Returning false
-        /// leaves it with them.
+        /// Returning true takes a horizontal gesture from the rows, so that OnTouchEvent swipes the
+        /// touched row. Returning false leaves a vertical gesture with them.
         /// </summary>
         public override bool OnInterceptTouchEvent(MotionEvent touch)
         {
@@ -36,9 +36,9 @@ namespace MobileTAv4.Droid.Renderers
                 case MotionEventActions.Cancel:
                     {
                         // Shared touch state is cleared here unless the list took the gesture
-                        // (Vertical), whose Up reaches OnTouchEvent and clears it there. The
+                        // (Horizontal), whose Up reaches OnTouchEvent and clears it there. The
                         // direction is always reset for the next gesture.
-                        if (_motionState != MotionDirection.Vertical)
+                        if (_motionState != MotionDirection.Horizontal)
                         {
                             TouchDispatcher.TouchingView = null;
                             TouchDispatcher.StartingBiasX = 0;
@@ -53,15 +53,15 @@ namespace MobileTAv4.Droid.Renderers
                     {
                         // Once set, the direction holds for the rest of the gesture. Only an
                         // undecided Move computes it.
-                        if (_motionState == MotionDirection.Horizontal)
+                        if (_motionState == MotionDirection.Vertical)
                             return false;
-                        else if (_motionState == MotionDirection.Vertical)
+                        else if (_motionState == MotionDirection.Horizontal)
                             return true;
                         else
                         {
                             _motionState = CalculateMotionDirection(touch);
 
-                            if (_motionState == MotionDirection.Vertical)
+                            if (_motionState == MotionDirection.Horizontal)
                                 return true;
                             else
                                 return false;
@@ -137,9 +137,9 @@ namespace MobileTAv4.Droid.Renderers
             var verticalDist = (int)Math.Abs(touch.GetY() - (int)TouchDispatcher.StartingBiasY);
 
             if (horizontalDist > verticalDist)
-                return MotionDirection.Vertical;
-            else
                 return MotionDirection.Horizontal;
+            else
+                return MotionDirection.Vertical;
         }
     }
 }

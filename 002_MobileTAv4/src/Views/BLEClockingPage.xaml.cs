@@ -181,110 +181,110 @@ namespace MobileTAv4.Views
             _isStarting = true;
             try
             {
-            // On Android the Bluetooth scan permission is requested before location. Either
-            // refusal stops start-up with a red tap-to-retry message.
-            if (Device.RuntimePlatform == "Android")
-            {
-                var permissionStatus = await DependencyService.Get<IBLEPermission>().RequestPermissionAsync();
-                if (permissionStatus != Xamarin.Essentials.PermissionStatus.Granted)
+                // On Android the Bluetooth scan permission is requested before location. Either
+                // refusal stops start-up with a red tap-to-retry message.
+                if (Device.RuntimePlatform == "Android")
                 {
-                    Device.BeginInvokeOnMainThread(() =>
+                    var permissionStatus = await DependencyService.Get<IBLEPermission>().RequestPermissionAsync();
+                    if (permissionStatus != Xamarin.Essentials.PermissionStatus.Granted)
                     {
-                        IsLoading = false;
-                        IsLoadingTextVisible = true;
-                        LoadingText = $"{LocaleResource.PermissionDenied}{Environment.NewLine}{LocaleResource.TapToRetry}";
-                        LoadingBackColor = Color.Red;
-                    });
-                    return;
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            IsLoading = false;
+                            IsLoadingTextVisible = true;
+                            LoadingText = $"{LocaleResource.PermissionDenied}{Environment.NewLine}{LocaleResource.TapToRetry}";
+                            LoadingBackColor = Color.Red;
+                        });
+                        return;
+                    }
                 }
-            }
-            if (!(await Helpers.Utility.CheckPermissionsAsync(new Plugin.Permissions.Abstractions.Permission[] { Plugin.Permissions.Abstractions.Permission.Location })))
-            {
-                if (!await Helpers.Utility.RequestPermissionsAsync(new Plugin.Permissions.Abstractions.Permission[] { Plugin.Permissions.Abstractions.Permission.Location }))
+                if (!(await Helpers.Utility.CheckPermissionsAsync(new Plugin.Permissions.Abstractions.Permission[] { Plugin.Permissions.Abstractions.Permission.Location })))
                 {
-                    Device.BeginInvokeOnMainThread(() =>
+                    if (!await Helpers.Utility.RequestPermissionsAsync(new Plugin.Permissions.Abstractions.Permission[] { Plugin.Permissions.Abstractions.Permission.Location }))
                     {
-                        IsLoading = false;
-                        IsLoadingTextVisible = true;
-                        LoadingText = $"{LocaleResource.PermissionDenied}{Environment.NewLine}{LocaleResource.TapToRetry}";
-                        LoadingBackColor = Color.Red;
-                    });
-                    return;
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            IsLoading = false;
+                            IsLoadingTextVisible = true;
+                            LoadingText = $"{LocaleResource.PermissionDenied}{Environment.NewLine}{LocaleResource.TapToRetry}";
+                            LoadingBackColor = Color.Red;
+                        });
+                        return;
+                    }
                 }
-            }
-            // Bluetooth must be both available and switched on. The check is repeated once after a
-            // one-second wait before it fails.
-            if (!Plugin.BLE.CrossBluetoothLE.Current.IsOn || !CrossBluetoothLE.Current.IsAvailable)
-            {
-                // Wait for 1 second to evaluate the device state a second time; on Xiaomi devices the first IsOn state always returns false.
-                await Task.Delay(1000);
+                // Bluetooth must be both available and switched on. The check is repeated once after a
+                // one-second wait before it fails.
                 if (!Plugin.BLE.CrossBluetoothLE.Current.IsOn || !CrossBluetoothLE.Current.IsAvailable)
                 {
+                    // Wait for 1 second to evaluate the device state a second time; on Xiaomi devices the first IsOn state always returns false.
+                    await Task.Delay(1000);
+                    if (!Plugin.BLE.CrossBluetoothLE.Current.IsOn || !CrossBluetoothLE.Current.IsAvailable)
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            IsLoading = false;
+                            IsLoadingTextVisible = true;
+                            LoadingText = $"{LocaleResource.msgPleaseTurnOnBluetooth}{Environment.NewLine}{LocaleResource.TapToRetry}";
+                            LoadingBackColor = Color.Red;
+                        });
+                        return;
+                    }
+                }
+                // Location must be ready as well, because preset areas are matched against GPS
+                // positions.
+                if (!CrossLocationManager.IsGeolocatorReady)
+                {
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         IsLoading = false;
                         IsLoadingTextVisible = true;
-                        LoadingText = $"{LocaleResource.msgPleaseTurnOnBluetooth}{Environment.NewLine}{LocaleResource.TapToRetry}";
+                        LoadingText = $"{LocaleResource.msgPleaseTurnOnGPS}{Environment.NewLine}{LocaleResource.TapToRetry}";
                         LoadingBackColor = Color.Red;
                     });
                     return;
                 }
-            }
-            // Location must be ready as well, because preset areas are matched against GPS
-            // positions.
-            if (!CrossLocationManager.IsGeolocatorReady)
-            {
+
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    IsLoading = false;
+                    IsLoading = true;
                     IsLoadingTextVisible = true;
-                    LoadingText = $"{LocaleResource.msgPleaseTurnOnGPS}{Environment.NewLine}{LocaleResource.TapToRetry}";
-                    LoadingBackColor = Color.Red;
-                });
-                return;
-            }
-
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsLoading = true;
-                IsLoadingTextVisible = true;
-                LoadingText = LocaleResource.LoadingInitData;
-                LoadingBackColor = Color.Gray;
-            });
-
-            // Beacons and server time are loaded before location listening and monitoring start.
-            // Any failure stops start-up with the returned message.
-            TaskResult ret = await LoadingAndInitialData();
-
-            if (!ret.Result)
-            {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    IsLoading = false;
-                    IsLoadingTextVisible = true;
-                    LoadingText = $"{ret.Message}{Environment.NewLine}{LocaleResource.TapToRetry}";
-                    LoadingBackColor = Color.Red;
+                    LoadingText = LocaleResource.LoadingInitData;
+                    LoadingBackColor = Color.Gray;
                 });
 
-                return;
-            }
+                // Beacons and server time are loaded before location listening and monitoring start.
+                // Any failure stops start-up with the returned message.
+                TaskResult ret = await LoadingAndInitialData();
 
-            if (!CrossLocationManager.IsListening)
-            {
-                // Fixes are requested about every second or after one metre of movement. The
-                // handlers are attached only when listening actually starts.
-                if (await CrossLocationManager.StartListeningAsync(TimeSpan.FromSeconds(1), 1, false))
+                if (!ret.Result)
                 {
-                    CrossLocationManager.PositionChanged += CrossLocationManager_PositionChanged;
-                    CrossLocationManager.PositionError += CrossLocationManager_PositionError;
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        IsLoading = false;
+                        IsLoadingTextVisible = true;
+                        LoadingText = $"{ret.Message}{Environment.NewLine}{LocaleResource.TapToRetry}";
+                        LoadingBackColor = Color.Red;
+                    });
+
+                    return;
                 }
-            }
 
-            // Monitoring starts only after ServerTime is set, so a plain (non-preset) beacon can
-            // clock in at once when its region is entered.
-            StartScan2();
+                if (!CrossLocationManager.IsListening)
+                {
+                    // Fixes are requested about every second or after one metre of movement. The
+                    // handlers are attached only when listening actually starts.
+                    if (await CrossLocationManager.StartListeningAsync(TimeSpan.FromSeconds(1), 1, false))
+                    {
+                        CrossLocationManager.PositionChanged += CrossLocationManager_PositionChanged;
+                        CrossLocationManager.PositionError += CrossLocationManager_PositionError;
+                    }
+                }
 
-            StartTimer();
+                // Monitoring starts only after ServerTime is set, so a plain (non-preset) beacon can
+                // clock in at once when its region is entered.
+                StartScan2();
+
+                StartTimer();
             }
             finally
             {

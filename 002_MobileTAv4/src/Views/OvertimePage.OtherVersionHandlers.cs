@@ -13,7 +13,7 @@ namespace MobileTAv4.Views
         /// the caret icon as the state flag: caret down means the single name is shown. The handler
         /// does nothing while the icon is hidden.
         /// </summary>
-        private void axa(object s, EventArgs e)
+        private void ManagerName_Tapped(object s, EventArgs e)
         {
             if (icnManager.IsVisible)
             {
@@ -35,7 +35,7 @@ namespace MobileTAv4.Views
         /// The search icon doubles as the state: "fa-close" means a project is chosen, so a tap
         /// clears it; otherwise a tap opens the search page.
         /// </summary>
-        private void axb(object s, EventArgs e)
+        private void ProjectName_Tapped(object s, EventArgs e)
         {
             if (icnSearch.Icon == "fa-close")
             {
@@ -54,7 +54,7 @@ namespace MobileTAv4.Views
             }
         }
 
-        private void axc(object s, EventArgs e)
+        private void ManagerIcon_Tapped(object s, EventArgs e)
         {
             if (icnManager.IsVisible)
             {
@@ -71,7 +71,7 @@ namespace MobileTAv4.Views
             }
         }
 
-        private void axd(object s, EventArgs e)
+        private void SearchIcon_Tapped(object s, EventArgs e)
         {
             if (icnSearch.Icon == "fa-close")
             {

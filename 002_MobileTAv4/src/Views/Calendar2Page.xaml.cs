@@ -589,9 +589,8 @@ namespace MobileTAv4.Views
                 // Starts the next queued month, whether this fetch succeeded or failed.
                 CheckAndExecuteWaitingTask();
             }
-            catch (Exception exxxx)
+            catch (Exception)
             {
-                var z = exxxx.ToString();
                 ShowError = true;
                 RemoveLoadingTask(dateTime);
                 CheckAndExecuteWaitingTask();

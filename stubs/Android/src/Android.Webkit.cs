@@ -26,9 +26,9 @@ namespace Android.Webkit
 
         public string Data { get; private set; }
 
-        public WebViewClient WebViewClient { get; private set; }
+        WebViewClient _client;
 
-        public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
+        public void SetWebViewClient(WebViewClient client) => _client = client;
 
         public void LoadUrl(string url) => Url = url;
 

@@ -242,11 +242,10 @@ namespace CloudTAAPIv4
                         {
                             // Renew Token success.
                             APIv4._CacheAuthenData.Token = re_login_result.ResultData.accessToken;
-                            // The retry drops the caller's headers, baseUrl, exceptToken and
-                            // bypassSSL and goes back to the defaults, so a retried request can
-                            // differ from the first one in those settings.
+                            // The retry keeps the caller's headers, baseUrl, exceptToken and
+                            // bypassSSL, so it is the same request with the new token.
                             return await CoreSingleResultHttpRequestAsync<T>(requestMethod, endpointUrl, JSONbody,
-                                true, null, null, false, null);
+                                true, headers, baseUrl, exceptToken, null, bypassSSL);
                         }
                         else
                         {
@@ -402,7 +401,7 @@ namespace CloudTAAPIv4
                             // Renew Token success.
                             APIv4._CacheAuthenData.Token = re_login_result.ResultData.accessToken;
                             return await CoreSingleResultListHttpRequestAsync<T>(requestMethod, endpointUrl, content,
-                                true, null, null, false, null);
+                                true, headers, baseUrl, exceptToken, null, bypassSSL);
                         }
                         else
                         {
@@ -559,7 +558,7 @@ namespace CloudTAAPIv4
                                 APIv4._CacheAuthenData.Token = re_login_result.ResultData.accessToken;
                                 return await CoreArrayResultHttpRequestAsync<T>(requestMethod, extendedUri,
                                     content,
-                                    true, null, null, false, null);
+                                    true, headers, baseUrl, exceptToken, null, bypassSSL);
                             }
                             else
                             {

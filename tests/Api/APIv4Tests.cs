@@ -84,12 +84,15 @@ namespace MobileTAv4.Tests.Api
                 : (401, "{\"returnCode\":803,\"returnMessage\":\"token invalid\"}"));
             await LogInAsync();
 
-            var list = await APIv4.GetGeocodesAsync(13.75, 100.5);
+            var list = await APIv4.GetGeocodesAsync(13.75, 100.5, $"http://127.0.0.1:{ApiTestServer.Port}/geo/api/");
 
             Assert.Equal(System.Net.HttpStatusCode.Unauthorized, list.HttpStatusCode);
             Assert.Equal(803, list.ResultCode);
             Assert.Equal(2, logins); // the first log-in and one renewal
             Assert.Equal(4, ApiTestServer.Requests.Count);
+            // the retry goes to the caller's address, as the first call did
+            Assert.All(ApiTestServer.Requests.Where(r => !r.PathAndQuery.StartsWith("/ta/api/Login")),
+                r => Assert.Equal("/geo/api/GeoLocations/13.75,100.5", r.PathAndQuery));
         }
 
         [Fact]

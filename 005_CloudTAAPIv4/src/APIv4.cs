@@ -624,6 +624,8 @@ namespace CloudTAAPIv4
                 {
                     httpClient = new HttpClient();
                 }
+                // The client, its handler and connections are released when the call returns.
+                using var ownClient = httpClient;
 
                 // Base address priority: explicit baseUri, then the test URL set by SetAlterUrl,
                 // then BASE_URI.
@@ -726,6 +728,7 @@ namespace CloudTAAPIv4
                     StatusCode = httpResponseMessage.StatusCode,
                     ContentString = await httpResponseMessage.Content.ReadAsStringAsync()
                 };
+                httpResponseMessage.Dispose();
 
                 return requestResult;
             }

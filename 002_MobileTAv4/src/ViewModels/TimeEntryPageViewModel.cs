@@ -606,6 +606,10 @@ namespace MobileTAv4.ViewModels
             FulldayAuto = "( " + ChangeLanguageDay(DateTime.Now.DayOfWeek.ToString(), App.ProfileData.language) + " )";
             if (IsUseTimeAuto == true)
             {
+                // Captures the current source before the server time request, so that a manual
+                // pick made while it is pending stops this loop too; the loop only watches its
+                // own token, even after the field is replaced.
+                var ct = cancellation;
                 var result = await MobileTA_API_Service.GetServerTime();
                 if (result.Success == true)
                 {
@@ -618,9 +622,6 @@ namespace MobileTAv4.ViewModels
                         ServerTime = dtTime;
                     }
                 }
-                // Captures the current source so that this loop only watches its own token, even
-                // after the field is replaced.
-                var ct = cancellation;
                 Device.StartTimer(TimeSpan.FromMilliseconds(500), () => {
                     if (ct.IsCancellationRequested == true)
                         return false;

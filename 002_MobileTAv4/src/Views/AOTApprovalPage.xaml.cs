@@ -277,6 +277,9 @@ namespace MobileTAv4.Views
             };
             lbGetStartDate.SetBinding(Label.TextProperty, "GetStartDate");
             lbGetStartDate_Panel.Children.Add(lbGetStartDate);
+            var tapStartDate = new TapGestureRecognizer();
+            tapStartDate.Tapped += lbFromDate_Tapped;
+            lbGetStartDate.GestureRecognizers.Add(tapStartDate);
             lbGetStartDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
             startDate = new DatePicker
             {
@@ -308,6 +311,9 @@ namespace MobileTAv4.Views
             };
             lbGetEndDate.SetBinding(Label.TextProperty, "GetEndDate");
             lbGetEndDate_Panel.Children.Add(lbGetEndDate);
+            var tapEndDate = new TapGestureRecognizer();
+            tapEndDate.Tapped += lbToDate_Tapped;
+            lbGetEndDate.GestureRecognizers.Add(tapEndDate);
             lbGetEndDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
             endDate = new DatePicker
             {
@@ -353,6 +359,9 @@ namespace MobileTAv4.Views
             icnEmployee.SetValue(IconImage.IconColorProperty, Color.Gray);
             TapEmployee_panel.Children.Add(icnEmployee);
             filterGrid.Children.Add(TapEmployee_panel, 2, 5);
+            var tapEmployee = new TapGestureRecognizer();
+            tapEmployee.Tapped += TapEmployee_Tapped;
+            TapEmployee_panel.GestureRecognizers.Add(tapEmployee);
 
             txtEmployee = new StackLayout { HeightRequest = 40 };
             var employeeEntry = new Entry
@@ -399,6 +408,7 @@ namespace MobileTAv4.Views
                 RowHeight = 76
             };
             ApprovalView.ItemTapped += ApprovalView_ItemTapped;
+            ApprovalView.ItemAppearing += ApprovalView_ItemAppearing;
             ApprovalView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");

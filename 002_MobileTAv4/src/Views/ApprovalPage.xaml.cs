@@ -139,6 +139,9 @@ namespace MobileTAv4.Views
             lbGetStartDate = new Label { VerticalTextAlignment = TextAlignment.End, HeightRequest = 28 };
             lbGetStartDate.SetBinding(Label.TextProperty, "GetStartDate");
             lbGetStartDate_Panel.Children.Add(lbGetStartDate);
+            var tapStartDate = new TapGestureRecognizer();
+            tapStartDate.Tapped += Label_Tapped_2;
+            lbGetStartDate.GestureRecognizers.Add(tapStartDate);
             lbGetStartDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
             startDate = new DatePicker { HeightRequest = 40, WidthRequest = 150, IsVisible = false };
             startDate.SetBinding(DatePicker.DateProperty, "StartDate", BindingMode.TwoWay);
@@ -155,6 +158,9 @@ namespace MobileTAv4.Views
             lbGetEndDate = new Label { VerticalTextAlignment = TextAlignment.End, HeightRequest = 28 };
             lbGetEndDate.SetBinding(Label.TextProperty, "GetEndDate");
             lbGetEndDate_Panel.Children.Add(lbGetEndDate);
+            var tapEndDate = new TapGestureRecognizer();
+            tapEndDate.Tapped += Label_Tapped_3;
+            lbGetEndDate.GestureRecognizers.Add(tapEndDate);
             lbGetEndDate_Panel.Children.Add(new StackLayout { Style = (Style)Application.Current.Resources["gridLine"] });
             endDate = new DatePicker { HeightRequest = 40, WidthRequest = 150, IsVisible = false };
             endDate.SetBinding(DatePicker.DateProperty, "EndDate", BindingMode.TwoWay);
@@ -177,6 +183,9 @@ namespace MobileTAv4.Views
             icnEmployee.SetBinding(IconImage.IconProperty, "IconSearch");
             TapEmployee_panel.Children.Add(icnEmployee);
             filterGrid.Children.Add(TapEmployee_panel, 2, 5);
+            var tapEmployee = new TapGestureRecognizer();
+            tapEmployee.Tapped += Label_Tapped_4;
+            TapEmployee_panel.GestureRecognizers.Add(tapEmployee);
 
             txtEmployee = new StackLayout { HeightRequest = 40 };
             var employeeEntry = new Entry
@@ -222,6 +231,7 @@ namespace MobileTAv4.Views
                 RowHeight = 76
             };
             ApprovalView.ItemTapped += ApprovalView_ItemTapped;
+            ApprovalView.ItemAppearing += ApprovalView_ItemAppearing;
             ApprovalView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             ApprovalView.SetBinding(ListView.RefreshCommandProperty, "RefreshList");
             ApprovalView.SetBinding(ListView.ItemsSourceProperty, "listApproval");

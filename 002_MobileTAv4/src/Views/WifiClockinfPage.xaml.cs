@@ -156,6 +156,10 @@ namespace MobileTAv4.Views
 
         private object _lockWifi = new object();
         private bool _isNavigated;
+        // True between appearing (or resume) and disappearing (or sleep).
+        private bool _isShown;
+        // True while the one-second timer runs, so a second load starts no second timer.
+        private bool _isTimerRunning;
         private ICheckWifiService _checkWifiService;
 
         public WifiClockinfPage()
@@ -173,21 +177,25 @@ namespace MobileTAv4.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            _isShown = true;
             if (!_isNavigated) StartScan();
         }
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            _isShown = false;
             StopScan();
         }
 
         public void OnSleep()
         {
+            _isShown = false;
             StopScan();
         }
 
         public void OnResume()
         {
+            _isShown = true;
             if (!_isNavigated) StartScan();
         }
 
@@ -305,8 +313,9 @@ namespace MobileTAv4.Views
             }
 
             // The IsMonitoring guard keeps a second StartScan from attaching WifiConnectionChanged
-            // twice. A double handler would raise two navigations for one connection event.
-            if (!_checkWifiService.IsMonitoring)
+            // twice. A double handler would raise two navigations for one connection event. A page
+            // that left while the data loaded starts nothing; appearing again starts a new scan.
+            if (!_checkWifiService.IsMonitoring && _isShown)
             {
                 // Poll interval passed to the service, in milliseconds: 1000 means one check per
                 // second.
@@ -581,8 +590,8 @@ namespace MobileTAv4.Views
             if (statusServerTime.Data is ServerTimeData _ServerTime && DateTime.TryParse(_ServerTime.localTime, new CultureInfo("en-US"), DateTimeStyles.None, out var serverTime))
             {
                 ServerTime = serverTime;
-                // The timer starts here, so each successful load adds another timer while
-                // ServerTime stays non-null.
+                // The timer starts here unless one still runs, which then counts on from this
+                // time.
                 StartTimer();
                 return new Models.TaskResult(true);
             }
@@ -595,6 +604,8 @@ namespace MobileTAv4.Views
         /// </summary>
         private void StartTimer()
         {
+            if (_isTimerRunning) return;
+            _isTimerRunning = true;
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 if (ServerTime != null)
@@ -604,6 +615,7 @@ namespace MobileTAv4.Views
                     return true;
                 }
                 SetSignalDisplay();
+                _isTimerRunning = false;
                 return false;
             });
         }

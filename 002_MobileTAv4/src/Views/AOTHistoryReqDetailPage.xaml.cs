@@ -257,9 +257,9 @@ namespace MobileTAv4.Views
                 }
                 else
                 {
-                    // With no level-2 approver, the list is flat with no headings. This Select
-                    // throws if _RequestTo is null, and that is caught below.
-                    ManagerList = new ObservableCollection<ManagerDisplayData>(_vm._RequestTo.Select(x =>
+                    // With no level-2 approver, the list is flat with no headings; a request with
+                    // no approver list gives an empty list.
+                    ManagerList = new ObservableCollection<ManagerDisplayData>((_vm._RequestTo ?? new List<ManagerData>()).Select(x =>
                     {
                         return new ManagerDisplayData()
                         {

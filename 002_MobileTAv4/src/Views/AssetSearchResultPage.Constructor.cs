@@ -8,11 +8,10 @@ namespace MobileTAv4.Views
 {
     public partial class AssetSearchResultPage : ContentPage
     {
-        public AssetSearchResultPage()
+        public AssetSearchResultPage() : this(false)
         {
-            // Builds the XAML tree; row taps invoke ClickedAssetCommannd on the page's
-            // BindingContext.
-            InitializeComponent();
+            // The readOnly constructor builds the XAML tree and sets the view model, whose
+            // ClickedAssetCommannd row taps invoke.
         }
     }
 }

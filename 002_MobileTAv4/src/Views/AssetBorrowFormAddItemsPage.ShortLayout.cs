@@ -45,6 +45,7 @@ namespace MobileTAv4.Views
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
             assetList.SetBinding(ListView.ItemsSourceProperty, nameof(AssetBorrowFormAddItemsPageViewModel.AssetList));
+            assetList.ItemTemplate = CreateErpAssetSelectorTemplate();
 
             var addButton = new Button { Text = "Add", Margin = new Thickness(10) };
             addButton.SetBinding(Button.CommandProperty, nameof(AssetBorrowFormAddItemsPageViewModel.AddCommand));

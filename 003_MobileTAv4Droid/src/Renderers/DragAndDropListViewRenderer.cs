@@ -51,6 +51,8 @@ namespace MobileTAv4.Droid.Renderers
             // The map is replaced on each long press, so it holds only the list being dragged.
             ListMap = new Dictionary<string, IList>();
             ListMap.Add(Control.Id.ToString(), (IList)Element.ItemsSource);
+            // The drag listeners read and rebind the dragged list, not the one built last.
+            DragAndDropViewCellRenderer.element = Element;
 
             var shadowData = new TemporalObject(view, item);
             var dataClip = ClipData.NewPlainText(string.Empty, string.Empty);

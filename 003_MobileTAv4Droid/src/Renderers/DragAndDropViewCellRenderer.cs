@@ -10,7 +10,8 @@ namespace MobileTAv4.Droid.Renderers
     public class DragAndDropViewCellRenderer : ViewCellRenderer
     {
         /// <summary>
-        /// Static, so it holds the parent list of the most recently built cell.
+        /// Static: the parent list of the most recently built cell, set to the dragged list when a
+        /// drag starts.
         /// </summary>
         public static Xamarin.Forms.ListView element { get; set; }
 
